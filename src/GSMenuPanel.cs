@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GSMenuPanel : MonoBehaviour
+{
+    void Start()
+    {   
+    }
+
+    void Update()
+    {
+    }
+}

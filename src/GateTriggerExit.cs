@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GateTriggerExit : MonoBehaviour {
+
+    void OnTriggerExit()
+    {
+		// Leaving any trigger on this object resets the lane width to 3.
+		GameParams.laneWidth = 3f;
+	}
+
+}

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds the plain and turn segment pools and takes segments back from the track.
+/// </summary>
+public class RoadContener : MonoBehaviour
+{
+
+    
+    public static RoadContener INSTANCE;
+
+    [SerializeField] private List<RoadSegment> listRoadSegments;
+    [SerializeField] private List<TurnRoadSegment> listroadSegment;
+    [SerializeField] private Transform anchorFinalTurnleft;
+    [SerializeField] private Transform anchorFinalRightTurn;
+    [SerializeField] private Transform anchorRoadSegment;
+
+    [SerializeField] private RoadSegment startSegemnt;
+
+    private Pools<RoadSegment> roadSegmets;
+    private Pools<TurnRoadSegment> turnRoadSegmets;
+
+    private void Awake()
+    {
+        // A later Awake keeps the first instance's pools. Init rebuilds them unconditionally.
+        if( INSTANCE != null) return;
+        
+        roadSegmets = new Pools<RoadSegment>(listRoadSegments,anchorRoadSegment);
+        turnRoadSegmets = new Pools<TurnRoadSegment>(listroadSegment,anchorFinalTurnleft);
+        INSTANCE = this;
+
+    }
+
+    public void Init()
+    {
+
+        roadSegmets = new Pools<RoadSegment>(listRoadSegments,anchorRoadSegment);
+        turnRoadSegmets = new Pools<TurnRoadSegment>(listroadSegment,anchorFinalTurnleft);
+
+        INSTANCE = this; 
+        
+
+    }
+
+    public Pools<RoadSegment> RoadSegments {get => roadSegmets;}
+    public Pools<TurnRoadSegment> TurnRoadSegmets {get => turnRoadSegmets;}
+
+
+    public void Return(RoadSegment roadSegment)
+    {
+        if( roadSegment == null) return;
+        // Stops pending Invoke calls so a recycled segment runs no callbacks from its previous
+        // use.
+        roadSegment.CancelInvoke();
+        roadSegment.transform.parent = anchorRoadSegment;
+        // Catwalk segments are removed, not pooled. This check comes before the turn test, so a
+        // catwalk-typed turn segment is also removed.
+        if( roadSegment.type == RoadSegment.Type.Catwalk)
+        {
+            roadSegment.Remove();
+            
+        }else if( roadSegment is TurnRoadSegment) {
+            var seg = roadSegment as TurnRoadSegment;
+            // Turn segments are reset before pooling because ChoseStreat overwrites their anchors
+            // and type.
+            seg.Reset();
+            turnRoadSegmets.Return(roadSegment as TurnRoadSegment);
+        }else{
+            roadSegmets.Return(roadSegment as RoadSegment);
+        }
+    }
+     public RoadSegment GetFirst() => startSegemnt;
+    public static void ResetInstance() 
+    {
+        // Clearing INSTANCE lets the next Awake build pools again.
+        if( INSTANCE != null) INSTANCE = null;
+    }
+}
