@@ -26,7 +26,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 
 	public void AwardMultiplied(DWReward what)
 	{
-		if (what.rewardType != DWRewardType.Coins)	//original code doesn't take into account taht secondary currency exists
+		if (what.rewardType != RewardType.Coins)	//original code doesn't take into account taht secondary currency exists
 			throw new System.NotImplementedException("The one and only situation for using DWRewards is rewarding player with coins for killed zombies. If you've came here from any other reason then report this error.");
 
 		// Only coin rewards are accepted here. Crystals and other reward types go through the
