@@ -13,12 +13,16 @@ public class CoroutineDispatcher : MonoBehaviour {
     private Queue<IEnumerator> queue;
 
     /// <summary>
-    /// A MonoBehaviour added with AddComponent does not run this constructor, so queue is still
-    /// null in that case.
+    /// A MonoBehaviour added with AddComponent does not run this constructor; Awake sets queue up
+    /// in that case.
     /// </summary>
     public CoroutineDispatcher(IEnumerator coroutine) {
         queue = new Queue<IEnumerator>();
         currentActive = 0;
+    }
+
+    void Awake() {
+        queue = new Queue<IEnumerator>();
     }
 
     private IEnumerator CoroutineRunner(IEnumerator coroutine) {

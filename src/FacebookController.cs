@@ -347,7 +347,7 @@ public class FacebookController : MonoBehaviour
 
         switch (type)
         {
-            case Achievements.Type.Looooser: throw new NotImplementedException("It's an old Last Run functionality, so I hope it's not used anymore...");
+            case Achievements.Type.Losses: throw new NotImplementedException("It's an old Last Run functionality, so I hope it's not used anymore...");
             default: break;
         }
 

@@ -28,7 +28,8 @@ public class GSMenuManager : MonoBehaviour
 		Map,
 		Chests,
 		Comic,
-		END
+		END,
+		Statistics	// no panel of its own: only GSPanelCommonControls' per-panel flags name it
 	}
 
     /// <summary>

@@ -80,7 +80,7 @@ public static class TutorialManager
         _currentState = (TutorialState) PlayerPrefs.GetInt(PK_TUTORIAL_STATE, 0);
 
         // Any state short of a finished tutorial clears the saved prefs through SafeClearPrefs.
-        if(_currentState == TutorialState.NotStarted || _currentState == TutorialState.InProgress ||
+        if(_currentState == TutorialState.NeverSeen || _currentState == TutorialState.InProgress ||
             _currentState == TutorialState.MenuWalkthrough || _currentState == TutorialState.Uninitialized) {
             Global.SafeClearPrefs();
         }
