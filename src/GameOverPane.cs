@@ -99,7 +99,7 @@ public class GameOverPane : MonoBehaviour
     void CheckMissionsProgress()
     {
         DWMission[] missions = new DWMission[3];
-        DWChapter selChap = DWChapters.GetChapterById(DWMenuController.instance.selectedStage);
+        DWChapter selChap = DWChapters.selectedChapter;
 
         // Loops over currentMissions, so the other mission arrays and isMissionComplete need at
         // least as many entries.
