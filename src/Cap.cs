@@ -2,12 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum Direction
-{
-	Left,
-	Right
-};
-
 /// <summary>
 /// Runner controller: sideways drift toward a target X, turning states, camera swing resets and
 /// pause handling.

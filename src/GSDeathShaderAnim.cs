@@ -18,13 +18,13 @@ public class GSDeathShaderAnim : MonoBehaviour
 	
 	public void Die()
 	{
-		if (this.gameObject && this.gameObject.activeInHierarchy && DWSettings.graphics != DWSettings.Graphics.Low)
+		if (this.gameObject && this.gameObject.activeInHierarchy && DWSettings.graphics != DWSettings.Quality.Low)
 			StartCoroutine(DieC());
 	}
 	
 	IEnumerator DieC()
 	{
-		if (DWSettings.graphics != DWSettings.Graphics.Low)
+		if (DWSettings.graphics != DWSettings.Quality.Low)
 		{
 			float t = 0.65f;
 			while(t > 0)

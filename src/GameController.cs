@@ -202,7 +202,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	
 	public UIControl ui;
 	
-	private const bool godMode = true;
+	private const bool godMode = false;
 	public const bool autoTurn = true;
 		
 	[Tooltip("in order: [Grenade, Multicoins, FastReload, Defibrilator, Molotov]")]

@@ -109,4 +109,22 @@ public class Quuen : DWEnemy {
 
 	public override void Stun(float duration) {
 	}
+
+	/// <summary>
+	/// Kept empty like the other bosses'; the queen escapes rather than dies.
+	/// </summary>
+	public override void Kill() {
+	}
+
+	public override DWReward GetReward() {
+		return new DWReward(RewardType.Coins, 0);
+	}
+
+	protected override void Die() {
+		if (isDead)
+			return;
+		FireZombieKilled(this);
+		isDead = true;
+		ZombieSpawner.ZombiList.Remove(this);
+	}
 }

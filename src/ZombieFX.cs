@@ -9,7 +9,7 @@ public class ZombieFX : MonoBehaviour {
 	public void OnDamage () {
 	    // Any setting above low plays the particle system; low plays the lighter blood effect.
 	    // Either is skipped when unassigned.
-	    if (DWSettings.graphics != DWSettings.GRAPHICS.LOW) {
+	    if (DWSettings.graphics != DWSettings.Quality.Low) {
             if (bloodFX != null) {
                 bloodFX.Play (true);
             }
