@@ -1,4 +1,5 @@
 using UnityEngine;
+using TouchInput;
 using Path = System.IO.Path;
 
 public class Comic : MonoBehaviour, IHardwareBackable

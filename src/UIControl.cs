@@ -2,6 +2,7 @@ using System.Collections;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using TouchInput;
 
 public class UIControl : MonoBehaviour, IHardwareBackable {
 	
