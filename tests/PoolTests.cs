@@ -1,0 +1,27 @@
+using UnityEngine;
+using Xunit;
+
+public class PoolTests : TestBase
+{
+    [Fact]
+    public void ARemovedSegmentIsReusedAndRemovingTwiceHandsItOutOnce()
+    {
+        Pool pool = null;
+        Engine.Build(() =>
+        {
+            var segment = Engine.Asset("Segment", g => g.AddComponent<RoadSegment>());
+            pool = new GameObject("Pool").AddComponent<Pool>();
+            pool.prefabs = new PoolItem[] { segment.GetComponent<RoadSegment>() };
+        });
+        pool.Init();
+
+        var first = pool.GetItem<RoadSegment>(0);
+        Assert.True(first.gameObject.activeSelf);
+        first.Remove();
+        first.Remove();
+        Assert.False(first.gameObject.activeSelf);
+
+        Assert.Same(first, pool.GetItem<RoadSegment>(0));
+        Assert.NotSame(first, pool.GetItem<RoadSegment>(0));
+    }
+}
