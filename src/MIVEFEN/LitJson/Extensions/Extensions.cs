@@ -1,3 +1,4 @@
+using LitJson;
 using UnityEngine;
 
 namespace MIVEFEN.LitJson.Extensions
