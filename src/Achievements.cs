@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using xpTools;
 
 /// <summary>
 /// Static registry of tiered achievements. Call Init or Load before any other member; lookups index

@@ -1,5 +1,4 @@
 using System;
-using Facebook.Unity;
 using UnityEngine.UI;
 using UnityEngine;
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SocialManager;
-using SocialManager.Social;
 
 /// <summary>
 /// Map tile for one stage: lock image, stars and click handling.

@@ -2,10 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using SimpleInfinityScroll;
-using ScrollMenuUI;
-using PrileNix;
-using Menu;
 
 /// <summary>
 /// Holds panels by name and keeps a single current panel shown.

@@ -1,7 +1,6 @@
 using DynamicFogAndMist;
 using UnityEngine;
 using UnityEngine.PostProcessing;
-using DG.Tweening;
 
 /// <summary>
 /// Switches scene objects, fog, far plane, post processing and pixel lights by the current quality

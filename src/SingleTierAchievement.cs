@@ -1,5 +1,4 @@
 using UnityEngine;
-using xpTools;
 
 /// <summary>
 /// Achievement whose name is the same at every tier.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Extentions;
 using System;
 
 /// <summary>

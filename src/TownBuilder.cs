@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Extentions;
-using Play.RoadGeneration;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
