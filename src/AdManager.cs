@@ -476,6 +476,10 @@ public class AdManager : MonoBehaviour
 					awardForVideo(result);
 				}
 			};
+			// The video counts as watched once it is reported shown; the handler removes itself.
+			Action<string> shown = null;
+			shown = delegate (string adUnitId) { MoPubManager.onRewardedVideoShownEvent -= shown; resultCallback(true); };
+			MoPubManager.onRewardedVideoShownEvent += shown;
 			MoPub.showRewardedVideo(videoAdUnitId);
 		}
 		else if (awardForVideo != null)
