@@ -127,6 +127,7 @@ namespace UnityEngine
             float f = Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
             return transform.TransformPoint(new Vector3((p.x - Screen.width / 2f) * p.z / f, (p.y - Screen.height / 2f) * p.z / f, p.z));
         }
+        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
         public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
         public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
         public Ray ScreenPointToRay(Vector3 p) { var w = ScreenToWorldPoint(new Vector3(p.x, p.y, 1f)); return new Ray(transform.position, w - transform.position); }
@@ -193,6 +194,9 @@ namespace UnityEngine
         public void Rebind() => parameters.Clear();
         public void Update(float deltaTime) { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { hash = state, length = 1f };
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { length = 1f };
+        public void StartPlayback() { }
+        public void StopPlayback() { }
         public void SetLayerWeight(int layerIndex, float weight) { }
     }
 
@@ -234,6 +238,7 @@ namespace UnityEngine
         public bool isEmitting => isPlaying;
         public float duration { get; set; } = 1f;
         public bool loop { get; set; }
+        public float startSpeed { get; set; } = 5f;
         public void Play() => Play(true);
         public void Play(bool withChildren) { isPlaying = true; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.isPlaying = true; }
         public void Stop() => Stop(true);
