@@ -964,7 +964,7 @@ public class GSWeapon : MonoBehaviour
 		GameController.instance.coinsThisRun -= buyCost;
 		// The purchase is recorded as a run result so stats and missions count the coins spent.
 		RunData dummyLog = new RunData(0, buyCost, 0, 0, false, false, 0, 0, 0, 0, 0);
-		Stats.AddRunResults(dummyLog);
+		Stats.AddRunResults(dummyLog, 0, 0, 0, 0, 0, 0);
 		if (DWChapters.selectedChapter != null)
 			DWChapters.selectedChapter.UpdateMissions(buyCost, 0, 0, 0);
 
