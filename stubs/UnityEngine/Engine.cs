@@ -52,7 +52,12 @@ namespace UnityEngine
             loading++;
             try { build(); }
             finally { loading--; }
-            if (loading == 0) WakeAll();
+            if (loading == 0)
+            {
+                // A scene's references are set before any Awake, on inactive objects too.
+                foreach (var m in behaviours.ToList()) if (!m.awoken && !m.gameObject.isAsset) Serialization.Fill(m);
+                WakeAll();
+            }
         }
 
         /// <summary>Destroys everything and clears time, scenes' state and the exception list (tests).</summary>
