@@ -63,6 +63,7 @@ namespace UnityEngine
         /// <summary>Destroys everything and clears time, scenes' state and the exception list (tests).</summary>
         public static void Reset()
         {
+            foreach (var g in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
             foreach (var g in objects.ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); operations.Clear();
             scenes.Clear(); prefabs.Clear(); Exceptions.Clear();
