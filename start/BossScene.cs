@@ -1,0 +1,9 @@
+// The "Boss_Prefab" scene.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void BuildBoss()
+    {
+    }
+}
