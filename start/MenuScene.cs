@@ -1,9 +1,136 @@
-// The "Menu" scene.
+// The "Menu" scene: the menu manager with its panels (in MenuPanelType order), common controls,
+// popups (one per GSPopup.Type), tutorial and the buttons a player presses.
+using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using PanelType = GSMenuManager.MenuPanelType;
 
 public static partial class Scenes
 {
+    static T Add<T>(string name, Component parent = null, bool active = true) where T : Component
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        go.SetActive(active);
+        return go.AddComponent<T>();
+    }
+
+    static T[] Many<T>(int count, string name, Component parent = null) where T : Component =>
+        Enumerable.Range(0, count).Select(i => Add<T>(name + i, parent)).ToArray();
+
+    /// <summary>A UI button under parent whose onClick runs click, as the scene's button would.</summary>
+    public static Button ButtonOn(Component parent, string name, UnityAction click)
+    {
+        var button = Add<Button>(name, parent);
+        button.onClick.AddListener(click);
+        return button;
+    }
+
+    static readonly Type[] panelScripts =
+    {
+        typeof(GSPanelMain), null, typeof(GSPanelAchievements), typeof(GSPanelFreeGold), typeof(GSPanelEquipment),
+        typeof(GSPanelShop), typeof(GSPanelTasks), null, typeof(GSPanelMap), typeof(GSPanelChests), typeof(Comic),
+    };
+
+    static readonly (GSPopup.Type type, Type script)[] popupScripts =
+    {
+        (GSPopup.Type.Common, typeof(GSPopupCommon)), (GSPopup.Type.YesNo, typeof(DWYesNoPopupView)),
+        (GSPopup.Type.RunFinished, typeof(GSPopupCommon)), (GSPopup.Type.Equip, typeof(GSPopupEquip)),
+        (GSPopup.Type.Chests, typeof(GSPopupChests)), (GSPopup.Type.LevelCompleted, typeof(GSPopupLevelCompleted)),
+        (GSPopup.Type.LevelUp, typeof(GSPopupLevelUp)), (GSPopup.Type.SpecialOffers, typeof(GSPopupSpecialOffers)),
+    };
+
+    /// <summary>Popups under the given manager, one per type; those with no script of their own are plain GSPopups.</summary>
+    public static void AddPopups(GSPopupsManager popups)
+    {
+        for (var type = GSPopup.Type.Common; type < GSPopup.Type.END; type++)
+        {
+            var script = popupScripts.FirstOrDefault(p => p.type == type).script;
+            var go = new GameObject("Popup" + type);
+            go.transform.SetParent(popups.transform, false);
+            go.SetActive(false);
+            var popup = go.GetComponent<GSPopup>() ?? (GSPopup)go.AddComponent(script != null && typeof(GSPopup).IsAssignableFrom(script) ? script : typeof(GSPopup));
+            if (script != null && !typeof(GSPopup).IsAssignableFrom(script)) go.AddComponent(script);
+            popup.type = type;
+        }
+    }
+
     static void BuildMenu()
     {
+        Add<DWIconManager>("Icons");
+        Add<AudioSource>("GlobalAudio").gameObject.tag = "GlobalAudioSource";
+        var canvas = Add<Canvas>("Canvas");
+        var menu = Add<GSMenuManager>("MenuManager");
+        menu.robotModelController = Add<GSRobotModelController>("Robot");
+        menu.robotModelController.robotBody = Add<MeshRenderer>("RobotBody", menu.robotModelController).gameObject;
+        menu.robotModelController.roboskinMaterials = Enumerable.Range(0, (int)ClothingType.END).Select(i => new Material()).ToArray();
+        menu.cameraMain = Add<Camera>("CameraMain");
+        menu.cameraMain.tag = "MainCamera";
+        menu.cameraStory = Add<Camera>("CameraStory");
+
+        var wiring = new SceneWiring();
+        menu.menuPanels = new GSMenuPanel[(int)PanelType.END];
+        for (int i = 0; i < menu.menuPanels.Length; i++)
+        {
+            var panel = menu.menuPanels[i] = Add<GSMenuPanel>(((PanelType)i).ToString(), canvas, false);
+            if (panelScripts[i] != null) panel.gameObject.AddComponent(panelScripts[i]);
+        }
+        var main = menu.GetPanel(PanelType.Main);
+        main.GetComponent<GSPanelMain>().energyMeterDots = Enumerable.Range(0, DWEnergyManager.maxEnergy).Select(i => new GameObject("Dot" + i)).ToArray();
+        ButtonOn(main, "ButtonPlay", main.GetComponent<GSPanelMain>().OnClickPlay);
+        foreach (var (name, type) in new[] { ("ButtonShop", PanelType.Shop), ("ButtonEquipment", PanelType.Equipment), ("ButtonChests", PanelType.Chests), ("ButtonAchievements", PanelType.Achievements), ("ButtonSettings", PanelType.Settings), ("ButtonFreeGold", PanelType.FreeGold) })
+            ButtonOn(main, name, () => menu.ShowPanel(type));
+        var mode = menu.GetPanel(PanelType.GameMode);
+        ButtonOn(mode, "ButtonStory", () => menu.ShowPanel(PanelType.Map));
+        ButtonOn(mode, "ButtonSurvival", menu.PlaySurvival);
+        ButtonOn(menu.GetPanel(PanelType.Tasks), "ButtonPlay", menu.PlayGame);
+
+        var shop = menu.GetPanel(PanelType.Shop).GetComponent<GSPanelShop>();
+        int sections = (int)GSPanelShop.ShopMenuSection.END;
+        shop.shopSections = Enumerable.Range(0, sections).Select(i => new GameObject("Section" + i)).ToArray();
+        shop.shopSectionsContent = shop.shopSections.Select(s => { var c = new GameObject("Content"); c.transform.SetParent(s.transform, false); return c; }).ToArray();
+        shop.buttonsSections = Many<Button>(sections, "ButtonSection", shop);
+        shop.sectionNames = Enum.GetNames(typeof(GSPanelShop.ShopMenuSection)).Take(sections).ToArray();
+        shop.sectionAlerts = shop.shopSections.Select(s => new GameObject("Alert")).ToArray();
+        shop.prefabShopItem = Engine.Asset("ShopItem", g => new SceneWiring().Add(g.AddComponent<GSShopItem>()));
+
+        var achievements = menu.GetPanel(PanelType.Achievements).GetComponent<GSPanelAchievements>();
+        achievements.prefabAchievementTile = Engine.Asset("AchievementTile", g => new SceneWiring().Add(g.AddComponent<GSAchievementTile>()));
+        achievements.scrollboxContent = new GameObject("Content").transform;
+
+        var map = menu.GetPanel(PanelType.Map).GetComponent<GSPanelMap>();
+        map.imagesMapSegments = Many<Image>(1, "MapSegment", map);
+        map.imagesMapFog = Many<Image>(1, "MapFog", map);
+        map.chapterTiles = DWChapters.GetAllChapters().Where(c => c.ID < 11000).Select(c =>
+        {
+            var tile = Add<GSMapChapterTile>("Stage" + c.ID, map.imagesMapSegments[0]);
+            tile.chapterId = c.ID;
+            tile.imageStar = Many<Image>(3, "Star", tile);
+            tile.imageStarFaded = Many<Image>(3, "StarFaded", tile);
+            return tile;
+        }).ToArray();
+
+        var tasks = menu.GetPanel(PanelType.Tasks).GetComponent<GSPanelTasks>();
+        tasks.tasks = Many<GSTask>(3, "Task", tasks);
+        tasks.imagesRewardIcons = Many<Image>(2, "RewardIcon", tasks);
+        tasks.textsRewardAmounts = Many<Text>(2, "RewardAmount", tasks);
+        menu.GetPanel(PanelType.Chests).GetComponent<GSPanelChests>().textsChestPrices = Many<Text>(3, "ChestPrice");
+
+        menu.popupsManager = Add<GSPopupsManager>("Popups", canvas);
+        AddPopups(menu.popupsManager);
+        menu.popupLevelCompleted = menu.popupsManager.GetComponentInChildren<GSPopupLevelCompleted>(true);
+        menu.popupSpecialOffers = menu.popupsManager.GetComponentInChildren<GSPopupSpecialOffers>(true);
+        var chests = menu.popupsManager.GetComponentInChildren<GSPopupChests>(true);
+        chests.objectChestSmall = Add<Animator>("ChestSmall", chests).gameObject;
+        menu.popupSpecialOffers.rewardIcons = Many<GSSpecialOfferRewardIcon>(3, "RewardIcon", menu.popupSpecialOffers);
+
+        wiring.Add(menu);
+        foreach (var c in menu.menuPanels.Select(p => p.GetComponents<MonoBehaviour>().Last())
+            .Concat(menu.popupsManager.GetComponentsInChildren<MonoBehaviour>(true)).Concat(map.chapterTiles).Concat(tasks.tasks).Concat(menu.popupSpecialOffers.rewardIcons))
+            wiring.Add(c);
+        ButtonOn(menu.panelCommonControls, "ButtonBack", menu.panelCommonControls.GoBack);
+        menu.panelCommonControls.objectButtonBack = menu.panelCommonControls.transform.Find("ButtonBack").gameObject;
     }
 }

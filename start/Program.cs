@@ -26,7 +26,8 @@ static class Program
         Engine.OpenScene(Scenes.Boot);
         Engine.Run(frames);
         PlayerPrefs.Save();
-        Console.WriteLine("[start] scene \"" + SceneManager.GetActiveScene().name + "\" after " + Time.frameCount + " frames" + (Engine.QuitRequested ? " (quit)" : ""));
+        Console.WriteLine("[start] scene \"" + SceneManager.GetActiveScene().name + "\" after " + Time.frameCount + " frames" + (Engine.QuitRequested ? " (quit)" : "")
+            + (GSMenuManager.instance ? ", menu panel " + GSMenuManager.instance.GetActivePanel() : ""));
         return Engine.Exceptions.Count == 0 ? 0 : 1;
     }
 }

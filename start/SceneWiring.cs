@@ -20,7 +20,7 @@ public class SceneWiring
     /// <summary>Makes c the scene's object of its type, then fills its unset references.</summary>
     public T Add<T>(T c) where T : Component
     {
-        byType[c.GetType()] = c;
+        if (!byType.ContainsKey(c.GetType())) byType[c.GetType()] = c;
         var queue = new Queue<Component>();
         queue.Enqueue(c);
         while (queue.Count > 0)
