@@ -1,10 +1,14 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts from empty PlayerPrefs and a fresh scene.</summary>
+/// <summary>
+/// Each test is a new start of the app: empty PlayerPrefs, a fresh scene, and the set-up that the
+/// game does once per process ready to run again.
+/// </summary>
 public abstract class TestBase : IDisposable
 {
     protected TestBase()
@@ -12,6 +16,19 @@ public abstract class TestBase : IDisposable
         Engine.Reset();
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
+        foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC") })
+        {
+            var field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
+            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+        }
+        Scenes.Register();
+    }
+
+    /// <summary>Opens a scene of the build as the start registers it and runs its first frames.</summary>
+    protected static void Open(string scene, int frames = 2)
+    {
+        Engine.OpenScene(scene);
+        Engine.Run(frames);
     }
 
     public virtual void Dispose() => Engine.Reset();
