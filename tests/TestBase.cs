@@ -16,11 +16,15 @@ public abstract class TestBase : IDisposable
         Engine.Reset();
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
-        foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC") })
+        foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC"), (typeof(Leaderboards), "isLogedIn"), (typeof(Leaderboards), "isInitialized") })
         {
             var field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
             field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
         }
+        (AdManager.gameCount, AdManager.lastShownAtCount, AdManager.onAdClose) = (0, -1, null);
+        foreach (var (name, value) in new (string, object)[] { ("canShowIngameAd", true), ("cooldownVideoAds", default(DateTime)), ("lastVideoSeenTime", default(DateTime)) })
+            typeof(AdManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+        Facebook.Unity.FB.LogOut();
         Scenes.Register();
     }
 

@@ -1,0 +1,42 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The game's doors to the outside SDKs, over their stand-ins.</summary>
+public class SdkTests : TestBase
+{
+    [Fact]
+    public void ARewardedVideoWatchedToTheEndAnswersTrue()
+    {
+        Open("Menu");
+        bool? watched = null;
+        AdManager.ShowVideo(result => watched = result);
+        Assert.Null(watched);
+        Engine.Run(10);
+        Assert.True(watched);
+    }
+
+    [Fact]
+    public void FacebookLogsInAndOut()
+    {
+        Open("Menu");
+        FacebookController.LogIn();
+        Assert.True(FacebookController.IsLogedIn());
+        Assert.True(FacebookController.logInStatus);
+
+        FacebookController.LogOut();
+        Assert.False(FacebookController.IsLogedIn());
+        Assert.False(FacebookController.logInStatus);
+    }
+
+    [Fact]
+    public void ARealMoneyBuyAwardsNothing()
+    {
+        Open("Menu");
+        int coins = PlayerInfo.Coins, crystals = PlayerInfo.Diamonds;
+        DWPurchaseManager.Buy("purchase.crystals1");
+        DWPurchaseManager.Buy("purchase.noads");
+        Engine.Run(5);
+        Assert.Equal((coins, crystals, true), (PlayerInfo.Coins, PlayerInfo.Diamonds, AdManager.AdsEnabled));
+        Assert.False(GSMenuManager.instance.popupsManager.IsAnyPopupVisible());
+    }
+}
