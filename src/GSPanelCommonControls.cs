@@ -52,7 +52,7 @@ public class GSPanelCommonControls : MonoBehaviour
     }
 
     /// <summary>
-    /// Back goes Map to GameMode, GameMode with a chosen chapter to Map, and anything else to Main.
+    /// Back goes Map to GameMode, Main with a chosen chapter to Map, and anything else to Main.
     /// </summary>
     public void GoBack()
     {
@@ -62,11 +62,10 @@ public class GSPanelCommonControls : MonoBehaviour
             GSMenuManager.instance.ShowPanel(GSMenuManager.MenuPanelType.GameMode);
         }
         // STAGE LIST
-        else if (GSMenuManager.instance.GetActivePanel() == GSMenuManager.MenuPanelType.GameMode &&
+        else if (GSMenuManager.instance.GetActivePanel() == GSMenuManager.MenuPanelType.Main &&
             GSMenuManager.instance.GetChosenChapter() != -1)
         {
-            // Clearing the stage first means the next back press from GameMode goes home instead
-            // of to the map.
+            // Clearing the stage first means Main shows no stage tasks when it is opened again.
             GSMenuManager.instance.ClearSelectedStage();
             GSMenuManager.instance.ShowPanel(GSMenuManager.MenuPanelType.Map);
         }

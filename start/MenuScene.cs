@@ -103,6 +103,8 @@ public static partial class Scenes
         var map = menu.GetPanel(PanelType.Map).GetComponent<GSPanelMap>();
         map.imagesMapSegments = Many<Image>(1, "MapSegment", map);
         map.imagesMapFog = Many<Image>(1, "MapFog", map);
+        map.contentTransform = Add<RectTransform>("Content", map);
+        map.currentStageMarker = Add<RectTransform>("CurrentStageMarker", map);
         map.chapterTiles = DWChapters.GetAllChapters().Where(c => c.ID < 11000).Select(c =>
         {
             var tile = Add<GSMapChapterTile>("Stage" + c.ID, map.imagesMapSegments[0]);
@@ -130,7 +132,7 @@ public static partial class Scenes
         foreach (var c in menu.menuPanels.Select(p => p.GetComponents<MonoBehaviour>().Last())
             .Concat(menu.popupsManager.GetComponentsInChildren<MonoBehaviour>(true)).Concat(map.chapterTiles).Concat(tasks.tasks).Concat(menu.popupSpecialOffers.rewardIcons))
             wiring.Add(c);
-        ButtonOn(menu.panelCommonControls, "ButtonBack", menu.panelCommonControls.GoBack);
+        ButtonOn(menu.panelCommonControls, "ButtonBack", menu.panelCommonControls.GoBack).gameObject.AddComponent<HardwareBackButtonHandler>();
         menu.panelCommonControls.objectButtonBack = menu.panelCommonControls.transform.Find("ButtonBack").gameObject;
     }
 }

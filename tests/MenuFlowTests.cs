@@ -1,0 +1,213 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using UIButton = UnityEngine.UI.Button;
+using P = GSMenuManager.MenuPanelType;
+using Step = GSTutorialController.TutorialStep;
+
+/// <summary>The Menu scene as the start builds it: panels, back key, stages, starting runs, rater, comic, tutorial, settings.</summary>
+public class MenuFlowTests : TestBase
+{
+	static GSMenuManager Menu => GSMenuManager.instance;
+	static GSPopupsManager Popups => Menu.popupsManager;
+
+	public MenuFlowTests() => Engine.RegisterScene("Loader", 3, () => { });
+
+	public override void Dispose()
+	{
+		var state = typeof(TutorialManager).GetField("_currentState", BindingFlags.Static | BindingFlags.NonPublic);
+		state.SetValue(null, TutorialState.Uninitialized);
+		base.Dispose();
+	}
+
+	/// <summary>A launch after the first one: the comic seen and, unless asked, the tutorial done.</summary>
+	static void OpenMenu(bool tutorialDone = true)
+	{
+		PlayerPrefs.SetInt("comicSeen", 0);
+		if (tutorialDone) PlayerPrefs.SetInt("tutorialStep", (int)Step.END);
+		Open("Menu");
+	}
+
+	static void Press(P panel, string button) => Menu.GetPanel(panel).transform.Find(button).GetComponent<UIButton>().Press();
+	static UIButton Back => Menu.panelCommonControls.objectButtonBack.GetComponent<UIButton>();
+	static T On<T>(P panel) => Menu.GetPanel(panel).GetComponent<T>();
+
+	static void Escape()
+	{
+		Input.PressKey(KeyCode.Escape);
+		Engine.Step();
+	}
+
+	static void OpenStage(int index)
+	{
+		Press(P.Main, "ButtonPlay");
+		Press(P.GameMode, "ButtonStory");
+		On<GSPanelMap>(P.Map).chapterTiles[index].OnClick();
+	}
+
+	// ---- panels and the back key ----
+
+	[Fact]
+	public void BackKeyAndBackButtonWalkThePanelsBackToMain()
+	{
+		OpenMenu();
+		Press(P.Main, "ButtonPlay");
+		Assert.Equal(P.GameMode, Menu.GetActivePanel());
+		Press(P.GameMode, "ButtonStory");
+		Assert.Equal(P.Map, Menu.GetActivePanel());
+
+		Escape();
+		Assert.Equal(P.GameMode, Menu.GetActivePanel());
+		Back.Press();
+		Assert.Equal(P.Main, Menu.GetActivePanel());
+		Assert.False(Back.gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void BackKeyWaitsForTheTutorialAndForAnOpenPopup()
+	{
+		OpenMenu(tutorialDone: false);
+		Press(P.Main, "ButtonShop");
+		Escape();
+		Assert.Equal(P.Shop, Menu.GetActivePanel());
+
+		var tutorial = GSTutorialController.instance;
+		while (tutorial.IsTutorialInProgress())
+			tutorial.FinishTutorialStep(tutorial.GetCurrentStep());
+		Popups.ShowPopup(GSPopup.Type.NoMoney);
+		Escape();
+		Assert.Equal(P.Shop, Menu.GetActivePanel());
+		Popups.HideAllPopups();
+		Escape();
+		Assert.Equal(P.Main, Menu.GetActivePanel());
+	}
+
+	// ---- stage map, tasks and skipping ----
+
+	[Fact]
+	public void AStageTileShowsItsTasksAndSkippingATaskSpendsCrystals()
+	{
+		OpenMenu();
+		PlayerInfo.AddDiamonds(12);
+		int crystals = PlayerInfo.Diamonds;
+		OpenStage(0);
+		Assert.Equal(P.Main, Menu.GetActivePanel());
+		var tasks = On<GSPanelTasks>(P.Tasks);
+		Assert.True(tasks.gameObject.activeSelf);
+		Assert.Equal(DWMission.GetMissionByID(10).description, tasks.tasks[0].textTaskName.text);
+		Assert.Equal("10", tasks.tasks[0].textTaskSkipPrice.text);
+
+		tasks.tasks[0].OnClickSkip();
+		Assert.Equal(crystals - 10, PlayerInfo.Diamonds);
+		Assert.True(DWMission.isMissionComplete(10));
+		Assert.False(tasks.tasks[0].buttonSkip.activeSelf);
+		tasks.tasks[1].OnClickSkip();
+		Assert.False(DWMission.isMissionComplete(11));
+
+		Back.Press();
+		Assert.Equal(P.Map, Menu.GetActivePanel());
+		Assert.Equal(-1, Menu.GetChosenChapter());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ALockedStageOrEmptyAmmoKeepsTheStageUnselected()
+	{
+		OpenMenu();
+		OpenStage(1);
+		Assert.Equal("LEVEL LOCKED", Popups.GetPopupByType(GSPopup.Type.Common).GetComponent<GSPopupCommon>().textTitle.text);
+		Assert.Equal(-1, Menu.GetChosenChapter());
+
+		Popups.HideAllPopups();
+		PlayerInfo.bulletsNormal = 0;
+		On<GSPanelMap>(P.Map).chapterTiles[0].OnClick();
+		var popup = Popups.GetPopupByType(GSPopup.Type.Common).GetComponent<GSPopupCommon>();
+		Assert.Equal(Lang.instance.no_ammo_txt, popup.textTitle.text);
+		popup.OnClickOK();
+		Assert.Equal(P.Equipment, Menu.GetActivePanel());
+		Assert.Equal(-1, Menu.GetChosenChapter());
+	}
+
+	[Fact]
+	public void SkippingTheLastTaskOfAWonStagePaysItsRewardOnce()
+	{
+		OpenMenu();
+		var stage = DWChapters.GetChapterById(1);
+		stage.SetWon();
+		DWMission.completeMission(10);
+		DWMission.completeMission(11);
+		PlayerInfo.AddDiamonds(15);
+		int coins = PlayerInfo.Coins;
+		OpenStage(0);
+
+		On<GSPanelTasks>(P.Tasks).tasks[2].OnClickSkip();
+		Assert.Equal(coins + 500, PlayerInfo.Coins);
+		Assert.True(Menu.popupLevelCompleted.gameObject.activeSelf);
+		Menu.CheckStageRewards();
+		Assert.Equal(coins + 500, PlayerInfo.Coins);
+	}
+
+	// ---- starting runs ----
+
+	[Fact]
+	public void PlayOnAChosenStageSpendsEnergyAndLoadsTheGameThroughTheLoader()
+	{
+		OpenMenu();
+		OpenStage(0);
+		Press(P.Main, "ButtonPlay");
+		Engine.Step();
+
+		Assert.Equal("Loader", SceneManager.GetActiveScene().name);
+		Assert.Equal("Game", DWGameLoader.levelToLoad);
+		Assert.Equal(1, DWChapters.selectedChapter.ID);
+		Assert.Equal(DWEnergyManager.maxEnergy - 1, DWEnergyManager.energy);
+	}
+
+	[Fact]
+	public void SurvivalNeedsAmmoAndEnergyAndARefusedStartCostsNothing()
+	{
+		OpenMenu();
+		PlayerInfo.AddXP(10000);
+		int energy = DWEnergyManager.energy;
+		DWChapters.selectedChapter = DWChapters.GetChapterById(1);
+		PlayerInfo.bulletsNormal = 0;
+		Press(P.Main, "ButtonPlay");
+		Press(P.GameMode, "ButtonSurvival");
+		Assert.Equal(Lang.instance.no_ammo_txt, Popups.GetPopupByType(GSPopup.Type.Common).GetComponent<GSPopupCommon>().textTitle.text);
+		Assert.Equal(energy, DWEnergyManager.energy);
+
+		PlayerInfo.bulletsNormal = 50;
+		DWEnergyManager.UseEnergy(energy);
+		Press(P.GameMode, "ButtonSurvival");
+		Assert.True(Popups.GetPopupByType(GSPopup.Type.LowEnergy).activeSelf);
+		Engine.Step();
+		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+
+		DWEnergyManager.AddEnergy(1);
+		Press(P.GameMode, "ButtonSurvival");
+		Engine.Step();
+		Assert.Equal("Loader", SceneManager.GetActiveScene().name);
+		Assert.Null(DWChapters.selectedChapter);
+		Assert.Equal(0, DWEnergyManager.energy);
+	}
+
+	// ---- energy ----
+
+	[Fact]
+	public void EndlessEnergyStartsARunWithNoEnergyLeft()
+	{
+		OpenMenu();
+		PlayerInfo.Award(new GSReward(GSRewardType.EndlessEnergy, 1));
+		DWEnergyManager.UseEnergy(DWEnergyManager.maxEnergy);
+		OpenStage(0);
+		Press(P.Main, "ButtonPlay");
+		Engine.Step();
+
+		Assert.Equal("Loader", SceneManager.GetActiveScene().name);
+		Assert.Equal(0, DWEnergyManager.energy);
+	}
+}
