@@ -36,7 +36,7 @@ public static partial class Scenes
 
     static readonly (GSPopup.Type type, Type script)[] popupScripts =
     {
-        (GSPopup.Type.Common, typeof(GSPopupCommon)), (GSPopup.Type.YesNo, typeof(DWYesNoPopupView)),
+        (GSPopup.Type.Common, typeof(GSPopupCommon)), (GSPopup.Type.RateUs, typeof(DWRaterView)), (GSPopup.Type.YesNo, typeof(DWYesNoPopupView)),
         (GSPopup.Type.RunFinished, typeof(GSPopupCommon)), (GSPopup.Type.Equip, typeof(GSPopupEquip)),
         (GSPopup.Type.Chests, typeof(GSPopupChests)), (GSPopup.Type.LevelCompleted, typeof(GSPopupLevelCompleted)),
         (GSPopup.Type.LevelUp, typeof(GSPopupLevelUp)), (GSPopup.Type.SpecialOffers, typeof(GSPopupSpecialOffers)),
@@ -72,9 +72,10 @@ public static partial class Scenes
 
         var wiring = new SceneWiring();
         menu.menuPanels = new GSMenuPanel[(int)PanelType.END];
+        // Panels start hidden but the comic's, so that its Comic wakes on every launch (seen flag, menu sounds).
         for (int i = 0; i < menu.menuPanels.Length; i++)
         {
-            var panel = menu.menuPanels[i] = Add<GSMenuPanel>(((PanelType)i).ToString(), canvas, false);
+            var panel = menu.menuPanels[i] = Add<GSMenuPanel>(((PanelType)i).ToString(), canvas, i == (int)PanelType.Comic);
             if (panelScripts[i] != null) panel.gameObject.AddComponent(panelScripts[i]);
         }
         var main = menu.GetPanel(PanelType.Main);

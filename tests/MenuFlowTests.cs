@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -18,8 +16,9 @@ public class MenuFlowTests : TestBase
 
 	public override void Dispose()
 	{
-		var state = typeof(TutorialManager).GetField("_currentState", BindingFlags.Static | BindingFlags.NonPublic);
-		state.SetValue(null, TutorialState.Uninitialized);
+		// TutorialManager's state is once per process: back to not loaded.
+		foreach (var (name, value) in new (string, object)[] { ("_currentState", TutorialState.Uninitialized), ("dataLoaded", false), ("tutorialPrefabs", null) })
+			typeof(TutorialManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
 		base.Dispose();
 	}
 
@@ -209,5 +208,165 @@ public class MenuFlowTests : TestBase
 
 		Assert.Equal("Loader", SceneManager.GetActiveScene().name);
 		Assert.Equal(0, DWEnergyManager.energy);
+	}
+
+	// ---- rate prompt ----
+
+	[Fact]
+	public void AfterFiveRunsTheMenuAsksForARatingAndTheBackKeyAnswersLater()
+	{
+		for (int i = 0; i < 5; i++) DWRaterManager.OnRun();
+		OpenMenu();
+		var prompt = Popups.GetPopupByType(GSPopup.Type.RateUs);
+		Assert.True(prompt.activeSelf);
+
+		Escape();
+		Assert.False(prompt.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("raterState"));
+	}
+
+	[Fact]
+	public void TheRatingPromptWaitsForFiveRunsAndComesOncePerSession()
+	{
+		for (int i = 0; i < 4; i++) DWRaterManager.OnRun();
+		OpenMenu();
+		Assert.False(Popups.GetPopupByType(GSPopup.Type.RateUs).activeSelf);
+
+		DWRaterManager.OnRun();
+		Open("Menu");
+		var prompt = Popups.GetPopupByType(GSPopup.Type.RateUs);
+		prompt.SendMessage("RateClick");
+		Assert.False(prompt.activeSelf);
+		Assert.Equal(3, PlayerPrefs.GetInt("raterState"));
+
+		Open("Menu");
+		Assert.False(Popups.GetPopupByType(GSPopup.Type.RateUs).activeSelf);
+	}
+
+	[Fact]
+	public void APlayerWhoAnsweredNeverIsNotAskedAgain()
+	{
+		PlayerPrefs.SetInt("raterState", 2);
+		for (int i = 0; i < 5; i++) DWRaterManager.OnRun();
+		OpenMenu();
+		Assert.False(Popups.GetPopupByType(GSPopup.Type.RateUs).activeSelf);
+	}
+
+	// ---- comic and tutorial ----
+
+	/// <summary>The start's Menu scene with comic pages, as the scene file gives them.</summary>
+	static Sprite[] MenuWithComicPages()
+	{
+		var pages = new[] { new Sprite(), new Sprite() };
+		var build = typeof(Scenes).GetMethod("BuildMenu", BindingFlags.NonPublic | BindingFlags.Static);
+		Engine.RegisterScene("Menu", 1, () => { build.Invoke(null, null); ((Comic)Resources.FindObjectsOfTypeAll(typeof(Comic))[0]).pageTextures = pages; });
+		return pages;
+	}
+
+	[Fact]
+	public void TheFirstLaunchShowsTheComicPageByPageThenMainAndTheTutorial()
+	{
+		var pages = MenuWithComicPages();
+		Open("Menu");
+		var comic = Comic.instance;
+		Assert.Equal(P.Comic, Menu.GetActivePanel());
+		Assert.Same(pages[0], comic.comicStrip.sprite);
+		Assert.False(GSTutorialController.instance.IsTutorialActive());
+
+		Engine.Run(6 * 60);
+		Assert.Same(pages[1], comic.comicStrip.sprite);
+		Engine.Run(6 * 60);
+		Assert.Equal(P.Main, Menu.GetActivePanel());
+		Assert.Equal(0, PlayerPrefs.GetInt("comicSeen", 1));
+		Assert.True(GSTutorialController.instance.IsTutorialActive());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheBackKeySkipsTheComic()
+	{
+		MenuWithComicPages();
+		Open("Menu");
+		Escape();
+		Assert.Equal(P.Main, Menu.GetActivePanel());
+		Assert.True(Comic.seen);
+		Assert.Equal(0, PlayerPrefs.GetInt("comicSeen", 1));
+	}
+
+	[Fact]
+	public void ALaterLaunchPlaysTheTutorialAtOnce()
+	{
+		OpenMenu(tutorialDone: false);
+		Assert.Equal(P.Main, Menu.GetActivePanel());
+		Assert.Equal(Step.ClickStart, GSTutorialController.instance.GetCurrentStep());
+		Assert.True(GSTutorialController.instance.IsTutorialActive());
+	}
+
+	[Fact]
+	public void TheMenuWalkthroughAfterTheTutorialRunHoldsTheBackKey()
+	{
+		OpenMenu();
+		bool? answer = null;
+		Popups.ShowYesNoPopup(a => answer = a, "", "Quit?", "YES", "NO");
+		TutorialManager.StartTutorialRun();
+		TutorialManager.SetInGameCompleted();
+		Escape();
+		Assert.Null(answer);
+
+		TutorialManager.SetCompleted();
+		Escape();
+		Assert.False(answer);
+	}
+
+	// ---- settings ----
+
+	[Fact]
+	public void TheSettingsPaneMutesMusicCyclesQualityAndLogsIntoFacebook()
+	{
+		OpenMenu();
+		DWSettingsPane pane = null;
+		DWVolumeSlider music = null;
+		Engine.Build(() =>
+		{
+			pane = new GameObject("Settings").AddComponent<DWSettingsPane>();
+			music = new GameObject("MusicSlider", typeof(BoxCollider)).AddComponent<DWVolumeSlider>();
+			(music.isMusic, music.optionsPane) = (true, pane);
+		});
+		Engine.Step();
+		float volume = Options.MusicVolume;
+		music.OnTouchDown();
+		music.OnTouchUp();
+		Assert.Equal(0f, Options.MusicVolume);
+		Assert.True(pane.imageMusicOff.gameObject.activeSelf);
+		music.OnTouchDown();
+		music.OnTouchUp();
+		Assert.Equal(volume, Options.MusicVolume);
+
+		pane.QualityClick();
+		Assert.Equal(Lang.instance.graphicsLow, pane.textGraphics.text);
+		Assert.Equal((QualityManager.Level.Low, 0), (QualityManager.currentLevel, QualitySettings.GetQualityLevel()));
+
+		pane.FacebookLogInOutClick();
+		Engine.Run(3);
+		Assert.Equal(Lang.instance.on, pane.textFacebook.text);
+		pane.FacebookLogInOutClick();
+		Engine.Run(3);
+		Assert.Equal(Lang.instance.off, pane.textFacebook.text);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void GyroSteeringIsSavedButKeptOnlyOnADeviceWithMotionSensors()
+	{
+		int changes = 0;
+		EventExtensions.EventDelegate changed = () => changes++;
+		Options.SteeringMethodChangedEvent += changed;
+		Options.SteeringWithGyro = true;
+		Options.SteeringWithGyro = true;
+		Options.SteeringMethodChangedEvent -= changed;
+		Assert.Equal((1, 1), (changes, PlayerPrefs.GetInt("SteeringMethod")));
+
+		Options.Load();
+		Assert.False(Options.SteeringWithGyro);
 	}
 }

@@ -16,9 +16,10 @@ public abstract class TestBase : IDisposable
         Engine.Reset();
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
-        foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC") })
+        foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC"),
+            (typeof(EscapeListener), "created"), (typeof(EscapeListener), "EscapeEvent"), (typeof(Comic), "_comicSeen"), (typeof(DWRaterManager), "initialized"), (typeof(DWRaterManager), "tried"), (typeof(DWRaterManager), "playCountThisSession") })
         {
-            var field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
+            var field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
         }
         Scenes.Register();
