@@ -101,12 +101,16 @@ public static partial class Scenes
         achievements.scrollboxContent = new GameObject("Content").transform;
 
         var map = menu.GetPanel(PanelType.Map).GetComponent<GSPanelMap>();
-        map.imagesMapSegments = Many<Image>(1, "MapSegment", map);
+        map.contentTransform = Add<RectTransform>("Content", map);
+        map.currentStageMarker = Add<Image>("CurrentStage", map).transform;
+        map.imagesMapSegments = Many<Image>(1, "MapSegment", map.contentTransform);
         map.imagesMapFog = Many<Image>(1, "MapFog", map);
         map.chapterTiles = DWChapters.GetAllChapters().Where(c => c.ID < 11000).Select(c =>
         {
             var tile = Add<GSMapChapterTile>("Stage" + c.ID, map.imagesMapSegments[0]);
             tile.chapterId = c.ID;
+            tile.imageLocked = Add<Image>("Locked", tile);
+            ButtonOn(tile, "Button", tile.OnClick);
             tile.imageStar = Many<Image>(3, "Star", tile);
             tile.imageStarFaded = Many<Image>(3, "StarFaded", tile);
             return tile;
