@@ -3,7 +3,7 @@ using Task = DWChapter.Task;
 
 /// <summary>
 /// The stage table and the player's progress on it. Story stages open in order, each once the one
-/// before it is completed, or bought open for unlockPrice skulls; ids above 11000 are special
+/// before it is completed, or bought open for unlockPrice skulls; ids 11001-11999 are special
 /// stages beside the story; 61441 is the tutorial run.
 /// </summary>
 public static class DWChapters
