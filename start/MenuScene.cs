@@ -106,8 +106,6 @@ public static partial class Scenes
         map.currentStageMarker = Add<Image>("CurrentStage", map).transform;
         map.imagesMapSegments = Many<Image>(1, "MapSegment", map.contentTransform);
         map.imagesMapFog = Many<Image>(1, "MapFog", map);
-        map.contentTransform = Add<RectTransform>("Content", map);
-        map.currentStageMarker = Add<RectTransform>("CurrentStageMarker", map);
         map.chapterTiles = DWChapters.GetAllChapters().Where(c => c.ID < 11000).Select(c =>
         {
             var tile = Add<GSMapChapterTile>("Stage" + c.ID, map.imagesMapSegments[0]);

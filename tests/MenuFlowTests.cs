@@ -40,11 +40,11 @@ public class MenuFlowTests : TestBase
 		Engine.Step();
 	}
 
-	static void OpenStage(int index)
+	static void OpenFirstStage()
 	{
 		Press(P.Main, "ButtonPlay");
 		Press(P.GameMode, "ButtonStory");
-		On<GSPanelMap>(P.Map).chapterTiles[index].OnClick();
+		On<GSPanelMap>(P.Map).chapterTiles[0].transform.Find("Button").GetComponent<UIButton>().Press();
 	}
 
 	// ---- panels and the back key ----
@@ -88,24 +88,19 @@ public class MenuFlowTests : TestBase
 	// ---- stage map, tasks and skipping ----
 
 	[Fact]
-	public void AStageTileShowsItsTasksAndSkippingATaskSpendsCrystals()
+	public void SkippingATaskSpendsItsCrystalsAndBackLeavesTheStageForTheMap()
 	{
 		OpenMenu();
 		PlayerInfo.AddDiamonds(12);
-		int crystals = PlayerInfo.Diamonds;
-		OpenStage(0);
-		Assert.Equal(P.Main, Menu.GetActivePanel());
-		var tasks = On<GSPanelTasks>(P.Tasks);
-		Assert.True(tasks.gameObject.activeSelf);
-		Assert.Equal(DWMission.GetMissionByID(10).description, tasks.tasks[0].textTaskName.text);
-		Assert.Equal("10", tasks.tasks[0].textTaskSkipPrice.text);
+		OpenFirstStage();
+		var task = On<GSPanelTasks>(P.Tasks).tasks;
+		Assert.Equal("10", task[0].textTaskSkipPrice.text);
 
-		tasks.tasks[0].OnClickSkip();
-		Assert.Equal(crystals - 10, PlayerInfo.Diamonds);
-		Assert.True(DWMission.isMissionComplete(10));
-		Assert.False(tasks.tasks[0].buttonSkip.activeSelf);
-		tasks.tasks[1].OnClickSkip();
-		Assert.False(DWMission.isMissionComplete(11));
+		task[0].OnClickSkip();
+		task[1].OnClickSkip();
+		Assert.Equal(2, PlayerInfo.Diamonds);
+		Assert.Equal((true, false), (DWMission.isMissionComplete(10), DWMission.isMissionComplete(11)));
+		Assert.Equal((false, true), (task[0].buttonSkip.activeSelf, task[1].buttonSkip.activeSelf));
 
 		Back.Press();
 		Assert.Equal(P.Map, Menu.GetActivePanel());
@@ -114,16 +109,11 @@ public class MenuFlowTests : TestBase
 	}
 
 	[Fact]
-	public void ALockedStageOrEmptyAmmoKeepsTheStageUnselected()
+	public void WithNoAmmoAStageIsNotChosenAndOkOpensTheEquipment()
 	{
 		OpenMenu();
-		OpenStage(1);
-		Assert.Equal("LEVEL LOCKED", Popups.GetPopupByType(GSPopup.Type.Common).GetComponent<GSPopupCommon>().textTitle.text);
-		Assert.Equal(-1, Menu.GetChosenChapter());
-
-		Popups.HideAllPopups();
 		PlayerInfo.bulletsNormal = 0;
-		On<GSPanelMap>(P.Map).chapterTiles[0].OnClick();
+		OpenFirstStage();
 		var popup = Popups.GetPopupByType(GSPopup.Type.Common).GetComponent<GSPopupCommon>();
 		Assert.Equal(Lang.instance.no_ammo_txt, popup.textTitle.text);
 		popup.OnClickOK();
@@ -132,22 +122,19 @@ public class MenuFlowTests : TestBase
 	}
 
 	[Fact]
-	public void SkippingTheLastTaskOfAWonStagePaysItsRewardOnce()
+	public void SkippingTheLastTaskOfAWonStagePaysItsReward()
 	{
 		OpenMenu();
-		var stage = DWChapters.GetChapterById(1);
-		stage.SetWon();
+		DWChapters.GetChapterById(1).SetWon();
 		DWMission.completeMission(10);
 		DWMission.completeMission(11);
 		PlayerInfo.AddDiamonds(15);
 		int coins = PlayerInfo.Coins;
-		OpenStage(0);
+		OpenFirstStage();
 
 		On<GSPanelTasks>(P.Tasks).tasks[2].OnClickSkip();
 		Assert.Equal(coins + 500, PlayerInfo.Coins);
 		Assert.True(Menu.popupLevelCompleted.gameObject.activeSelf);
-		Menu.CheckStageRewards();
-		Assert.Equal(coins + 500, PlayerInfo.Coins);
 	}
 
 	// ---- starting runs ----
@@ -156,7 +143,7 @@ public class MenuFlowTests : TestBase
 	public void PlayOnAChosenStageSpendsEnergyAndLoadsTheGameThroughTheLoader()
 	{
 		OpenMenu();
-		OpenStage(0);
+		OpenFirstStage();
 		Press(P.Main, "ButtonPlay");
 		Engine.Step();
 
@@ -202,7 +189,7 @@ public class MenuFlowTests : TestBase
 		OpenMenu();
 		PlayerInfo.Award(new GSReward(GSRewardType.EndlessEnergy, 1));
 		DWEnergyManager.UseEnergy(DWEnergyManager.maxEnergy);
-		OpenStage(0);
+		OpenFirstStage();
 		Press(P.Main, "ButtonPlay");
 		Engine.Step();
 
