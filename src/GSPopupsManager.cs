@@ -22,6 +22,7 @@ public class GSPopupsManager : MonoBehaviour
 	}
 
 	public void ShowPopup(GSPopup.Type type) {
+		AnalyticsManager.LogAnalyticsActionScreen(type);
 		ShowPopup(GetPopupByType(type));
 	}
 

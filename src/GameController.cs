@@ -1481,6 +1481,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	}
 	
 	public void PlayLevelUp() {
+		GSMenuManager.showLevelUpRewards = true;
 	}
 	
 	
