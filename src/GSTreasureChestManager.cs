@@ -15,7 +15,7 @@ public static class GSTreasureChestManager
 			{ new GSReward(GSRewardType.Rocket, 3), 10 },
 			{ new GSReward(GSRewardType.Wave, 3), 10 },
 			{ new GSReward(GSRewardType.Medpack, 2), 8 },
-			{ new GSReward(GSRewardType.Weapon, (int)WeaponType.Laser), 2 },
+			{ new GSReward(GSRewardType.Weapon, (int)WeaponType.DualLaser), 2 },
 		}) },
 		{ GSTreasureChestType.Rare, new RandomRoulette<GSReward>(new Dictionary<GSReward, int>() {
 			{ new GSReward(GSRewardType.Coins, 25000), 25 },

@@ -59,7 +59,7 @@ public static partial class Scenes
 
     static void BuildMenu()
     {
-        Add<DWIconManager>("Icons");
+        Add<DWIconManager>("Icons").weaponsGraphics = new Sprite[(int)WeaponType.END];
         Add<AudioSource>("GlobalAudio").gameObject.tag = "GlobalAudioSource";
         var canvas = Add<Canvas>("Canvas");
         var menu = Add<GSMenuManager>("MenuManager");
@@ -124,6 +124,8 @@ public static partial class Scenes
         menu.popupSpecialOffers = menu.popupsManager.GetComponentInChildren<GSPopupSpecialOffers>(true);
         var chests = menu.popupsManager.GetComponentInChildren<GSPopupChests>(true);
         chests.objectChestSmall = Add<Animator>("ChestSmall", chests).gameObject;
+        chests.objectChestMedium = Add<Animator>("ChestMedium", chests).gameObject;
+        chests.objectChestBig = Add<Animator>("ChestBig", chests).gameObject;
         menu.popupSpecialOffers.rewardIcons = Many<GSSpecialOfferRewardIcon>(3, "RewardIcon", menu.popupSpecialOffers);
 
         wiring.Add(menu);
