@@ -47,6 +47,24 @@ public class MenuTests : TestBase
 	}
 
 	[Fact]
+	public void AFreeRewardIsPaidOnceWhenClaimed()
+	{
+		Open("Menu");
+		Press(menu.GetPanel(PanelType.Main), "ButtonFreeGold");
+		var panel = menu.GetPanel(PanelType.FreeGold).GetComponent<GSPanelFreeGold>();
+		int crystals = PlayerInfo.Diamonds;
+
+		panel.OnClick_fbLike();
+		panel.OnClick_claimFbLike();
+		panel.OnClick_fbLike();
+		panel.OnClick_claimFbLike();
+
+		Assert.Equal(crystals + FreeItemsManager.likeOnFacebookReward.amountOrId, PlayerInfo.Diamonds);
+		Assert.False(panel.buttonClaimFbLike.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void FinishedTutorialDoesNotStartAgain()
 	{
 		Open("Menu");
