@@ -36,7 +36,7 @@ public static partial class Scenes
 
     static readonly (GSPopup.Type type, Type script)[] popupScripts =
     {
-        (GSPopup.Type.Common, typeof(GSPopupCommon)), (GSPopup.Type.YesNo, typeof(DWYesNoPopupView)),
+        (GSPopup.Type.Common, typeof(GSPopupCommon)), (GSPopup.Type.RateUs, typeof(DWRaterView)), (GSPopup.Type.YesNo, typeof(DWYesNoPopupView)),
         (GSPopup.Type.RunFinished, typeof(GSPopupCommon)), (GSPopup.Type.Equip, typeof(GSPopupEquip)),
         (GSPopup.Type.Chests, typeof(GSPopupChests)), (GSPopup.Type.LevelCompleted, typeof(GSPopupLevelCompleted)),
         (GSPopup.Type.LevelUp, typeof(GSPopupLevelUp)), (GSPopup.Type.SpecialOffers, typeof(GSPopupSpecialOffers)),
@@ -72,9 +72,10 @@ public static partial class Scenes
 
         var wiring = new SceneWiring();
         menu.menuPanels = new GSMenuPanel[(int)PanelType.END];
+        // Panels start hidden but the comic's, so that its Comic wakes on every launch (seen flag, menu sounds).
         for (int i = 0; i < menu.menuPanels.Length; i++)
         {
-            var panel = menu.menuPanels[i] = Add<GSMenuPanel>(((PanelType)i).ToString(), canvas, false);
+            var panel = menu.menuPanels[i] = Add<GSMenuPanel>(((PanelType)i).ToString(), canvas, i == (int)PanelType.Comic);
             if (panelScripts[i] != null) panel.gameObject.AddComponent(panelScripts[i]);
         }
         var main = menu.GetPanel(PanelType.Main);
@@ -101,12 +102,16 @@ public static partial class Scenes
         achievements.scrollboxContent = new GameObject("Content").transform;
 
         var map = menu.GetPanel(PanelType.Map).GetComponent<GSPanelMap>();
-        map.imagesMapSegments = Many<Image>(1, "MapSegment", map);
+        map.contentTransform = Add<RectTransform>("Content", map);
+        map.currentStageMarker = Add<Image>("CurrentStage", map).transform;
+        map.imagesMapSegments = Many<Image>(1, "MapSegment", map.contentTransform);
         map.imagesMapFog = Many<Image>(1, "MapFog", map);
         map.chapterTiles = DWChapters.GetAllChapters().Where(c => c.ID < 11000).Select(c =>
         {
             var tile = Add<GSMapChapterTile>("Stage" + c.ID, map.imagesMapSegments[0]);
             tile.chapterId = c.ID;
+            tile.imageLocked = Add<Image>("Locked", tile);
+            ButtonOn(tile, "Button", tile.OnClick);
             tile.imageStar = Many<Image>(3, "Star", tile);
             tile.imageStarFaded = Many<Image>(3, "StarFaded", tile);
             return tile;
@@ -132,7 +137,7 @@ public static partial class Scenes
         foreach (var c in menu.menuPanels.Select(p => p.GetComponents<MonoBehaviour>().Last())
             .Concat(menu.popupsManager.GetComponentsInChildren<MonoBehaviour>(true)).Concat(map.chapterTiles).Concat(tasks.tasks).Concat(menu.popupSpecialOffers.rewardIcons))
             wiring.Add(c);
-        ButtonOn(menu.panelCommonControls, "ButtonBack", menu.panelCommonControls.GoBack);
+        ButtonOn(menu.panelCommonControls, "ButtonBack", menu.panelCommonControls.GoBack).gameObject.AddComponent<HardwareBackButtonHandler>();
         menu.panelCommonControls.objectButtonBack = menu.panelCommonControls.transform.Find("ButtonBack").gameObject;
     }
 }
