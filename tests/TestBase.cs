@@ -18,7 +18,7 @@ public abstract class TestBase : IDisposable
         PlayerPrefs.DeleteAll();
         foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC"),
             (typeof(EscapeListener), "created"), (typeof(EscapeListener), "EscapeEvent"), (typeof(Comic), "_comicSeen"), (typeof(DWRaterManager), "initialized"), (typeof(DWRaterManager), "tried"), (typeof(DWRaterManager), "playCountThisSession"),
-            (typeof(Leaderboards), "isLogedIn"), (typeof(Leaderboards), "isInitialized") })
+            (typeof(Leaderboards), "isLogedIn"), (typeof(Leaderboards), "isInitialized"), (typeof(GSMenuManager), "panelAtLaunch") })
         {
             var field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
@@ -27,6 +27,7 @@ public abstract class TestBase : IDisposable
         foreach (var (name, value) in new (string, object)[] { ("canShowIngameAd", true), ("cooldownVideoAds", default(DateTime)), ("lastVideoSeenTime", default(DateTime)) })
             typeof(AdManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
         Facebook.Unity.FB.LogOut();
+        TryModeInfo.Deactivate();
         Scenes.Register();
     }
 
