@@ -303,6 +303,8 @@ namespace UnityEngine
                 copy.isAsset = false;
                 foreach (var x in Subtree(copy)) { x.isAsset = false; x.sceneHandle = currentScene.handle; }
                 foreach (var pair in map.ToList()) if (pair.Key is Component) Serialization.CopyFields(pair.Key, pair.Value, map);
+                // As a prefab's data is whole before any of its clones wakes, fill every copy before the first Awake.
+                foreach (var m in map.Values.OfType<MonoBehaviour>()) Serialization.Fill(m);
                 if (parent != null) copy.transform.SetParent(parent, worldStays);
                 if (at is (Vector3 p, Quaternion r)) { copy.transform.position = p; copy.transform.rotation = r; }
             }
