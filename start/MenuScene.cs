@@ -59,7 +59,9 @@ public static partial class Scenes
 
     static void BuildMenu()
     {
-        Add<DWIconManager>("Icons");
+        var icons = Add<DWIconManager>("Icons");
+        Sprite[] Sprites(Type e) => Enum.GetNames(e).Select(n => new Sprite { name = n }).ToArray();
+        (icons.weaponsGraphics, icons.clothingsGraphics, icons.clothingPerksIcons) = (Sprites(typeof(WeaponType)), Sprites(typeof(ClothingType)), Sprites(typeof(ClothingPerks)));
         Add<AudioSource>("GlobalAudio").gameObject.tag = "GlobalAudioSource";
         var canvas = Add<Canvas>("Canvas");
         var menu = Add<GSMenuManager>("MenuManager");
@@ -89,12 +91,31 @@ public static partial class Scenes
 
         var shop = menu.GetPanel(PanelType.Shop).GetComponent<GSPanelShop>();
         int sections = (int)GSPanelShop.ShopMenuSection.END;
-        shop.shopSections = Enumerable.Range(0, sections).Select(i => new GameObject("Section" + i)).ToArray();
+        shop.shopSections = Enumerable.Range(0, sections).Select(i => { var s = new GameObject("Section" + i); s.transform.SetParent(shop.transform, false); return s; }).ToArray();
         shop.shopSectionsContent = shop.shopSections.Select(s => { var c = new GameObject("Content"); c.transform.SetParent(s.transform, false); return c; }).ToArray();
-        shop.buttonsSections = Many<Button>(sections, "ButtonSection", shop);
+        shop.buttonsSections = Enumerable.Range(0, sections).Select(i => ButtonOn(shop, "Button" + (GSPanelShop.ShopMenuSection)i, () => shop.SetActiveSection((GSPanelShop.ShopMenuSection)i))).ToArray();
         shop.sectionNames = Enum.GetNames(typeof(GSPanelShop.ShopMenuSection)).Take(sections).ToArray();
         shop.sectionAlerts = shop.shopSections.Select(s => new GameObject("Alert")).ToArray();
         shop.prefabShopItem = Engine.Asset("ShopItem", g => new SceneWiring().Add(g.AddComponent<GSShopItem>()));
+        var outfits = shop.shopSections[(int)GSPanelShop.ShopMenuSection.Customization].AddComponent<GSPanelShopCustomization>();
+        outfits.robotController = menu.robotModelController;
+        outfits.imagesPerkIcons = Many<Image>(Enum.GetValues(typeof(ClothingPerks)).Length, "Perk", outfits);
+        var inApps = new[] { "crystals", "coins" }.SelectMany(k => Enumerable.Range(1, 6).Select(i => "purchase." + k + i)).Concat(new[] { "purchase.noads", "purchase.energy" }).ToArray();
+        for (int i = 0; i < inApps.Length; i++)
+        {
+            var item = Add<GSInAppItem>(inApps[i], shop.shopSectionsContent[(int)GSPanelShop.ShopMenuSection.Premium].transform);
+            (item.id, item.infoIndex) = (inApps[i], i);
+            item.buttonBuy = ButtonOn(item, "ButtonBuy", item.OnClickBuy).gameObject;
+        }
+
+        var equipment = menu.GetPanel(PanelType.Equipment).GetComponent<GSPanelEquipment>();
+        var weapons = Many<GSEQWeaponView>(2, "WeaponSlot", equipment);
+        var supports = Many<GSEQSupportView>(2, "SupportSlot", equipment);
+        weapons[0].isPrimary = supports[0].isPrimary = true;
+        equipment.equipmentItemViews = new DWItemView[] { weapons[0], weapons[1], Add<GSEQAmmoView>("AmmoSlot", equipment), supports[0], supports[1] };
+
+        var freeGold = menu.GetPanel(PanelType.FreeGold).GetComponent<GSPanelFreeGold>();
+        freeGold.videoClaimed = Add<Image>("VideoClaimed", freeGold).gameObject;
 
         var achievements = menu.GetPanel(PanelType.Achievements).GetComponent<GSPanelAchievements>();
         achievements.prefabAchievementTile = Engine.Asset("AchievementTile", g => new SceneWiring().Add(g.AddComponent<GSAchievementTile>()));
@@ -123,7 +144,7 @@ public static partial class Scenes
         menu.popupLevelCompleted = menu.popupsManager.GetComponentInChildren<GSPopupLevelCompleted>(true);
         menu.popupSpecialOffers = menu.popupsManager.GetComponentInChildren<GSPopupSpecialOffers>(true);
         var chests = menu.popupsManager.GetComponentInChildren<GSPopupChests>(true);
-        chests.objectChestSmall = Add<Animator>("ChestSmall", chests).gameObject;
+        (chests.objectChestSmall, chests.objectChestMedium, chests.objectChestBig) = (Add<Animator>("ChestSmall", chests).gameObject, Add<Animator>("ChestMedium", chests).gameObject, Add<Animator>("ChestBig", chests).gameObject);
         menu.popupSpecialOffers.rewardIcons = Many<GSSpecialOfferRewardIcon>(3, "RewardIcon", menu.popupSpecialOffers);
 
         wiring.Add(menu);
