@@ -421,7 +421,8 @@ public class GSMenuManager : MonoBehaviour
 
 	public void TryShowingSpecialOffers()
 	{
-		// The offers popup appears at a count of exactly 3, and the count is reset to 0.
+		// Each call counts; the offers popup appears at a count of exactly 3, and the count is reset to 0.
+		PlayerInfo.IncrementSpecialCount();
 		if (PlayerInfo.GetSpecialCount() == 3)
 		{
 			this.popupsManager.ShowPopup(GSPopup.Type.SpecialOffers);
