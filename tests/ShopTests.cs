@@ -1,0 +1,375 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using PanelType = GSMenuManager.MenuPanelType;
+using Section = GSPanelShop.ShopMenuSection;
+
+public class ShopTests : TestBase
+{
+	static GSMenuManager Menu => GSMenuManager.instance;
+
+	public override void Dispose() { var e = Engine.Exceptions.ToList(); base.Dispose(); Assert.Empty(e); }
+
+	/// <summary>The Menu scene of the start, on its main panel, with the given panel opened by its button there.</summary>
+	static T OpenPanel<T>(string button, PanelType panel) where T : Component
+	{
+		PlayerPrefs.SetInt("comicSeen", 0);
+		Open("Menu");
+		Press(Menu.GetPanel(PanelType.Main), button);
+		Engine.Run(2);
+		Assert.Equal(panel, Menu.GetActivePanel());
+		return Menu.GetPanel(panel).GetComponent<T>();
+	}
+
+	static void Press(Component parent, string button) => parent.transform.Find(button).GetComponent<Button>().Press();
+
+	static GSShopItem[] Items(GSPanelShop shop, Section section) => shop.shopSectionsContent[(int)section].GetComponentsInChildren<GSShopItem>();
+
+	[Fact]
+	public void AWeaponUpgradeBoughtInTheShopRunsOnATimerThatSkullsSkip()
+	{
+		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
+		var item = Items(shop, Section.Weapons)[(int)WeaponType.RadiatorBlaster];
+		PlayerInfo.AddCoins(1400);
+		PlayerInfo.AddDiamonds(15);
+
+		item.OnClickBuy();
+		Engine.Run(2);
+		Assert.Equal((0, 1), (PlayerInfo.Coins, PlayerInfo.GetWeaponLevel(WeaponType.RadiatorBlaster)));
+		Assert.True(item.containerUpgradeDialog.activeSelf);
+		Assert.Equal("10", item.textItemUpgradeSkipWaitText.text);
+
+		item.OnClickSkipUpgrade();
+		Assert.Equal((2, 5), (PlayerInfo.GetWeaponLevel(WeaponType.RadiatorBlaster), PlayerInfo.Diamonds));
+		Assert.False(item.containerUpgradeDialog.activeSelf);
+	}
+
+	[Fact]
+	public void TheLevelLockStopsCoinPurchasesButNotSkullPurchases()
+	{
+		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
+		Press(shop, "ButtonSupport");
+		var molotov = Items(shop, Section.Support)[(int)SupportType.Molotov];
+		PlayerInfo.AddCoins(500);
+		PlayerInfo.AddDiamonds(10);
+
+		molotov.OnClickBuy();
+		Assert.Equal((500, 0), (PlayerInfo.Coins, PlayerInfo.molotovAmount));
+		molotov.OnClickBuyPremium();
+		Assert.Equal((0, 1), (PlayerInfo.Diamonds, PlayerInfo.molotovAmount));
+		Assert.Equal("OWNED: 1", molotov.textItemAmount.text);
+	}
+
+	[Fact]
+	public void AmmoWithoutEnoughCoinsOpensTheNoMoneyPopupInstead()
+	{
+		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
+		Press(shop, "ButtonAmmo");
+		var basic = Items(shop, Section.Ammo)[(int)BulletType.Basic];
+		PlayerInfo.AddCoins(50);
+
+		basic.OnClickBuy();
+		Assert.Equal(200, PlayerInfo.bulletsNormal);
+		Assert.False(Menu.popupsManager.IsAnyPopupVisible());
+		basic.OnClickBuy();
+		Assert.Equal(200, PlayerInfo.bulletsNormal);
+		Assert.True(Menu.popupsManager.GetPopupByType(GSPopup.Type.NoMoney).activeSelf);
+	}
+
+	[Fact]
+	public void APowerupUpgradeEndsInTheShopWhenItsTimeIsUpAndIsSaved()
+	{
+		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
+		PlayerInfo.AddLevels(9);
+		PlayerInfo.AddCoins(200000);
+		Press(shop, "ButtonPowerups");
+		var wealth = Items(shop, Section.Powerups)[(int)PowerupType.Wealth];
+
+		wealth.OnClickBuy();
+		wealth.OnClickBuy();
+		Engine.Run(2);
+		Assert.Equal(1, PlayerInfo.GetPowerupLevel(PowerupType.Wealth));
+		Assert.True(wealth.containerUpgradeDialog.activeSelf);
+
+		PlayerInfo.GetPendingPowerupUpgrades()[(int)PowerupType.Wealth] = DateTime.UtcNow;
+		Engine.Run(130);
+		Assert.False(wealth.containerUpgradeDialog.activeSelf);
+		PlayerInfo.Load();
+		Assert.Equal(2, PlayerInfo.GetPowerupLevel(PowerupType.Wealth));
+	}
+
+	static GSPanelShopCustomization OpenOutfits()
+	{
+		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
+		Press(shop, "ButtonCustomization");
+		return shop.shopSections[(int)Section.Customization].GetComponent<GSPanelShopCustomization>();
+	}
+
+	static Material Worn => Menu.robotModelController.robotBody.GetComponent<Renderer>().material;
+	static Material Skin(int i) => Menu.robotModelController.roboskinMaterials[i];
+
+	[Fact]
+	public void AnOutfitBoughtWithSkullsIsKeptAndWornOnceEquipped()
+	{
+		var outfits = OpenOutfits();
+		PlayerInfo.AddDiamonds(500);
+		outfits.OnClickRight();
+		Assert.Equal(("Savage Scouter", "500"), (outfits.textSetName.text, outfits.textSetPrice.text));
+
+		outfits.OnClickBuy();
+		Assert.Equal(0, PlayerInfo.Diamonds);
+		Assert.False(outfits.buttonBuy.gameObject.activeSelf);
+		outfits.OnClickEquip();
+		Assert.False(outfits.buttonEquip.gameObject.activeSelf);
+
+		PlayerInfo.Load();
+		DWEquipmentManager.Load();
+		Assert.True(GSClothing.IsOwned(ClothingType.SavageScouter));
+		Assert.Equal(ClothingType.SavageScouter, DWEquipmentManager.equippedClothing);
+	}
+
+	[Fact]
+	public void OutfitsBrowseRoundAndOneTriedOnWithoutSkullsComesOffWhenTheShopCloses()
+	{
+		var outfits = OpenOutfits();
+		outfits.OnClickLeft();
+		Assert.Equal("Sampo General", outfits.textSetName.text);
+		Assert.Same(Skin(6), Worn);
+		Assert.Equal(GSClothing.GetPerksList(ClothingType.SampoGeneral).Count, outfits.imagesPerkIcons.Count(i => i.gameObject.activeSelf));
+
+		outfits.OnClickBuy();
+		Assert.False(GSClothing.IsOwned(ClothingType.SampoGeneral));
+		Assert.True(outfits.buttonBuy.gameObject.activeSelf);
+		Press(Menu.panelCommonControls, "ButtonBack");
+		Assert.Same(Skin(12), Worn);
+	}
+
+	static GSPopupEquip EquipPopup => Menu.popupsManager.GetPopupByType(GSPopup.Type.Equip).GetComponent<GSPopupEquip>();
+
+	[Fact]
+	public void SkullsUnlockTheSecondSupportSlotAndTheEquipPopupFillsIt()
+	{
+		var equipment = OpenPanel<GSPanelEquipment>("ButtonEquipment", PanelType.Equipment);
+		var slot = (GSEQSupportView)equipment.equipmentItemViews[4];
+		Assert.True(slot.lockIcon.activeSelf);
+		PlayerInfo.AddDiamonds(500);
+		PlayerInfo.grenadeAmount = 2;
+
+		equipment.UnlockSecondSupportSlot();
+		Assert.False(slot.lockIcon.activeSelf);
+		slot.EquipClick();
+		Assert.True(EquipPopup.gameObject.activeSelf);
+		Assert.Equal("Grenade", EquipPopup.shopItem.textItemName.text);
+		EquipPopup.shopItem.OnClickEquip();
+
+		Assert.Equal(0, PlayerInfo.Diamonds);
+		Assert.Equal(SupportType.Grenade, DWEquipmentManager.secondSupportSlot);
+		Assert.Equal(("Grenade", "2"), (slot.itemName.text, slot.amount.text));
+	}
+
+	[Fact]
+	public void ARewardedVideoOpensTheSecondSupportSlotForADay()
+	{
+		var equipment = OpenPanel<GSPanelEquipment>("ButtonEquipment", PanelType.Equipment);
+		var slot = (GSEQSupportView)equipment.equipmentItemViews[4];
+		Assert.True(slot.unlockDaily.activeSelf);
+
+		equipment.SendMessage("DailyUnlock2ndSupportClick");
+		Engine.Run(60);
+		Assert.InRange(DWEquipmentManager.secondSupportSlotTimeLeft().TotalHours, 23.9, 24);
+		Assert.False(slot.lockIcon.activeSelf);
+		Assert.False(DWEquipmentManager.isSecondSupportSlotEnabled());
+	}
+
+	[Fact]
+	public void WithoutSkullsTheSlotStaysLocked()
+	{
+		var equipment = OpenPanel<GSPanelEquipment>("ButtonEquipment", PanelType.Equipment);
+		equipment.UnlockSecondSupportSlot();
+		Assert.True(((GSEQSupportView)equipment.equipmentItemViews[4]).lockIcon.activeSelf);
+		Assert.True(Menu.popupsManager.GetPopupByType(GSPopup.Type.NoMoney).activeSelf);
+	}
+
+	[Fact]
+	public void ThePrimaryWeaponCannotBeTakenOffButTheSecondCan()
+	{
+		OpenPanel<GSPanelEquipment>("ButtonEquipment", PanelType.Equipment);
+		Menu.popupsManager.ShowPopupEquip(0);
+		EquipPopup.shopItem.OnClickEquip();
+		Assert.Equal(Lang.instance.primaryWepCantBeNone, Menu.popupsManager.GetPopupByType(GSPopup.Type.Common).GetComponent<GSPopupCommon>().textTitle.text);
+		Assert.Equal(WeaponType.RadiatorBlaster, DWEquipmentManager.firstWeaponSlot);
+
+		Menu.popupsManager.ShowPopupEquip(1);
+		EquipPopup.onClickRight();
+		Assert.Equal("Laser", EquipPopup.shopItem.textItemName.text);
+		EquipPopup.shopItem.OnClickEquip();
+		Assert.Equal(WeaponType.None, DWEquipmentManager.secondWeaponSlot);
+	}
+
+	static GSPopupChests ChestPopup => Menu.popupsManager.GetPopupByType(GSPopup.Type.Chests).GetComponent<GSPopupChests>();
+
+	[Fact]
+	public void AChestWithoutEnoughCrystalsIsNotBought()
+	{
+		var chests = OpenPanel<GSPanelChests>("ButtonChests", PanelType.Chests);
+		PlayerInfo.AddDiamonds(999);
+		chests.OnClickBuy((int)GSTreasureChestType.Rare);
+		Assert.Equal("RARE", ChestPopup.textPackName.text);
+
+		ChestPopup.OnClickOK();
+		Assert.Equal(999, PlayerInfo.Diamonds);
+		Assert.True(ChestPopup.containerChestDescription.activeSelf);
+		Assert.True(Menu.popupsManager.GetPopupByType(GSPopup.Type.NoMoney).activeSelf);
+	}
+
+	[Fact]
+	public void AnOutfitDrawnFromAUniqueChestIsNamedAndOwned()
+	{
+		var chests = OpenPanel<GSPanelChests>("ButtonChests", PanelType.Chests);
+		int outfit = -1;
+		for (int i = 0; i < 100 && outfit < 0; i++)
+		{
+			PlayerInfo.AddDiamonds(DWShopInfo.treasureChestPriceCrystals[GSTreasureChestType.Unique]);
+			chests.OnClickBuy((int)GSTreasureChestType.Unique);
+			ChestPopup.OnClickOK();
+			Assert.Equal(0, PlayerInfo.Diamonds % 5000);
+			outfit = Array.IndexOf(Lang.instance.clothingNames, ChestPopup.textRewardCount.text);
+		}
+		Assert.True(GSClothing.IsOwned((ClothingType)outfit));
+		Assert.Same(ChestPopup.spriteIconClothing, ChestPopup.imageRewardIcon.overrideSprite);
+	}
+
+	[Fact]
+	public void AWatchedVideoMakesTenCrystalsClaimable()
+	{
+		var free = OpenPanel<GSPanelFreeGold>("ButtonFreeGold", PanelType.FreeGold);
+		Assert.False(free.buttonClaimWatchVideo.activeSelf);
+		free.OnClick_watchVideo();
+		Engine.Run(5);
+		Assert.True(free.buttonClaimWatchVideo.activeSelf);
+
+		free.OnClick_claimWatchedVideo();
+		Engine.Run(120);
+		Assert.Equal(10, PlayerInfo.Diamonds);
+		Assert.False(free.buttonClaimWatchVideo.activeSelf);
+	}
+
+	[Fact]
+	public void FacebookConnectPaysOnceAndAnInviteNobodyTakesPaysNothing()
+	{
+		var free = OpenPanel<GSPanelFreeGold>("ButtonFreeGold", PanelType.FreeGold);
+		FacebookController.LogOut();
+		free.OnClick_fbConnect();
+		Engine.Run(2);
+		free.OnClick_claimFbConnect();
+		Assert.Equal((50, "Claimed"), (PlayerInfo.Diamonds, free.textFbConnectReward.text));
+
+		FacebookController.LogOut();
+		free.OnClick_fbConnect();
+		free.OnClick_fbInvite();
+		Engine.Run(2);
+		Assert.False(free.buttonClaimFbConnect.activeSelf);
+		Assert.False(free.buttonClaimFbInvite.activeSelf);
+		free.OnClick_claimFbConnect();
+		Assert.Equal(50, PlayerInfo.Diamonds);
+	}
+
+	static GSInAppItem InApp(string id) => Menu.GetPanel(PanelType.Shop).GetComponentsInChildren<GSInAppItem>().Single(i => i.id == id);
+
+	[Fact]
+	public void RealMoneyItemsShowTheirPriceButBuyingOrRestoringUnpaidGivesNothing()
+	{
+		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
+		Press(shop, "ButtonPremium");
+		Engine.Run(1);
+		var crystals = InApp("purchase.crystals1");
+		Assert.Equal(("Handful of Skulls", "10000", "$0.99"), (crystals.itemName.text, crystals.amount.text, crystals.price.text));
+
+		Press(crystals, "ButtonBuy");
+		DWPurchaseManager.RestorePurchases();
+		Engine.Run(2);
+		Assert.Equal((0, 0), (PlayerInfo.Diamonds, PlayerInfo.Coins));
+	}
+
+	[Fact]
+	public void ALastingItemTheStoreAccountOwnsIsGivenAgainWithoutPayment()
+	{
+		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
+		Press(shop, "ButtonPremium");
+		Engine.Run(1);
+		Unibiller.TestMarkPurchased("purchase.noads");
+		Press(InApp("purchase.noads"), "ButtonBuy");
+		Assert.False(AdManager.AdsEnabled);
+		Assert.Equal(1, PlayerPrefs.GetInt("purchase.noads.purchased"));
+	}
+
+	[Fact]
+	public void OfflineTheRealMoneyItemsOfferNoBuyButton()
+	{
+		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
+		Application.internetReachability = NetworkReachability.NotReachable;
+		try
+		{
+			Press(shop, "ButtonPremium");
+			Engine.Run(1);
+		}
+		finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+		Assert.False(InApp("purchase.coins1").buttonBuy.activeSelf);
+		Assert.Equal(Lang.instance.noConnection, InApp("purchase.coins1").noConnection.text);
+	}
+
+	[Fact]
+	public void EveryThirdVisitToTheGameModesOffersABundleThatStaysUnpaid()
+	{
+		OpenPanel<GSPanelMain>("ButtonPlay", PanelType.GameMode);
+		var popup = Menu.popupSpecialOffers;
+		for (int visit = 2; visit <= 3; visit++)
+		{
+			Assert.False(popup.gameObject.activeSelf);
+			Press(Menu.panelCommonControls, "ButtonBack");
+			Press(Menu.GetPanel(PanelType.Main), "ButtonPlay");
+		}
+		Assert.True(popup.gameObject.activeSelf);
+		Assert.Equal("$0.99", popup.textPrice.text);
+		Assert.Contains(popup.rewardIcons[0].textName.text, Lang.instance.rewardNames);
+
+		popup.OnClickBuy();
+		Assert.Equal((0, 0), (PlayerInfo.Diamonds, PlayerInfo.Coins));
+		Assert.True(AdManager.AdsEnabled);
+		Assert.Equal(0, PlayerInfo.GetSpecialCount());
+	}
+
+	[Fact]
+	public void TheDailyRewardDueTodayIsShownAndClaimedOnce()
+	{
+		Global.Init();
+		DWDailyItemView view = null;
+		Engine.Build(() => view = new GameObject("DailyReward").AddComponent<DWDailyItemView>());
+		DailyRewardManager.Load();
+		Assert.Equal(0, DailyRewardManager.GetRewardTier());
+		// A day later, the second day of the series.
+		DailyRewardManager.nextRewardTime = DateTime.UtcNow;
+		DailyRewardManager.lastRewardTier = 1;
+		DailyRewardManager.Save();
+
+		DailyRewardManager.Load();
+		view.Init();
+		DailyRewardManager.ClaimReward();
+		Assert.Equal(("2", "2000 BulletsPiercing"), (view.day.text, view.reward.text));
+		Assert.Equal(2000, PlayerInfo.bulletsPiercing);
+		DailyRewardManager.Load();
+		Assert.Equal(0, DailyRewardManager.GetRewardTier());
+	}
+
+	[Theory]
+	[InlineData(-1, 3, 1)]
+	[InlineData(0, 5, 5)]
+	public void AMissedDayRestartsTheDailySeriesAndItsLastDayRepeats(int dueDay, int lastTier, int tier)
+	{
+		DailyRewardManager.nextRewardTime = DateTime.UtcNow.AddDays(dueDay);
+		DailyRewardManager.lastRewardTier = lastTier;
+		Assert.Equal(tier, DailyRewardManager.GetRewardTier());
+	}
+}
