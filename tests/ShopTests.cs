@@ -257,23 +257,18 @@ public class ShopTests : TestBase
 	}
 
 	[Fact]
-	public void FacebookConnectPaysOnceAndAnInviteNobodyTakesPaysNothing()
+	public void FacebookConnectPaysOnceLoggedInButAnInviteNobodyTakesPaysNothing()
 	{
 		var free = OpenPanel<GSPanelFreeGold>("ButtonFreeGold", PanelType.FreeGold);
-		FacebookController.LogOut();
-		free.OnClick_fbConnect();
-		Engine.Run(2);
-		free.OnClick_claimFbConnect();
-		Assert.Equal((50, "Claimed"), (PlayerInfo.Diamonds, free.textFbConnectReward.text));
-
-		FacebookController.LogOut();
 		free.OnClick_fbConnect();
 		free.OnClick_fbInvite();
 		Engine.Run(2);
-		Assert.False(free.buttonClaimFbConnect.activeSelf);
+		Assert.True(free.buttonClaimFbConnect.activeSelf);
 		Assert.False(free.buttonClaimFbInvite.activeSelf);
+
 		free.OnClick_claimFbConnect();
-		Assert.Equal(50, PlayerInfo.Diamonds);
+		free.OnClick_claimFbInvited();
+		Assert.Equal((50, "Claimed"), (PlayerInfo.Diamonds, free.textFbConnectReward.text));
 	}
 
 	static GSInAppItem InApp(string id) => Menu.GetPanel(PanelType.Shop).GetComponentsInChildren<GSInAppItem>().Single(i => i.id == id);

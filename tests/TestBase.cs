@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test is a new start of the app: empty PlayerPrefs, a fresh scene, and the set-up that the
+/// Each test is a new start of the app: empty PlayerPrefs, no Facebook session, a fresh scene, and the set-up that the
 /// game does once per process ready to run again.
 /// </summary>
 public abstract class TestBase : IDisposable
@@ -16,9 +16,11 @@ public abstract class TestBase : IDisposable
         Engine.Reset();
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
-        foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC"), (typeof(AdManager), "cooldownVideoAds") })
+        Facebook.Unity.FB.LogOut();
+        foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC"),
+            (typeof(EscapeListener), "created"), (typeof(EscapeListener), "EscapeEvent"), (typeof(Comic), "_comicSeen"), (typeof(DWRaterManager), "initialized"), (typeof(DWRaterManager), "tried"), (typeof(DWRaterManager), "playCountThisSession"), (typeof(AdManager), "cooldownVideoAds") })
         {
-            var field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
+            var field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
         }
         Scenes.Register();
