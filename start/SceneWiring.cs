@@ -46,5 +46,12 @@ public class SceneWiring
         return c;
     }
 
+    /// <summary>Makes each the scene's object of its type first, then fills their unset references.</summary>
+    public void Add(params Component[] cs)
+    {
+        foreach (var c in cs) byType[c.GetType()] = c;
+        foreach (var c in cs) Add<Component>(c);
+    }
+
     public T Get<T>() where T : Component => byType.TryGetValue(typeof(T), out var c) ? (T)c : null;
 }
