@@ -1,0 +1,198 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>
+/// A survival run in the Game scene as the start builds it, reached through the Loader as the menu
+/// does, with the tutorial already done.
+/// </summary>
+public class RunTests : TestBase
+{
+	GameController game;
+	Town town;
+
+	public RunTests()
+	{
+		foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized") })
+			type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		PlayerPrefs.SetInt("tutorialStep", (int)GSTutorialController.TutorialStep.END);
+		Global.Init();
+		DWChapters.Load();
+		DWChapters.selectedChapter = null;
+	}
+
+	void StartRun()
+	{
+		Scenes.Register();
+		DWGameLoader.levelToLoad = "Game";
+		Engine.OpenScene("Loader");
+		RunUntil(() => GameController.instance && GameController.instance.IsPlaying());
+		game = GameController.instance;
+		town = game.town;
+	}
+
+	static void RunUntil(Func<bool> done, int frames = 3600)
+	{
+		for (int i = 0; !done(); i++)
+		{
+			Assert.True(i < frames, "not reached in " + frames + " frames");
+			Engine.Step();
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+	static PointerEventData Pointer(float x, float y) => new PointerEventData(null) { position = new Vector2(x, y) };
+
+	static ButtonPress FireButton => Field<ButtonPress>(PlayerControl.instance, "primaryWepon");
+
+	static ZombieAI[] Zombies => ZombieSpawner.ZombiList.OfType<ZombieAI>().Where(z => !z.isDead).ToArray();
+
+	Vector3 Robot => PlayerControl.instance.player.position;
+
+	[Fact]
+	public void ARunBuildsItsFirstStreetAndMovesTheTownUnderTheRobot()
+	{
+		StartRun();
+		var pieces = town.roadsAnchor.GetComponentsInChildren<RoadSegment>();
+		Assert.Equal(2, pieces.Length);
+		Assert.IsType<TurnRoadSegment>(pieces[1]);
+		Assert.Equal(pieces[0].GetNextSegmentAnchor().position, pieces[1].transform.position);
+		var robot = Robot;
+
+		Engine.Run(120);
+
+		Assert.True(town.town.localPosition.z < -8);
+		Assert.Equal(robot, Robot);
+		Assert.True(game.DistanceTravelled > 0);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ATurnAtAJunctionBuildsTheNextStreetFromTheExitTaken()
+	{
+		StartRun();
+		var junction = town.roadsAnchor.GetComponentInChildren<TurnRoadSegment>();
+		UnityEngine.Object.FindObjectOfType<GSJoystick>().OnPointerDown(Pointer(-36, 0));
+
+		RunUntil(() => town.currentAngle == 90);
+
+		var street = town.roadsAnchor.GetComponentsInChildren<RoadSegment>().Where(s => s != junction && s.transform.eulerAngles.y > 1).ToArray();
+		Assert.Equal(GameParams.GetRandomStreetLength() + 1, street.Length);
+		Assert.Contains(street, s => (s.transform.position - junction.GetNextSegmentAnchor(Direction.Left).position).magnitude < 0.01f);
+		Assert.IsType<TurnRoadSegment>(street.Last());
+	}
+
+	[Fact]
+	public void AWaveSpawnsZombiesThatWalkToTheRobotAndHurtHim()
+	{
+		StartRun();
+		RunUntil(() => Zombies.Length > 0);
+		var zombie = Zombies[0];
+		float start = Vector3.Distance(zombie.transform.position, Robot);
+
+		RunUntil(() => game.health.currentArmor < game.health.maximumArmor);
+
+		Assert.True(Vector3.Distance(zombie.transform.position, Robot) < start);
+		Assert.True(Vector3.Distance(zombie.transform.position, Robot) <= zombie.mutantMovement.attackRadius + PlayerControl.instance.radius);
+	}
+
+	[Fact]
+	public void AShotWithAmmoDamagesAndKillsTheTargetedZombiePaysItsCoinsAndCountsACombo()
+	{
+		StartRun();
+		RunUntil(() => Zombies.Length > 1);
+		var first = Zombies.OrderBy(z => Vector3.Distance(z.transform.position, Robot)).First();
+		var hp = first.GetComponentInChildren<HPBar>(true).hpBarNormalizedParent;
+		int bullets = PlayerInfo.bulletsNormal;
+
+		FireButton.OnPointerDown(Pointer(0, 0));
+		Engine.Run(2);
+
+		Assert.True(PlayerInfo.bulletsNormal < bullets);
+		Assert.InRange(hp.localScale.x, 0.01f, 0.99f);
+		RunUntil(() => game.zombiesKilledThisRun == 2);
+		Assert.True(first.isDead);
+		Assert.Equal(2 * first.GetReward().amount, game.coinsThisRun);
+		Assert.Equal(2, Field<int>(UnityEngine.Object.FindObjectOfType<ComboManager>(), "comboAmount"));
+	}
+
+	[Fact]
+	public void AnOverheatedWeaponStopsFiringUntilItCools()
+	{
+		StartRun();
+		FireButton.OnPointerDown(Pointer(0, 0));
+		RunUntil(() => !game.weapon.primaryCanShoot);
+		int bullets = PlayerInfo.bulletsNormal;
+
+		Engine.Run(30);
+		Assert.Equal(bullets, PlayerInfo.bulletsNormal);
+
+		RunUntil(() => game.weapon.primaryCanShoot);
+		Engine.Run(2);
+		Assert.True(PlayerInfo.bulletsNormal < bullets);
+	}
+
+	[Fact]
+	public void APowerupPickedUpMultipliesTheCoinsForItsDuration()
+	{
+		StartRun();
+		RunUntil(() => Zombies.Length > 0);
+		var items = game.townBuilder.roadItemSpawner;
+		int wealth = Array.FindIndex(items.powerupPrefabs, p => p.powerupType == PowerupType.Wealth);
+		var powerup = items.powerupPool.GetItem<Powerup>(wealth);
+		powerup.transform.parent = town.spawnablesAnchor;
+		powerup.transform.position = Robot + new Vector3(0, 0, 1);
+
+		Engine.Run(2);
+		Assert.Equal(2, game.powerupManager.coinsMultiplier);
+		Assert.False(powerup.gameObject.activeSelf);
+		float picked = Time.time;
+		FireButton.OnPointerDown(Pointer(0, 0));
+		RunUntil(() => game.zombiesKilledThisRun == 1);
+		Assert.Equal(2 * ZombieSpawner.ZombiList.OfType<ZombieAI>().First(z => z.isDead).GetReward().amount, game.coinsThisRun);
+
+		RunUntil(() => game.powerupManager.coinsMultiplier == 1);
+		Assert.InRange(Time.time - picked, 4.9f, 5.1f);
+	}
+
+	[Fact]
+	public void AGrenadeUsesOneGrenadeAndDamagesTheZombiesNearIt()
+	{
+		DWEquipmentManager.EquipFirstSupport(SupportType.Grenade);
+		PlayerInfo.grenadeAmount = 2;
+		StartRun();
+		RunUntil(() => Zombies.Length > 1);
+		var near = Zombies;
+
+		GameObject.Find("primarySuport").GetComponent<UnityEngine.UI.Button>().Press();
+		Engine.Run(60);
+
+		Assert.Equal(1, PlayerInfo.grenadeAmount);
+		Assert.All(near, z => Assert.True(z.isDead));
+		Assert.True(game.zombiesKilledThisRun >= near.Length);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ThePlayerDiesAndTheRunEndsWithTheGameOverPopup()
+	{
+		StartRun();
+
+		RunUntil(() => !game.IsPlaying(), 60 * 60);
+
+		Assert.False(game.health.IsAlive());
+		var popup = game.popupsManager.GetPopupByType(GSPopup.Type.RunFinished).GetComponent<GSPopupCommon>();
+		Assert.True(popup.gameObject.activeSelf);
+		Assert.Equal("GAME OVER", popup.textTitle.text);
+		Assert.Contains("DISTANCE " + game.DistanceTravelled, popup.textContents.text);
+		var stopped = town.town.localPosition;
+		Engine.Run(60);
+		Assert.Equal(stopped, town.town.localPosition);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
