@@ -1,0 +1,359 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using UIButton = UnityEngine.UI.Button;
+using P = GSMenuManager.MenuPanelType;
+using Step = GSTutorialController.TutorialStep;
+
+/// <summary>The Menu scene as the start builds it: panels, back key, stages, starting runs, rater, comic, tutorial, settings.</summary>
+public class MenuFlowTests : TestBase
+{
+	static GSMenuManager Menu => GSMenuManager.instance;
+	static GSPopupsManager Popups => Menu.popupsManager;
+
+	public MenuFlowTests() => Engine.RegisterScene("Loader", 3, () => { });
+
+	public override void Dispose()
+	{
+		// TutorialManager's state is once per process: back to not loaded.
+		foreach (var (name, value) in new (string, object)[] { ("_currentState", TutorialState.Uninitialized), ("dataLoaded", false), ("tutorialPrefabs", null) })
+			typeof(TutorialManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+		base.Dispose();
+	}
+
+	/// <summary>A launch after the first one: the comic seen and, unless asked, the tutorial done.</summary>
+	static void OpenMenu(bool tutorialDone = true)
+	{
+		PlayerPrefs.SetInt("comicSeen", 0);
+		if (tutorialDone) PlayerPrefs.SetInt("tutorialStep", (int)Step.END);
+		Open("Menu");
+	}
+
+	static void Press(P panel, string button) => Menu.GetPanel(panel).transform.Find(button).GetComponent<UIButton>().Press();
+	static UIButton Back => Menu.panelCommonControls.objectButtonBack.GetComponent<UIButton>();
+	static T On<T>(P panel) => Menu.GetPanel(panel).GetComponent<T>();
+
+	static void Escape()
+	{
+		Input.PressKey(KeyCode.Escape);
+		Engine.Step();
+	}
+
+	static void OpenFirstStage()
+	{
+		Press(P.Main, "ButtonPlay");
+		Press(P.GameMode, "ButtonStory");
+		On<GSPanelMap>(P.Map).chapterTiles[0].transform.Find("Button").GetComponent<UIButton>().Press();
+	}
+
+	// ---- panels and the back key ----
+
+	[Fact]
+	public void BackKeyAndBackButtonWalkThePanelsBackToMain()
+	{
+		OpenMenu();
+		Press(P.Main, "ButtonPlay");
+		Assert.Equal(P.GameMode, Menu.GetActivePanel());
+		Press(P.GameMode, "ButtonStory");
+		Assert.Equal(P.Map, Menu.GetActivePanel());
+
+		Escape();
+		Assert.Equal(P.GameMode, Menu.GetActivePanel());
+		Back.Press();
+		Assert.Equal(P.Main, Menu.GetActivePanel());
+		Assert.False(Back.gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void BackKeyWaitsForTheTutorialAndForAnOpenPopup()
+	{
+		OpenMenu(tutorialDone: false);
+		Press(P.Main, "ButtonShop");
+		Escape();
+		Assert.Equal(P.Shop, Menu.GetActivePanel());
+
+		var tutorial = GSTutorialController.instance;
+		while (tutorial.IsTutorialInProgress())
+			tutorial.FinishTutorialStep(tutorial.GetCurrentStep());
+		Popups.ShowPopup(GSPopup.Type.NoMoney);
+		Escape();
+		Assert.Equal(P.Shop, Menu.GetActivePanel());
+		Popups.HideAllPopups();
+		Escape();
+		Assert.Equal(P.Main, Menu.GetActivePanel());
+	}
+
+	// ---- stage map, tasks and skipping ----
+
+	[Fact]
+	public void SkippingATaskSpendsItsCrystalsAndBackLeavesTheStageForTheMap()
+	{
+		OpenMenu();
+		PlayerInfo.AddDiamonds(12);
+		OpenFirstStage();
+		var task = On<GSPanelTasks>(P.Tasks).tasks;
+		Assert.Equal("10", task[0].textTaskSkipPrice.text);
+
+		task[0].OnClickSkip();
+		task[1].OnClickSkip();
+		Assert.Equal(2, PlayerInfo.Diamonds);
+		Assert.Equal((true, false), (DWMission.isMissionComplete(10), DWMission.isMissionComplete(11)));
+		Assert.Equal((false, true), (task[0].buttonSkip.activeSelf, task[1].buttonSkip.activeSelf));
+
+		Back.Press();
+		Assert.Equal(P.Map, Menu.GetActivePanel());
+		Assert.Equal(-1, Menu.GetChosenChapter());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void WithNoAmmoAStageIsNotChosenAndOkOpensTheEquipment()
+	{
+		OpenMenu();
+		PlayerInfo.bulletsNormal = 0;
+		OpenFirstStage();
+		var popup = Popups.GetPopupByType(GSPopup.Type.Common).GetComponent<GSPopupCommon>();
+		Assert.Equal(Lang.instance.no_ammo_txt, popup.textTitle.text);
+		popup.OnClickOK();
+		Assert.Equal(P.Equipment, Menu.GetActivePanel());
+		Assert.Equal(-1, Menu.GetChosenChapter());
+	}
+
+	[Fact]
+	public void SkippingTheLastTaskOfAWonStagePaysItsReward()
+	{
+		OpenMenu();
+		DWChapters.GetChapterById(1).SetWon();
+		DWMission.completeMission(10);
+		DWMission.completeMission(11);
+		PlayerInfo.AddDiamonds(15);
+		int coins = PlayerInfo.Coins;
+		OpenFirstStage();
+
+		On<GSPanelTasks>(P.Tasks).tasks[2].OnClickSkip();
+		Assert.Equal(coins + 500, PlayerInfo.Coins);
+		Assert.True(Menu.popupLevelCompleted.gameObject.activeSelf);
+	}
+
+	// ---- starting runs ----
+
+	[Fact]
+	public void PlayOnAChosenStageSpendsEnergyAndLoadsTheGameThroughTheLoader()
+	{
+		OpenMenu();
+		OpenFirstStage();
+		Press(P.Main, "ButtonPlay");
+		Engine.Step();
+
+		Assert.Equal("Loader", SceneManager.GetActiveScene().name);
+		Assert.Equal("Game", DWGameLoader.levelToLoad);
+		Assert.Equal(1, DWChapters.selectedChapter.ID);
+		Assert.Equal(DWEnergyManager.maxEnergy - 1, DWEnergyManager.energy);
+	}
+
+	[Fact]
+	public void SurvivalNeedsAmmoAndEnergyAndARefusedStartCostsNothing()
+	{
+		OpenMenu();
+		PlayerInfo.AddXP(10000);
+		int energy = DWEnergyManager.energy;
+		DWChapters.selectedChapter = DWChapters.GetChapterById(1);
+		PlayerInfo.bulletsNormal = 0;
+		Press(P.Main, "ButtonPlay");
+		Press(P.GameMode, "ButtonSurvival");
+		Assert.Equal(Lang.instance.no_ammo_txt, Popups.GetPopupByType(GSPopup.Type.Common).GetComponent<GSPopupCommon>().textTitle.text);
+		Assert.Equal(energy, DWEnergyManager.energy);
+
+		PlayerInfo.bulletsNormal = 50;
+		DWEnergyManager.UseEnergy(energy);
+		Press(P.GameMode, "ButtonSurvival");
+		Assert.True(Popups.GetPopupByType(GSPopup.Type.LowEnergy).activeSelf);
+		Engine.Step();
+		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+
+		DWEnergyManager.AddEnergy(1);
+		Press(P.GameMode, "ButtonSurvival");
+		Engine.Step();
+		Assert.Equal("Loader", SceneManager.GetActiveScene().name);
+		Assert.Null(DWChapters.selectedChapter);
+		Assert.Equal(0, DWEnergyManager.energy);
+	}
+
+	// ---- energy ----
+
+	[Fact]
+	public void EndlessEnergyStartsARunWithNoEnergyLeft()
+	{
+		OpenMenu();
+		PlayerInfo.Award(new GSReward(GSRewardType.EndlessEnergy, 1));
+		DWEnergyManager.UseEnergy(DWEnergyManager.maxEnergy);
+		OpenFirstStage();
+		Press(P.Main, "ButtonPlay");
+		Engine.Step();
+
+		Assert.Equal("Loader", SceneManager.GetActiveScene().name);
+		Assert.Equal(0, DWEnergyManager.energy);
+	}
+
+	// ---- rate prompt ----
+
+	[Fact]
+	public void AfterFiveRunsTheMenuAsksForARatingAndTheBackKeyAnswersLater()
+	{
+		for (int i = 0; i < 5; i++) DWRaterManager.OnRun();
+		OpenMenu();
+		var prompt = Popups.GetPopupByType(GSPopup.Type.RateUs);
+		Assert.True(prompt.activeSelf);
+
+		Escape();
+		Assert.False(prompt.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("raterState"));
+	}
+
+	[Fact]
+	public void TheRatingPromptWaitsForFiveRunsAndComesOncePerSession()
+	{
+		for (int i = 0; i < 4; i++) DWRaterManager.OnRun();
+		OpenMenu();
+		Assert.False(Popups.GetPopupByType(GSPopup.Type.RateUs).activeSelf);
+
+		DWRaterManager.OnRun();
+		Open("Menu");
+		var prompt = Popups.GetPopupByType(GSPopup.Type.RateUs);
+		prompt.SendMessage("RateClick");
+		Assert.False(prompt.activeSelf);
+		Assert.Equal(3, PlayerPrefs.GetInt("raterState"));
+
+		Open("Menu");
+		Assert.False(Popups.GetPopupByType(GSPopup.Type.RateUs).activeSelf);
+	}
+
+	[Fact]
+	public void APlayerWhoAnsweredNeverIsNotAskedAgain()
+	{
+		PlayerPrefs.SetInt("raterState", 2);
+		for (int i = 0; i < 5; i++) DWRaterManager.OnRun();
+		OpenMenu();
+		Assert.False(Popups.GetPopupByType(GSPopup.Type.RateUs).activeSelf);
+	}
+
+	// ---- comic and tutorial ----
+
+	/// <summary>The start's Menu scene with comic pages, as the scene file gives them.</summary>
+	static Sprite[] MenuWithComicPages()
+	{
+		var pages = new[] { new Sprite(), new Sprite() };
+		var build = typeof(Scenes).GetMethod("BuildMenu", BindingFlags.NonPublic | BindingFlags.Static);
+		Engine.RegisterScene("Menu", 1, () => { build.Invoke(null, null); ((Comic)Resources.FindObjectsOfTypeAll(typeof(Comic))[0]).pageTextures = pages; });
+		return pages;
+	}
+
+	[Fact]
+	public void TheFirstLaunchShowsTheComicPageByPageThenMainAndTheTutorial()
+	{
+		var pages = MenuWithComicPages();
+		Open("Menu");
+		var comic = Comic.instance;
+		Assert.Equal(P.Comic, Menu.GetActivePanel());
+		Assert.Same(pages[0], comic.comicStrip.sprite);
+		Assert.False(GSTutorialController.instance.IsTutorialActive());
+
+		Engine.Run(6 * 60);
+		Assert.Same(pages[1], comic.comicStrip.sprite);
+		Engine.Run(6 * 60);
+		Assert.Equal(P.Main, Menu.GetActivePanel());
+		Assert.Equal(0, PlayerPrefs.GetInt("comicSeen", 1));
+		Assert.True(GSTutorialController.instance.IsTutorialActive());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheBackKeySkipsTheComic()
+	{
+		MenuWithComicPages();
+		Open("Menu");
+		Escape();
+		Assert.Equal(P.Main, Menu.GetActivePanel());
+		Assert.True(Comic.seen);
+		Assert.Equal(0, PlayerPrefs.GetInt("comicSeen", 1));
+	}
+
+	[Fact]
+	public void ALaterLaunchPlaysTheTutorialAtOnce()
+	{
+		OpenMenu(tutorialDone: false);
+		Assert.Equal(P.Main, Menu.GetActivePanel());
+		Assert.Equal(Step.ClickStart, GSTutorialController.instance.GetCurrentStep());
+		Assert.True(GSTutorialController.instance.IsTutorialActive());
+	}
+
+	[Fact]
+	public void TheMenuWalkthroughAfterTheTutorialRunHoldsTheBackKey()
+	{
+		OpenMenu();
+		bool? answer = null;
+		Popups.ShowYesNoPopup(a => answer = a, "", "Quit?", "YES", "NO");
+		TutorialManager.StartTutorialRun();
+		TutorialManager.SetInGameCompleted();
+		Escape();
+		Assert.Null(answer);
+
+		TutorialManager.SetCompleted();
+		Escape();
+		Assert.False(answer);
+	}
+
+	// ---- settings ----
+
+	[Fact]
+	public void TheSettingsPaneMutesMusicCyclesQualityAndLogsIntoFacebook()
+	{
+		OpenMenu();
+		DWSettingsPane pane = null;
+		DWVolumeSlider music = null;
+		Engine.Build(() =>
+		{
+			pane = new GameObject("Settings").AddComponent<DWSettingsPane>();
+			music = new GameObject("MusicSlider", typeof(BoxCollider)).AddComponent<DWVolumeSlider>();
+			(music.isMusic, music.optionsPane) = (true, pane);
+		});
+		Engine.Step();
+		float volume = Options.MusicVolume;
+		music.OnTouchDown();
+		music.OnTouchUp();
+		Assert.Equal(0f, Options.MusicVolume);
+		Assert.True(pane.imageMusicOff.gameObject.activeSelf);
+		music.OnTouchDown();
+		music.OnTouchUp();
+		Assert.Equal(volume, Options.MusicVolume);
+
+		pane.QualityClick();
+		Assert.Equal(Lang.instance.graphicsLow, pane.textGraphics.text);
+		Assert.Equal((QualityManager.Level.Low, 0), (QualityManager.currentLevel, QualitySettings.GetQualityLevel()));
+
+		pane.FacebookLogInOutClick();
+		Engine.Run(3);
+		Assert.Equal(Lang.instance.on, pane.textFacebook.text);
+		pane.FacebookLogInOutClick();
+		Engine.Run(3);
+		Assert.Equal(Lang.instance.off, pane.textFacebook.text);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void GyroSteeringIsSavedButKeptOnlyOnADeviceWithMotionSensors()
+	{
+		int changes = 0;
+		EventExtensions.EventDelegate changed = () => changes++;
+		Options.SteeringMethodChangedEvent += changed;
+		Options.SteeringWithGyro = true;
+		Options.SteeringWithGyro = true;
+		Options.SteeringMethodChangedEvent -= changed;
+		Assert.Equal((1, 1), (changes, PlayerPrefs.GetInt("SteeringMethod")));
+
+		Options.Load();
+		Assert.False(Options.SteeringWithGyro);
+	}
+}
