@@ -16,8 +16,6 @@ public class RunTests : TestBase
 
 	public RunTests()
 	{
-		foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized") })
-			type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		PlayerPrefs.SetInt("tutorialStep", (int)GSTutorialController.TutorialStep.END);
 		Global.Init();
 		DWChapters.Load();
@@ -26,12 +24,13 @@ public class RunTests : TestBase
 
 	void StartRun()
 	{
-		Scenes.Register();
 		DWGameLoader.levelToLoad = "Game";
 		Engine.OpenScene("Loader");
 		RunUntil(() => GameController.instance && GameController.instance.IsPlaying());
 		game = GameController.instance;
 		town = game.town;
+		// No powerup turns up on the road by chance; a test puts one there itself.
+		game.townBuilder.roadItemSpawner.powerupSpawnChance = 0;
 	}
 
 	static void RunUntil(Func<bool> done, int frames = 3600)
