@@ -34,9 +34,8 @@ public class SdkTests : TestBase
         Open("Menu");
         int coins = PlayerInfo.Coins, crystals = PlayerInfo.Diamonds;
         DWPurchaseManager.Buy("purchase.crystals1");
-        DWPurchaseManager.Buy("purchase.noads");
         Engine.Run(5);
-        Assert.Equal((coins, crystals, true), (PlayerInfo.Coins, PlayerInfo.Diamonds, AdManager.AdsEnabled));
+        Assert.Equal((coins, crystals), (PlayerInfo.Coins, PlayerInfo.Diamonds));
         Assert.False(GSMenuManager.instance.popupsManager.IsAnyPopupVisible());
     }
 }

@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test is a new start of the app: empty PlayerPrefs, a fresh scene, and the set-up that the
+/// Each test is a new start of the app: empty PlayerPrefs, no Facebook session, a fresh scene, and the set-up that the
 /// game does once per process ready to run again.
 /// </summary>
 public abstract class TestBase : IDisposable
@@ -16,6 +16,7 @@ public abstract class TestBase : IDisposable
         Engine.Reset();
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
+        Facebook.Unity.FB.LogOut();
         foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC"),
             (typeof(EscapeListener), "created"), (typeof(EscapeListener), "EscapeEvent"), (typeof(Comic), "_comicSeen"), (typeof(DWRaterManager), "initialized"), (typeof(DWRaterManager), "tried"), (typeof(DWRaterManager), "playCountThisSession"),
             (typeof(Leaderboards), "isLogedIn"), (typeof(Leaderboards), "isInitialized"), (typeof(GSMenuManager), "panelAtLaunch") })
@@ -26,7 +27,6 @@ public abstract class TestBase : IDisposable
         (AdManager.gameCount, AdManager.lastShownAtCount, AdManager.onAdClose) = (0, -1, null);
         foreach (var (name, value) in new (string, object)[] { ("canShowIngameAd", true), ("cooldownVideoAds", default(DateTime)), ("lastVideoSeenTime", default(DateTime)) })
             typeof(AdManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
-        Facebook.Unity.FB.LogOut();
         TryModeInfo.Deactivate();
         Scenes.Register();
     }
