@@ -29,6 +29,9 @@ public class ChoseStreat : MonoBehaviour
 
 	private void OnEnable()
 	{
+		// A junction back from the pool offers every side again, not only the one taken last time.
+		opositTrigger.SetActive(true);
+		if(opositTrigerTwo != null) opositTrigerTwo.SetActive(true);
 		if(blockAfterTurn == null) return;
 		blockAfterTurn.SetActive(false);
 	}

@@ -1,8 +1,12 @@
 // The start: does the engine's part. It registers the build's scenes (Scenes.cs), opens the boot
-// scene and runs the player loop until Application.Quit or the frame limit, printing the log.
+// scene and runs the player loop until Application.Quit or the frame limit, printing the log. With
+// --play it goes on as a player: Play in the menu (choosing a stage on the map when none is chosen),
+// then in the run it holds the fire button; the run's end is logged with its distance, coins and kills.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 static class Program
 {
@@ -10,24 +14,74 @@ static class Program
     {
         int frames = 600;
         string prefs = "profile.prefs";
+        bool play = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
             {
                 case "--frames": frames = int.Parse(args[++i]); break;
                 case "--prefs": prefs = args[++i]; break;
+                case "--play": play = true; break;
                 default:
-                    Console.Error.WriteLine("usage: start [--frames N] [--prefs FILE]");
+                    Console.Error.WriteLine("usage: start [--frames N] [--prefs FILE] [--play]");
                     return 2;
             }
         }
         PlayerPrefs.FilePath = prefs;
         Scenes.Register();
         Engine.OpenScene(Scenes.Boot);
-        Engine.Run(frames);
+        if (!play) Engine.Run(frames);
+        for (int f = 0; play && f < frames && !Engine.QuitRequested; f++)
+        {
+            Engine.Step();
+            Play();
+        }
         PlayerPrefs.Save();
         Console.WriteLine("[start] scene \"" + SceneManager.GetActiveScene().name + "\" after " + Time.frameCount + " frames" + (Engine.QuitRequested ? " (quit)" : "")
             + (GSMenuManager.instance ? ", menu panel " + GSMenuManager.instance.GetActivePanel() : ""));
         return Engine.Exceptions.Count == 0 ? 0 : 1;
+    }
+
+    static GSMenuManager.MenuPanelType? shown;
+    static int shownFor;
+    static GameController run;
+
+    /// <summary>One frame of the player: a press on the menu panel shown, fire held in the run, the run's end reported.</summary>
+    static void Play()
+    {
+        var menu = GSMenuManager.instance;
+        shownFor = menu && shown == menu.GetActivePanel() ? shownFor + 1 : 0;
+        shown = menu ? menu.GetActivePanel() : null;
+        // A panel is pressed on once it has been up for half a second.
+        if (shownFor == 30 && SceneManager.GetActiveScene().name == "Menu")
+        {
+            var chosen = shown == GSMenuManager.MenuPanelType.Map ? "Stage" + DWChapters.GetLastUnlocked() : null;
+            var button = menu.GetPanel(shown.Value).GetComponentsInChildren<Button>()
+                .FirstOrDefault(b => b.name == "ButtonPlay" || b.name == "ButtonStory" || b.transform.parent.name == chosen);
+            if (button == null) return;
+            Console.WriteLine("[start] presses " + (chosen ?? button.name) + " on " + shown);
+            button.Press();
+        }
+        // A hint of the tutorial is tapped away, or its target pressed.
+        var tutorial = GSTutorialController.instance;
+        if (tutorial && tutorial.IsTutorialActive() && Time.frameCount % 30 == 0)
+        {
+            if (tutorial.GetObjectCopy()) tutorial.GetObjectCopy().GetComponent<Button>().Press();
+            else Input.FeedMouse(Vector3.zero, true);
+        }
+        if (Time.frameCount % 30 == 1) Input.FeedMouse(Vector3.zero, false);
+        var game = GameController.instance;
+        if (game && game != run && game.IsPlaying())
+        {
+            run = game;
+            GameObject.Find("FirePrimary").GetComponent<ButtonPress>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
+        }
+        if (run && run == game && !game.IsPlaying())
+        {
+            var end = game.popupsManager.GetPopupByType(GSPopup.Type.RunFinished).GetComponent<GSPopupCommon>().textTitle.text;
+            Console.WriteLine("[start] run ended (" + end + ") after " + game.GetRunTimer().time.ToString("0.0") + " s: distance " + game.DistanceTravelled
+                + ", coins " + game.GetMultipliedCoinsThisRun() + ", kills " + game.zombiesKilledThisRun);
+            run = null;
+        }
     }
 }
