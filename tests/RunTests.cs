@@ -87,6 +87,22 @@ public class RunTests : TestBase
 	}
 
 	[Fact]
+	public void AJunctionBackFromThePoolOffersEverySideAgain()
+	{
+		StartRun();
+		var junction = RoadContener.INSTANCE.TurnRoadSegmets.Push();
+		var left = junction.GetComponentsInChildren<ChoseStreat>().First(c => c.name == "LEFT");
+		junction.transform.position = Robot - left.transform.localPosition;
+		Engine.Run(2);
+		Assert.Equal(ChoseStreat.ChoseSide.LEFT, junction.Side);
+		Assert.Single(junction.GetComponentsInChildren<ChoseStreat>());
+
+		RoadContener.INSTANCE.Return(junction);
+		Assert.Same(junction, RoadContener.INSTANCE.TurnRoadSegmets.Push());
+		Assert.Equal(3, junction.GetComponentsInChildren<ChoseStreat>().Length);
+	}
+
+	[Fact]
 	public void AWaveSpawnsZombiesThatWalkToTheRobotAndHurtHim()
 	{
 		StartRun();
