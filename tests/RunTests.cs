@@ -47,7 +47,7 @@ public class RunTests : TestBase
 
 	static PointerEventData Pointer(float x, float y) => new PointerEventData(null) { position = new Vector2(x, y) };
 
-	static ButtonPress FireButton => Field<ButtonPress>(PlayerControl.instance, "primaryWepon");
+	static ButtonPress FireButton => GameObject.Find("FirePrimary").GetComponent<ButtonPress>();
 
 	static ZombieAI[] Zombies => ZombieSpawner.ZombiList.OfType<ZombieAI>().Where(z => !z.isDead).ToArray();
 
