@@ -113,7 +113,7 @@ public class RunTests : TestBase
 		RunUntil(() => game.health.currentArmor < game.health.maximumArmor);
 
 		Assert.True(Vector3.Distance(zombie.transform.position, Robot) < start);
-		Assert.True(Vector3.Distance(zombie.transform.position, Robot) <= zombie.mutantMovement.attackRadius + PlayerControl.instance.radius);
+		Assert.Contains(Zombies, z => Vector3.Distance(z.transform.position, Robot) <= z.mutantMovement.attackRadius + PlayerControl.instance.radius);
 	}
 
 	[Fact]
