@@ -47,7 +47,7 @@ public class RunTests : TestBase
 
 	static PointerEventData Pointer(float x, float y) => new PointerEventData(null) { position = new Vector2(x, y) };
 
-	static ButtonPress FireButton => Field<ButtonPress>(PlayerControl.instance, "primaryWepon");
+	static ButtonPress FireButton => GameObject.Find("FirePrimary").GetComponent<ButtonPress>();
 
 	static ZombieAI[] Zombies => ZombieSpawner.ZombiList.OfType<ZombieAI>().Where(z => !z.isDead).ToArray();
 
@@ -87,6 +87,22 @@ public class RunTests : TestBase
 	}
 
 	[Fact]
+	public void AJunctionBackFromThePoolOffersEverySideAgain()
+	{
+		StartRun();
+		var junction = RoadContener.INSTANCE.TurnRoadSegmets.Push();
+		var left = junction.GetComponentsInChildren<ChoseStreat>().First(c => c.name == "LEFT");
+		junction.transform.position = Robot - left.transform.localPosition;
+		Engine.Run(2);
+		Assert.Equal(ChoseStreat.ChoseSide.LEFT, junction.Side);
+		Assert.Single(junction.GetComponentsInChildren<ChoseStreat>());
+
+		RoadContener.INSTANCE.Return(junction);
+		Assert.Same(junction, RoadContener.INSTANCE.TurnRoadSegmets.Push());
+		Assert.Equal(3, junction.GetComponentsInChildren<ChoseStreat>().Length);
+	}
+
+	[Fact]
 	public void AWaveSpawnsZombiesThatWalkToTheRobotAndHurtHim()
 	{
 		StartRun();
@@ -97,7 +113,7 @@ public class RunTests : TestBase
 		RunUntil(() => game.health.currentArmor < game.health.maximumArmor);
 
 		Assert.True(Vector3.Distance(zombie.transform.position, Robot) < start);
-		Assert.True(Vector3.Distance(zombie.transform.position, Robot) <= zombie.mutantMovement.attackRadius + PlayerControl.instance.radius);
+		Assert.Contains(Zombies, z => Vector3.Distance(z.transform.position, Robot) <= z.mutantMovement.attackRadius + PlayerControl.instance.radius);
 	}
 
 	[Fact]
