@@ -68,7 +68,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); operations.Clear();
             scenes.Clear(); prefabs.Clear(); Exceptions.Clear();
             currentScene = new Scene(nextSceneHandle++, "", -1);
-            Time.Reset(); Input.Reset();
+            Time.Reset(); Input.Reset(); Random.InitState(0);
             QuitRequested = false; fixedAccumulator = 0; loading = 0;
             Physics.Reset();
             SceneManager.ClearEvents();

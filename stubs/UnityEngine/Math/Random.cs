@@ -3,7 +3,9 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static readonly System.Random rng = new System.Random();
+        static System.Random rng = new System.Random();
+
+        public static void InitState(int seed) { rng = new System.Random(seed); }
 
         // Inclusive of both 0 and 1, like the engine.
         public static float value { get { return rng.Next() / (float)(int.MaxValue - 1); } }
