@@ -32,6 +32,8 @@ public class ShopTests : TestBase
 	{
 		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
 		var item = Items(shop, Section.Weapons)[(int)WeaponType.RadiatorBlaster];
+		Assert.Equal(Lang.instance.weaponNames[(int)WeaponType.RadiatorBlaster], item.textItemName.text);
+		Assert.Equal(DWShopInfo.weaponPriceNormal[WeaponType.RadiatorBlaster][1].ToString(), item.textItemUpgradePrice.text);
 		PlayerInfo.AddCoins(1400);
 		PlayerInfo.AddDiamonds(15);
 

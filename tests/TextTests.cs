@@ -35,4 +35,12 @@ public class TextTests : TestBase
         var reward = new LevelReward(LevelRewardType.BulletsExplo, 200, 10);
         Assert.Equal("200 Explosive Bullets\n10 Energy", reward.ToPrintableString());
     }
+
+    [Fact]
+    public void TheLoaderShowsOneOfTheTips()
+    {
+        DWGameLoader.levelToLoad = "Menu";
+        Open("Loader", 1);
+        Assert.Contains(Object.FindObjectOfType<DWGameLoader>().tips.text, Lang.instance.tips);
+    }
 }
