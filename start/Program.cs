@@ -1,7 +1,8 @@
 // The start: does the engine's part. It registers the build's scenes (Scenes.cs), opens the boot
 // scene and runs the player loop until Application.Quit or the frame limit, printing the log. With
 // --play it goes on as a player: Play in the menu (choosing a stage on the map when none is chosen),
-// then in the run it holds the fire button; the run's end is logged with its distance, coins and kills.
+// then in the run it holds the fire button (for --fire seconds); the run's end is logged with its
+// distance, coins and kills.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -22,8 +23,9 @@ static class Program
                 case "--frames": frames = int.Parse(args[++i]); break;
                 case "--prefs": prefs = args[++i]; break;
                 case "--play": play = true; break;
+                case "--fire": fireFor = float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture); break;
                 default:
-                    Console.Error.WriteLine("usage: start [--frames N] [--prefs FILE] [--play]");
+                    Console.Error.WriteLine("usage: start [--frames N] [--prefs FILE] [--play [--fire SECONDS]]");
                     return 2;
             }
         }
@@ -45,6 +47,8 @@ static class Program
     static GSMenuManager.MenuPanelType? shown;
     static int shownFor;
     static GameController run;
+    static ButtonPress fire;
+    static float fireFor = float.MaxValue;
 
     /// <summary>One frame of the player: a press on the menu panel shown, fire held in the run, the run's end reported.</summary>
     static void Play()
@@ -74,7 +78,13 @@ static class Program
         if (game && game != run && game.IsPlaying())
         {
             run = game;
-            GameObject.Find("FirePrimary").GetComponent<ButtonPress>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
+            fire = GameObject.Find("FirePrimary").GetComponent<ButtonPress>();
+            fire.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
+        }
+        if (fire && run && run.GetRunTimer().time >= fireFor)
+        {
+            fire.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null));
+            fire = null;
         }
         if (run && run == game && !game.IsPlaying())
         {
