@@ -98,17 +98,7 @@ public static partial class Scenes
         spawner.player = body;
         Set(spawner, "zombiSpawnerTransfom zombiSpawnerMiddle", Node("SpawnPoint", spawner.transform), Node("SpawnMiddle", spawner.transform));
 
-        var weapon = control.weapon = Put<GSWeapon>("Weapon", body);
-        weapon.weaponTransform = body;
-        var shots = weapon.effectsSpawner = Put<GSShotsEffectsSpawner>("ShotEffects", body);
-        shots.leftHandTransform = Node("LeftHand", body, new Vector3(-1, 1, 0));
-        shots.rightHandTransform = Node("RightHand", body, new Vector3(1, 1, 0));
-        shots.bothHandsTransform = Node("Hands", body, new Vector3(0, 1, 0));
-        shots.effects = Enumerable.Repeat(Engine.Asset("ShotEffect", null), (int)WeaponType.END).ToArray();
-        weapon.weaponShotClips = weapon.weaponHitClips = Enumerable.Range(0, 7).Select(i => new AudioClip { name = "Shot" + i }).ToArray();
-        var models = control.robotModelController = Put<GSRobotModelController>("RobotModel", player.transform);
-        models.robotBody = Put<MeshRenderer>("RobotBody", models.transform).gameObject;
-        models.roboskinMaterials = Enumerable.Range(0, 13).Select(i => new Material((Shader)null)).ToArray();
+        var (weapon, shots, models) = ArmRobot(control, body, player.transform);
 
         var ui = control.ui = Put<UIControl>("UI");
         var popups = control.popupsManager = Put<GSPopupsManager>("Popups", ui.transform);
