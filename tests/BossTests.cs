@@ -21,16 +21,6 @@ public class BossTests : TestBase
 		PlayerInfo.bulletsNormal = 1000;
 	}
 
-	static void RunUntil(Func<bool> done, int frames = 3600)
-	{
-		for (int i = 0; !done(); i++)
-		{
-			Assert.True(i < frames, "not reached in " + frames + " frames");
-			Engine.Step();
-		}
-		Assert.Empty(Engine.Exceptions);
-	}
-
 	static bool Playing(string scene) => SceneManager.GetActiveScene().name == scene && GameController.instance && GameController.instance.IsPlaying();
 
 	/// <summary>Runs the stage's street a second, then the robot reaches the finish gate the town builder lays at the stage's end.</summary>

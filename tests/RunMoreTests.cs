@@ -26,16 +26,6 @@ public class RunMoreTests : TestBase
 		game.townBuilder.roadItemSpawner.powerupSpawnChance = 0;
 	}
 
-	static void RunUntil(Func<bool> done, int frames = 3600)
-	{
-		for (int i = 0; !done(); i++)
-		{
-			Assert.True(i < frames, "not reached in " + frames + " frames");
-			Engine.Step();
-		}
-		Assert.Empty(Engine.Exceptions);
-	}
-
 	static ZombieAI[] Zombies => ZombieSpawner.ZombiList.OfType<ZombieAI>().Where(z => !z.isDead).ToArray();
 
 	static void Press(string button) => GameObject.Find(button).GetComponent<Button>().Press();

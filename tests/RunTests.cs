@@ -33,16 +33,6 @@ public class RunTests : TestBase
 		game.townBuilder.roadItemSpawner.powerupSpawnChance = 0;
 	}
 
-	static void RunUntil(Func<bool> done, int frames = 3600)
-	{
-		for (int i = 0; !done(); i++)
-		{
-			Assert.True(i < frames, "not reached in " + frames + " frames");
-			Engine.Step();
-		}
-		Assert.Empty(Engine.Exceptions);
-	}
-
 	static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
 	static PointerEventData Pointer(float x, float y) => new PointerEventData(null) { position = new Vector2(x, y) };

@@ -38,5 +38,16 @@ public abstract class TestBase : IDisposable
         Engine.Run(frames);
     }
 
+    /// <summary>Runs frames until done holds, failing after the given number or on an exception in the game.</summary>
+    protected static void RunUntil(Func<bool> done, int frames = 3600)
+    {
+        for (int i = 0; !done(); i++)
+        {
+            Assert.True(i < frames, "not reached in " + frames + " frames");
+            Engine.Step();
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
     public virtual void Dispose() => Engine.Reset();
 }
