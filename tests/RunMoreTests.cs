@@ -34,11 +34,11 @@ public class RunMoreTests : TestBase
 	public void FuryDoublesTheDamageForItsDurationThenEnds()
 	{
 		var powers = game.specialPowers;
-		PlayerControl.instance.SpecialPowerButtonFuryclick();
+		Press("furryButton");
 		Assert.False(powers.furyActive);
 
 		powers.SetFuryProgress(1);
-		PlayerControl.instance.SpecialPowerButtonFuryclick();
+		Press("furryButton");
 		Assert.True(powers.furyActive);
 		Assert.Equal((2f, 0f), (powers.damageMultiplier, powers.furyReady));
 		float start = Time.time;
@@ -54,7 +54,7 @@ public class RunMoreTests : TestBase
 		RunUntil(() => Zombies.Length > 0);
 		var zombies = Zombies;
 		game.specialPowers.SetPunchProgress(1);
-		PlayerControl.instance.SpecialPowerbuttonPunchClick();
+		Press("powerpunchButon");
 		Engine.Run(2);
 		var at = zombies.Select(z => z.transform.localPosition).ToArray();
 
