@@ -19,10 +19,7 @@ public class RunMoreTests : TestBase
 		Global.Init();
 		DWChapters.Load();
 		DWChapters.selectedChapter = null;
-		DWGameLoader.levelToLoad = "Game";
-		Engine.OpenScene("Loader");
-		RunUntil(() => GameController.instance && GameController.instance.IsPlaying());
-		game = GameController.instance;
+		game = StartGame();
 		game.townBuilder.roadItemSpawner.powerupSpawnChance = 0;
 	}
 

@@ -24,10 +24,7 @@ public class RunTests : TestBase
 
 	void StartRun()
 	{
-		DWGameLoader.levelToLoad = "Game";
-		Engine.OpenScene("Loader");
-		RunUntil(() => GameController.instance && GameController.instance.IsPlaying());
-		game = GameController.instance;
+		game = StartGame();
 		town = game.town;
 		// No powerup turns up on the road by chance; a test puts one there itself.
 		game.townBuilder.roadItemSpawner.powerupSpawnChance = 0;

@@ -38,6 +38,15 @@ public abstract class TestBase : IDisposable
         Engine.Run(frames);
     }
 
+    /// <summary>Starts a run as the menu does: the Loader loads the Game scene; returns once the run plays.</summary>
+    protected static GameController StartGame()
+    {
+        DWGameLoader.levelToLoad = "Game";
+        Engine.OpenScene("Loader");
+        RunUntil(() => GameController.instance && GameController.instance.IsPlaying());
+        return GameController.instance;
+    }
+
     /// <summary>Runs frames until done holds, failing after the given number or on an exception in the game.</summary>
     protected static void RunUntil(Func<bool> done, int frames = 3600)
     {
