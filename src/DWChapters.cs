@@ -4,7 +4,8 @@ using Task = DWChapter.Task;
 /// <summary>
 /// The stage table and the player's progress on it. Story stages open in order, each once the one
 /// before it is completed, or bought open for unlockPrice skulls; ids 11001-11999 are special
-/// stages beside the story; 61441 is the tutorial run.
+/// stages beside the story; 61441 is the tutorial run. The first stage ends in the boss arena, where
+/// the tutorial shows the fury power.
 /// </summary>
 public static class DWChapters
 {
@@ -16,18 +17,18 @@ public static class DWChapters
 	// id, previous, name, segments, time limit (-1 none), obstacle chance, waves, reward, missions
 	static readonly DWChapter[] chapters =
 	{
-		new DWChapter(1, -1, "STAGE 01", 6, 90f, .2f,
-			new[] { new WaveParams(2f, 4f, 8, 0, 0, 3f), new WaveParams(1.5f, 3f, 10, 0, 0) },
+		new DWChapter(1, -1, "STAGE 01", 9, 90f, .2f,
+			new[] { new WaveParams(2f, 4f, 12, 0, 0, 3f), new WaveParams(1.5f, 3f, 24, 0, 0) },
 			new[] { new GSReward(GSRewardType.Coins, 500), new GSReward(GSRewardType.BulletsRegular, 100) },
-			new Task(MissionType.Distance, 400, 10), new Task(MissionType.Kills, 15, 10), new Task(MissionType.Coins, 100, 15)),
+			new Task(MissionType.Distance, 40, 10), new Task(MissionType.Kills, 15, 10), new Task(MissionType.Coins, 100, 15)) { bossChapter = new DWChapter.Boss(0, 3f, 3, 0) },
 		new DWChapter(2, 1, "STAGE 02", 8, 100f, .3f,
 			new[] { new WaveParams(1.8f, 3.5f, 10, 0, 0, 3f), new WaveParams(1.5f, 3f, 12, 1, 1) },
 			new[] { new GSReward(GSRewardType.Coins, 800), new GSReward(GSRewardType.Crystals, 10) },
-			new Task(MissionType.Distance, 600, 15), new Task(MissionType.KillsTotalChapter, 60, 20), new Task(MissionType.TimeBelow, 90, 20)) { unlockPrice = 20 },
+			new Task(MissionType.Distance, 40, 15), new Task(MissionType.KillsTotalChapter, 60, 20), new Task(MissionType.TimeBelow, 90, 20)) { unlockPrice = 20 },
 		new DWChapter(3, 2, "STAGE 03", 10, 110f, .35f,
 			new[] { new WaveParams(1.5f, 3f, 12, 0, 1, 3f), new WaveParams(1.2f, 2.5f, 14, 1, 1) },
 			new[] { new GSReward(GSRewardType.Coins, 1200), new GSReward(GSRewardType.Rocket, 2) },
-			new Task(MissionType.Coins, 250, 20), new Task(MissionType.Kills, 30, 20), new Task(MissionType.DistanceTotalChapter, 3000, 25)) { unlockPrice = 40, requiredLevel = 3 },
+			new Task(MissionType.Coins, 250, 20), new Task(MissionType.Kills, 30, 20), new Task(MissionType.DistanceTotalChapter, 150, 25)) { unlockPrice = 40, requiredLevel = 3 },
 		new DWChapter(4, 3, "STAGE 04", 10, 120f, .4f,
 			new[] { new WaveParams(1.5f, 2.5f, 14, 1, 1, 3f), new WaveParams(1f, 2f, 16, 1, 2) },
 			new[] { new GSReward(GSRewardType.Crystals, 25), new GSReward(GSRewardType.Medpack, 2) },
@@ -35,7 +36,7 @@ public static class DWChapters
 		new DWChapter(5, 4, "STAGE 05", 12, 130f, .45f,
 			new[] { new WaveParams(1.2f, 2.5f, 16, 1, 2, 3f), new WaveParams(1f, 2f, 18, 1, 2) },
 			new[] { new GSReward(GSRewardType.Coins, 2000), new GSReward(GSRewardType.BulletsPiercing, 50) },
-			new Task(MissionType.Distance, 1000, 30), new Task(MissionType.Kills, 50, 30), new Task(MissionType.TimeBelow, 120, 35)) { unlockPrice = 80, requiredLevel = 5 },
+			new Task(MissionType.Distance, 60, 30), new Task(MissionType.Kills, 50, 30), new Task(MissionType.TimeBelow, 120, 35)) { unlockPrice = 80, requiredLevel = 5 },
 		new DWChapter(11001, -1, "SPECIAL 01", 8, 60f, .5f,
 			new[] { new WaveParams(1f, 2f, 20, 1, 2) },
 			new[] { new GSReward(GSRewardType.Crystals, 30), new GSReward(GSRewardType.Energy, 5) },
@@ -43,7 +44,7 @@ public static class DWChapters
 		new DWChapter(61441, -1, "TUTORIAL", 4, -1f, 0f,
 			new[] { new WaveParams(3f, 5f, 5, 0, 0) },
 			new[] { new GSReward(GSRewardType.Coins, 200), new GSReward(GSRewardType.BulletsRegular, 50) },
-			new Task(MissionType.Distance, 100, 5), new Task(MissionType.Kills, 3, 5), new Task(MissionType.Coins, 10, 5)),
+			new Task(MissionType.Distance, 20, 5), new Task(MissionType.Kills, 3, 5), new Task(MissionType.Coins, 10, 5)),
 	};
 
 	public static DWChapter[] GetAllChapters()

@@ -9,9 +9,7 @@ using UnityEngine;
 public class GSTutorialController : MonoBehaviour
 {
 	/// <summary>
-	/// In the order the game walks them, as the callers compare steps with &lt; and &gt;. Steps no
-	/// caller plays are played here as soon as they come up, in the scene whose stepTargets names
-	/// their target.
+	/// In the order the game walks them, as the callers compare steps with &lt; and &gt;.
 	/// </summary>
 	public enum TutorialStep
 	{
@@ -23,11 +21,18 @@ public class GSTutorialController : MonoBehaviour
 	}
 
 	const string STEP_KEY = "tutorialStep";
+	/// <summary>
+	/// Steps no caller plays: each is played here once it is the current one and the scene's
+	/// target for it is shown.
+	/// </summary>
+	static readonly TutorialStep[] ownSteps = { TutorialStep.S1Wait, TutorialStep.ClickMuteAudio, TutorialStep.ClickSpecialPowerPunch,
+		TutorialStep.ClickOpenCrate, TutorialStep.ClickBackToLevel, TutorialStep.ClickAmmoPanel };
 
 	public static GSTutorialController instance;
 
 	/// <summary>
-	/// Indexed by step: the hint shown with it, and the target of a step no caller plays.
+	/// Indexed by step: the hint shown with it, and the target pressed through it when its caller
+	/// names none.
 	/// </summary>
 	public GameObject[] stepHints;
 	public GameObject[] stepTargets;
@@ -46,11 +51,10 @@ public class GSTutorialController : MonoBehaviour
 		currentStep = (TutorialStep)PlayerPrefs.GetInt(STEP_KEY, 0);
 	}
 
-	void Start() {
-		PlayOwnStep();
-	}
-
 	void Update() {
+		if (!active && System.Array.IndexOf(ownSteps, currentStep) >= 0 && At(stepTargets, currentStep) != null && At(stepTargets, currentStep).activeInHierarchy) {
+			PlayTutorial(currentStep);
+		}
 		if (active && objectCopy == null && Time.frameCount > playedFrame && Input.GetMouseButtonDown(0)) {
 			FinishTutorialStep(currentStep);
 		}
@@ -119,13 +123,6 @@ public class GSTutorialController : MonoBehaviour
 		currentStep = step + 1;
 		PlayerPrefs.SetInt(STEP_KEY, (int)currentStep);
 		PlayerPrefs.Save();
-		PlayOwnStep();
-	}
-
-	void PlayOwnStep() {
-		if (At(stepTargets, currentStep) != null) {
-			PlayTutorial(currentStep);
-		}
 	}
 
 	static GameObject At(GameObject[] list, TutorialStep step) {

@@ -70,10 +70,12 @@ public static class PlayerInfo {
 
 	/// <summary>
 	/// A new profile owns the two weapons DWEquipmentManager equips by default, the free outfit and
-	/// one unit of basic ammo, so the first run can be played.
+	/// one unit of basic ammo, so the first run can be played, and the crystals for the common chest
+	/// the tutorial's last step has the player buy.
 	/// </summary>
 	static void SetDefaults() {
-		coins = diamonds = xp = zombiesKilled = 0;
+		coins = xp = zombiesKilled = 0;
+		diamonds = DWShopInfo.treasureChestPriceCrystals[GSTreasureChestType.Common];
 		bulletsNormal = DWShopInfo.bulletAmountInPack[BulletType.Basic];
 		bulletsPiercing = bulletsExplo = 0;
 		grenades = molotovs = fastReloadAmount = defibrilatorAmount = multicoinsAmount = 0;

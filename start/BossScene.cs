@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Step = GSTutorialController.TutorialStep;
 
 public static partial class Scenes
 {
@@ -108,6 +109,9 @@ public static partial class Scenes
             popup.type = type;
             popup.gameObject.SetActive(false);
         }
+        var runEnd = popups.transform.Find(GSPopup.Type.RunFinished.ToString());
+        ButtonOn(runEnd, "ButtonRetry", clock.RetryGame);
+        var quit = ButtonOn(runEnd, "ButtonQuit", clock.QuitGame).gameObject;
         var fx = Put<AnimAndFXManager>("AnimAndFX");
         fx.powerupFX = System.Enum.GetValues(typeof(PowerupType)).Cast<PowerupType>().Select(p => new AnimAndFXManager.PowerupFX { type = p, effect = new GameObject(p + "FX") }).ToArray();
 
@@ -117,13 +121,9 @@ public static partial class Scenes
         powers.timerImageFly = timers[0];
         powers.timerImageFury = timers[1];
         powers.timerImagePunch = timers[2];
-        var hide = Put<GSHideSomeInGameButtonsDuringTutorial>("HideDuringTutorial", ui.transform);
-        hide.specialPowerFlyButton = buttons[4].gameObject;
-        hide.specialPowerFuryButton = buttons[2].gameObject;
-        hide.specialPowerPunchButton = buttons[3].gameObject;
-        hide.supportPrimaryButton = buttons[0].gameObject;
-        hide.supportSecondaryButton = buttons[1].gameObject;
-        hide.joystick = stick.gameObject;
+        HideDuringTutorial(ui, stick.gameObject);
+
+        Tutorial(ui, (Step.ClickOpenCrate, null), (Step.ClickSpecialPowerFury, buttons[2].gameObject), (Step.ClickBackToLevel, quit));
 
         // The arena: its locations (robot start, boss spawn, camera, mutant gates), the bosses by id
         // and the mutants' pool.

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using PanelType = GSMenuManager.MenuPanelType;
+using Step = GSTutorialController.TutorialStep;
 
 public static partial class Scenes
 {
@@ -142,7 +143,10 @@ public static partial class Scenes
         tasks.tasks = Many<GSTask>(3, "Task", tasks);
         tasks.imagesRewardIcons = Many<Image>(2, "RewardIcon", tasks);
         tasks.textsRewardAmounts = Many<Text>(2, "RewardAmount", tasks);
-        menu.GetPanel(PanelType.Chests).GetComponent<GSPanelChests>().textsChestPrices = Many<Text>(3, "ChestPrice");
+        var chestPanel = menu.GetPanel(PanelType.Chests).GetComponent<GSPanelChests>();
+        chestPanel.textsChestPrices = Many<Text>(3, "ChestPrice");
+        foreach (GSTreasureChestType type in Enum.GetValues(typeof(GSTreasureChestType)))
+            ButtonOn(chestPanel, "ButtonBuy" + type, () => chestPanel.OnClickBuy((int)type));
 
         menu.popupsManager = Add<GSPopupsManager>("Popups", canvas);
         AddPopups(menu.popupsManager);
@@ -152,6 +156,7 @@ public static partial class Scenes
         chests.objectChestSmall = Add<Animator>("ChestSmall", chests).gameObject;
         chests.objectChestMedium = Add<Animator>("ChestMedium", chests).gameObject;
         chests.objectChestBig = Add<Animator>("ChestBig", chests).gameObject;
+        chests.buttonOK = ButtonOn(chests, "ButtonOK", chests.OnClickOK).gameObject;
         menu.popupSpecialOffers.rewardIcons = Many<GSSpecialOfferRewardIcon>(3, "RewardIcon", menu.popupSpecialOffers);
 
         wiring.Add(menu);
@@ -160,5 +165,7 @@ public static partial class Scenes
             wiring.Add(c);
         ButtonOn(menu.panelCommonControls, "ButtonBack", menu.panelCommonControls.GoBack).gameObject.AddComponent<HardwareBackButtonHandler>();
         menu.panelCommonControls.objectButtonBack = menu.panelCommonControls.transform.Find("ButtonBack").gameObject;
+        var hide = ButtonOn(menu.popupLevelCompleted, "ButtonOK", menu.popupsManager.HideAllPopups).gameObject;
+        Tutorial(canvas, (Step.ClickHideFirstCompleted, hide), (Step.ClickHideSecondCompleted, hide), (Step.ClickAmmoPanel, shop.buttonsSections[(int)GSPanelShop.ShopMenuSection.Ammo].gameObject));
     }
 }

@@ -49,6 +49,14 @@ static class Program
     static GameController run;
     static ButtonPress fire;
     static float fireFor = float.MaxValue;
+    static int ended;
+    static readonly System.Collections.Generic.Dictionary<GSTutorialController.TutorialStep, (GSMenuManager.MenuPanelType panel, string button)> tutorialPanels =
+        new System.Collections.Generic.Dictionary<GSTutorialController.TutorialStep, (GSMenuManager.MenuPanelType, string)>
+    {
+        [GSTutorialController.TutorialStep.ClickUpgradeFirstWeapon] = (GSMenuManager.MenuPanelType.Shop, "ButtonShop"),
+        [GSTutorialController.TutorialStep.ClickClaimCrystals] = (GSMenuManager.MenuPanelType.Achievements, "ButtonAchievements"),
+        [GSTutorialController.TutorialStep.ClickConfirmChestPurchase] = (GSMenuManager.MenuPanelType.Chests, "ButtonChests"),
+    };
 
     /// <summary>One frame of the player: a press on the menu panel shown, fire held in the run, the run's end reported.</summary>
     static void Play()
@@ -56,6 +64,20 @@ static class Program
         var menu = GSMenuManager.instance;
         shownFor = menu && shown == menu.GetActivePanel() ? shownFor + 1 : 0;
         shown = menu ? menu.GetActivePanel() : null;
+        var tutorial = GSTutorialController.instance;
+        // The menu part of the tutorial: its panel is opened from Main (back to Main first), a chest is bought there.
+        if (menu && tutorial && !tutorial.IsTutorialActive() && tutorialPanels.TryGetValue(tutorial.GetCurrentStep(), out var wanted))
+        {
+            if (shownFor % 30 != 29) return;
+            var panel = menu.GetPanel(shown.Value).transform;
+            var chests = menu.popupsManager.GetPopupByType(GSPopup.Type.Chests).transform;
+            var press = chests.gameObject.activeSelf ? chests.Find("ButtonOK") : shown == wanted.panel ? panel.Find("ButtonBuyCommon")
+                : shown == GSMenuManager.MenuPanelType.Main ? panel.Find(wanted.button) : GameObject.Find("ButtonBack")?.transform;
+            if (press == null || !press.gameObject.activeInHierarchy) return;
+            Console.WriteLine("[start] presses " + press.name + " on " + shown + " (tutorial: " + tutorial.GetCurrentStep() + ")");
+            press.GetComponent<Button>().Press();
+            return;
+        }
         // A panel is pressed on once it has been up for half a second.
         if (shownFor == 30 && SceneManager.GetActiveScene().name == "Menu")
         {
@@ -67,7 +89,6 @@ static class Program
             button.Press();
         }
         // A hint of the tutorial is tapped away, or its target pressed.
-        var tutorial = GSTutorialController.instance;
         if (tutorial && tutorial.IsTutorialActive() && Time.frameCount % 30 == 0)
         {
             if (tutorial.GetObjectCopy()) tutorial.GetObjectCopy().GetComponent<Button>().Press();
@@ -81,7 +102,7 @@ static class Program
             fire = GameObject.Find("FirePrimary").GetComponent<ButtonPress>();
             fire.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
         }
-        if (fire && run && run.GetRunTimer().time >= fireFor)
+        if (fire && run && run.GetRunTimer().time >= fireFor && GSTutorialController.IsTutorialFinished())
         {
             fire.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null));
             fire = null;
@@ -91,7 +112,11 @@ static class Program
             var end = game.popupsManager.GetPopupByType(GSPopup.Type.RunFinished).GetComponent<GSPopupCommon>().textTitle.text;
             Console.WriteLine("[start] run ended (" + end + ") after " + game.GetRunTimer().time.ToString("0.0") + " s: distance " + game.DistanceTravelled
                 + ", coins " + game.GetMultipliedCoinsThisRun() + ", kills " + game.zombiesKilledThisRun);
+            ended = Time.frameCount;
             run = null;
         }
+        // Two seconds after a run's end the player quits it, back to the menu.
+        if (ended > 0 && Time.frameCount == ended + 120)
+            game?.popupsManager.GetPopupByType(GSPopup.Type.RunFinished).transform.Find("ButtonQuit").GetComponent<Button>().Press();
     }
 }

@@ -91,7 +91,7 @@ public class MenuFlowTests : TestBase
 	public void SkippingATaskSpendsItsCrystalsAndBackLeavesTheStageForTheMap()
 	{
 		OpenMenu();
-		PlayerInfo.AddDiamonds(12);
+		PlayerInfo.AddDiamonds(12 - StartCrystals);
 		OpenFirstStage();
 		var task = On<GSPanelTasks>(P.Tasks).tasks;
 		Assert.Equal("10", task[0].textTaskSkipPrice.text);

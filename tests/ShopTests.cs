@@ -44,7 +44,7 @@ public class ShopTests : TestBase
 		Assert.Equal("10", item.textItemUpgradeSkipWaitText.text);
 
 		item.OnClickSkipUpgrade();
-		Assert.Equal((2, 5), (PlayerInfo.GetWeaponLevel(WeaponType.RadiatorBlaster), PlayerInfo.Diamonds));
+		Assert.Equal((2, StartCrystals + 5), (PlayerInfo.GetWeaponLevel(WeaponType.RadiatorBlaster), PlayerInfo.Diamonds));
 		Assert.False(item.containerUpgradeDialog.activeSelf);
 	}
 
@@ -60,7 +60,7 @@ public class ShopTests : TestBase
 		molotov.OnClickBuy();
 		Assert.Equal((500, 0), (PlayerInfo.Coins, PlayerInfo.molotovAmount));
 		molotov.OnClickBuyPremium();
-		Assert.Equal((0, 1), (PlayerInfo.Diamonds, PlayerInfo.molotovAmount));
+		Assert.Equal((StartCrystals, 1), (PlayerInfo.Diamonds, PlayerInfo.molotovAmount));
 		Assert.Equal("OWNED: 1", molotov.textItemAmount.text);
 	}
 
@@ -121,7 +121,7 @@ public class ShopTests : TestBase
 		Assert.Equal(("Savage Scouter", "500"), (outfits.textSetName.text, outfits.textSetPrice.text));
 
 		outfits.OnClickBuy();
-		Assert.Equal(0, PlayerInfo.Diamonds);
+		Assert.Equal(StartCrystals, PlayerInfo.Diamonds);
 		Assert.False(outfits.buttonBuy.gameObject.activeSelf);
 		outfits.OnClickEquip();
 		Assert.False(outfits.buttonEquip.gameObject.activeSelf);
@@ -166,7 +166,7 @@ public class ShopTests : TestBase
 		Assert.Equal("Grenade", EquipPopup.shopItem.textItemName.text);
 		EquipPopup.shopItem.OnClickEquip();
 
-		Assert.Equal(0, PlayerInfo.Diamonds);
+		Assert.Equal(StartCrystals, PlayerInfo.Diamonds);
 		Assert.Equal(SupportType.Grenade, DWEquipmentManager.secondSupportSlot);
 		Assert.Equal(("Grenade", "2"), (slot.itemName.text, slot.amount.text));
 	}
@@ -216,7 +216,7 @@ public class ShopTests : TestBase
 	public void AChestWithoutEnoughCrystalsIsNotBought()
 	{
 		var chests = OpenPanel<GSPanelChests>("ButtonChests", PanelType.Chests);
-		PlayerInfo.AddDiamonds(999);
+		PlayerInfo.AddDiamonds(999 - StartCrystals);
 		chests.OnClickBuy((int)GSTreasureChestType.Rare);
 		Assert.Equal("RARE", ChestPopup.textPackName.text);
 
@@ -236,7 +236,7 @@ public class ShopTests : TestBase
 			PlayerInfo.AddDiamonds(DWShopInfo.treasureChestPriceCrystals[GSTreasureChestType.Unique]);
 			chests.OnClickBuy((int)GSTreasureChestType.Unique);
 			ChestPopup.OnClickOK();
-			Assert.Equal(0, PlayerInfo.Diamonds % 5000);
+			Assert.Equal(StartCrystals, PlayerInfo.Diamonds % 5000);
 			outfit = Array.IndexOf(Lang.instance.clothingNames, ChestPopup.textRewardCount.text);
 		}
 		Assert.True(GSClothing.IsOwned((ClothingType)outfit));
@@ -254,7 +254,7 @@ public class ShopTests : TestBase
 
 		free.OnClick_claimWatchedVideo();
 		Engine.Run(120);
-		Assert.Equal(10, PlayerInfo.Diamonds);
+		Assert.Equal(StartCrystals + 10, PlayerInfo.Diamonds);
 		Assert.False(free.buttonClaimWatchVideo.activeSelf);
 	}
 
@@ -270,7 +270,7 @@ public class ShopTests : TestBase
 
 		free.OnClick_claimFbConnect();
 		free.OnClick_claimFbInvited();
-		Assert.Equal((50, "Claimed"), (PlayerInfo.Diamonds, free.textFbConnectReward.text));
+		Assert.Equal((StartCrystals + 50, "Claimed"), (PlayerInfo.Diamonds, free.textFbConnectReward.text));
 	}
 
 	static GSInAppItem InApp(string id) => Menu.GetPanel(PanelType.Shop).GetComponentsInChildren<GSInAppItem>().Single(i => i.id == id);
@@ -287,7 +287,7 @@ public class ShopTests : TestBase
 		Press(crystals, "ButtonBuy");
 		DWPurchaseManager.RestorePurchases();
 		Engine.Run(2);
-		Assert.Equal((0, 0), (PlayerInfo.Diamonds, PlayerInfo.Coins));
+		Assert.Equal((StartCrystals, 0), (PlayerInfo.Diamonds, PlayerInfo.Coins));
 	}
 
 	[Fact]
@@ -333,7 +333,7 @@ public class ShopTests : TestBase
 		Assert.Contains(popup.rewardIcons[0].textName.text, Lang.instance.rewardNames);
 
 		popup.OnClickBuy();
-		Assert.Equal((0, 0), (PlayerInfo.Diamonds, PlayerInfo.Coins));
+		Assert.Equal((StartCrystals, 0), (PlayerInfo.Diamonds, PlayerInfo.Coins));
 		Assert.True(AdManager.AdsEnabled);
 		Assert.Equal(0, PlayerInfo.GetSpecialCount());
 	}

@@ -70,7 +70,7 @@ public class StageTests : TestBase
 
 		PlayerInfo.AddDiamonds(25);
 		pane.SendMessage("LevelUnlockClick");
-		Assert.Equal(5, PlayerInfo.Diamonds);
+		Assert.Equal(StartCrystals + 5, PlayerInfo.Diamonds);
 		Assert.False(DWChapters.GetChapterById(2).isLocked());
 		Assert.True(pane.bottomMenu.activeSelf);
 		Assert.Empty(Engine.Exceptions);

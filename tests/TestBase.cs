@@ -11,6 +11,9 @@ using Xunit;
 /// </summary>
 public abstract class TestBase : IDisposable
 {
+    /// <summary>The crystals a new profile starts with.</summary>
+    protected static int StartCrystals => DWShopInfo.treasureChestPriceCrystals[GSTreasureChestType.Common];
+
     protected TestBase()
     {
         Engine.Reset();
