@@ -24,6 +24,7 @@ public static partial class Scenes
         ai.rewardTiers = new[] { 5, 8, 12 };
         var move = ai.zombiMove = g.AddComponent<ZombiMove>();
         move.animator = g.AddComponent<Animator>();
+        move.animator.runtimeAnimatorController = Controller(("TAKEHIT", 0.4f, "HitEnd"));
         move.transformMutant = g.transform;
         move.speed = 4;
         move.targeting = true;
@@ -80,7 +81,6 @@ public static partial class Scenes
         Set(player, "character midlePoint marker moveJoystick primaryWepon secondaryWepon", body, Node("MidlePoint", player.transform), Node("Marker", body),
             stick, Put<ButtonPress>("FirePrimary"), Put<ButtonPress>("FireSecondary"));
         Set(walk, "joystick", stick);
-        var events = Put<RobotEventAnimation>("RobotEvents", player.transform);
 
         var control = Put<GameController>("GameController");
         control.mainCamera = camera;
@@ -99,6 +99,8 @@ public static partial class Scenes
         Set(spawner, "zombiSpawnerTransfom zombiSpawnerMiddle", Node("SpawnPoint", spawner.transform), Node("SpawnMiddle", spawner.transform));
 
         var (weapon, shots, models) = ArmRobot(control, body, player.transform);
+        var events = models.GetComponent<RobotEventAnimation>();
+        walk.playerAnimator = models.GetComponent<Animator>();
 
         var ui = control.ui = Put<UIControl>("UI");
         var popups = control.popupsManager = Put<GSPopupsManager>("Popups", ui.transform);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -61,6 +62,22 @@ public class BossTests : TestBase
 		Assert.Equal("WELL DONE", game.popupsManager.GetPopupByType(GSPopup.Type.RunFinished).GetComponent<GSPopupCommon>().textTitle.text);
 		Assert.True(PlayerInfo.Coins > coins);
 		Assert.True(game.zombiesKilledThisRun > 0);
+	}
+
+	[Fact]
+	public void AHitArenaMutantStandsForItsHitThenWalksOn()
+	{
+		ReachTheArena();
+		RunUntil(() => ZombieSpawner.ZombiList.OfType<MutantAi>().Any(), 10 * 60);
+		var mutant = ZombieSpawner.ZombiList.OfType<MutantAi>().First();
+		mutant.Damage(1, 0);
+		var at = mutant.transform.position;
+		Engine.Run(10);
+		Assert.Equal(at, mutant.transform.position);
+
+		RunUntil(() => !mutant.ZombiMove.takeHit, 60);
+		Engine.Run(10);
+		Assert.NotEqual(at, mutant.transform.position);
 	}
 
 	[Fact]

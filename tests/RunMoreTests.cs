@@ -6,8 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// A survival run in the Game scene: special powers, pause and quit. Fly and molotov are left out:
-/// they wait for animation events the engine stand-in never fires.
+/// A survival run in the Game scene: special powers, the molotov, pause and quit.
 /// </summary>
 public class RunMoreTests : TestBase
 {
@@ -19,6 +18,8 @@ public class RunMoreTests : TestBase
 		Global.Init();
 		DWChapters.Load();
 		DWChapters.selectedChapter = null;
+		PlayerInfo.molotovAmount = 1;
+		DWEquipmentManager.EquipFirstSupport(SupportType.Molotov);
 		game = StartGame();
 		game.townBuilder.roadItemSpawner.powerupSpawnChance = 0;
 	}
@@ -43,6 +44,40 @@ public class RunMoreTests : TestBase
 		RunUntil(() => !powers.furyActive);
 		Assert.InRange(Time.time - start, 6.9f, 7.1f);
 		Assert.Equal(1f, powers.damageMultiplier);
+	}
+
+	/// <summary>Runs a second and tells whether the robot ran on (the town moved under it).</summary>
+	bool RunsOn()
+	{
+		int distance = game.DistanceTravelled;
+		Engine.Run(60);
+		return game.DistanceTravelled > distance;
+	}
+
+	[Fact]
+	public void AFlyTakesOffLandsAndTheRobotRunsOn()
+	{
+		var powers = game.specialPowers;
+		powers.SetFlyProgress(1);
+		Press("flyButton");
+		Assert.True(powers.flyActive && PlayerControl.instance.SpecialPowers);
+		Assert.True(RunsOn());
+
+		RunUntil(() => !powers.flyActive);
+		Assert.False(PlayerControl.instance.SpecialPowers);
+		Assert.True(RunsOn());
+	}
+
+	[Fact]
+	public void AThrownMolotovHoldsTheRobotForTheThrowThenItRunsOn()
+	{
+		Press("primarySuport");
+		Engine.Run(2);
+		Assert.Equal(0, PlayerInfo.molotovAmount);
+		Assert.False(RunsOn());
+
+		RunUntil(() => !PlayerControl.instance.SpecialPowers, 120);
+		Assert.True(RunsOn());
 	}
 
 	[Fact]

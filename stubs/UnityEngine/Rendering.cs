@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's rendering, animation and audio types (Renderer, Material, Shader,
 // Texture, Sprite, Mesh, Animator, Animation, AudioSource, AudioClip, ParticleSystem, Light, Camera,
-// TextMesh, Font, Gizmos): plain state, kept as set and reported back; nothing is drawn or played.
+// TextMesh, Font, Gizmos): plain state, kept as set and reported back; nothing is drawn or played,
+// but an Animator sends its controller's clip events.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -134,7 +135,8 @@ namespace UnityEngine
     }
 
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
-    public class AnimationClip : Object { public float length { get; set; } = 1f; public WrapMode wrapMode { get; set; } }
+    public class AnimationClip : Object { public float length { get; set; } = 1f; public WrapMode wrapMode { get; set; } public AnimationEvent[] events { get; set; } = new AnimationEvent[0]; }
+    public sealed class AnimationEvent { public float time { get; set; } public string functionName { get; set; } }
     public class AnimationState { public float time { get; set; } public float speed { get; set; } = 1f; public float length { get; set; } = 1f; public float normalizedTime { get; set; } public WrapMode wrapMode { get; set; } }
     public class Animation : Behaviour, System.Collections.IEnumerable
     {
@@ -174,7 +176,7 @@ namespace UnityEngine
         public bool applyRootMotion { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public static int StringToHash(string name) => name.GetHashCode();
-        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
+        public void SetTrigger(string name) { parameters[StringToHash(name)] = true; PlayClip(name); }
         public void SetTrigger(int id) => parameters[id] = true;
         public void ResetTrigger(string name) => parameters[StringToHash(name)] = false;
         public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
@@ -187,7 +189,7 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
         public void SetInteger(int id, int value) => parameters[id] = value;
         public int GetInteger(string name) => parameters.TryGetValue(StringToHash(name), out var v) && v is int i ? i : 0;
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => state = StringToHash(stateName);
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { state = StringToHash(stateName); PlayClip(stateName); }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) => state = stateNameHash;
         public void CrossFade(string stateName, float duration) => Play(stateName);
         public void SetTime(double time) { }
@@ -195,6 +197,19 @@ namespace UnityEngine
         public void Update(float deltaTime) { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { hash = state, length = 1f };
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { length = 1f };
+        // The controller's clip named as the trigger or state plays out: each of its events calls its
+        // function by name on this object at its time (scaled time, at this speed), while the object is active.
+        void PlayClip(string name)
+        {
+            var clip = runtimeAnimatorController?.animationClips.FirstOrDefault(c => c.name == name);
+            var runner = clip != null && isActiveAndEnabled ? GetComponent<MonoBehaviour>() : null;
+            if (runner != null) foreach (var e in clip.events) runner.StartCoroutine(Event(e));
+        }
+        System.Collections.IEnumerator Event(AnimationEvent e)
+        {
+            for (float t = 0; t < e.time; t += Time.deltaTime * speed) yield return null;
+            gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+        }
         public void StartPlayback() { }
         public void StopPlayback() { }
         public void SetLayerWeight(int layerIndex, float weight) { }
