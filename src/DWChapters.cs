@@ -17,7 +17,7 @@ public static class DWChapters
 	// id, previous, name, segments, time limit (-1 none), obstacle chance, waves, reward, missions
 	static readonly DWChapter[] chapters =
 	{
-		new DWChapter(1, -1, "STAGE 01", 9, 90f, .2f,
+		new DWChapter(1, -1, "STAGE 01", 24, 90f, .2f,
 			new[] { new WaveParams(2f, 4f, 12, 0, 0, 3f), new WaveParams(1.5f, 3f, 24, 0, 0) },
 			new[] { new GSReward(GSRewardType.Coins, 500), new GSReward(GSRewardType.BulletsRegular, 100) },
 			new Task(MissionType.Distance, 40, 10), new Task(MissionType.Kills, 15, 10), new Task(MissionType.Coins, 100, 15)) { bossChapter = new DWChapter.Boss(0, 3f, 3, 0) },

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The regular pooled zombie. GSMutantMovement walks and attacks; this keeps its health and reward
-/// for the wave's tier, and reports kills, contact with the player and getting behind him.
+/// for the wave's tier, and reports kills and getting behind him.
 /// </summary>
 [RequireComponent(typeof(PoolItem))]
 public class ZombieAI : DWEnemy {
@@ -52,11 +52,6 @@ public class ZombieAI : DWEnemy {
 			SetBehind(true);
 			ZombieSpawner.ZombieGotBehind(this);
 		}
-	}
-
-	void OnTriggerEnter(Collider c) {
-		if (!isDead && c.CompareTag("Player"))
-			FireZombieCollided(this);
 	}
 
 	public override void Damage(float dmg, int weaponType) {

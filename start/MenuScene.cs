@@ -98,7 +98,14 @@ public static partial class Scenes
         shop.buttonsSections = Enumerable.Range(0, sections).Select(i => ButtonOn(shop, "Button" + (GSPanelShop.ShopMenuSection)i, () => shop.SetActiveSection((GSPanelShop.ShopMenuSection)i))).ToArray();
         shop.sectionNames = Enum.GetNames(typeof(GSPanelShop.ShopMenuSection)).Take(sections).ToArray();
         shop.sectionAlerts = shop.shopSections.Select(s => new GameObject("Alert")).ToArray();
-        shop.prefabShopItem = Engine.Asset("ShopItem", g => new SceneWiring().Add(g.AddComponent<GSShopItem>()));
+        shop.prefabShopItem = Engine.Asset("ShopItem", g =>
+        {
+            var item = new SceneWiring().Add(g.AddComponent<GSShopItem>());
+            (item.buttonBuyRegular, item.buttonUpgradeRegular) = (ButtonOn(item, "ButtonBuy", item.OnClickBuy).gameObject, ButtonOn(item, "ButtonUpgrade", item.OnClickBuy).gameObject);
+            (item.buttonBuyPremium, item.buttonUpgradePremium) = (ButtonOn(item, "ButtonBuyPremium", item.OnClickBuyPremium).gameObject, ButtonOn(item, "ButtonUpgradePremium", item.OnClickBuyPremium).gameObject);
+            item.containerUpgradeDialog = Add<Image>("UpgradeDialog", item).gameObject;
+            Add<Text>("TextPrice", ButtonOn(item.containerUpgradeDialog.transform, "ButtonFinishNow", item.OnClickSkipUpgrade));
+        });
         var outfits = shop.shopSections[(int)GSPanelShop.ShopMenuSection.Customization].AddComponent<GSPanelShopCustomization>();
         outfits.robotController = menu.robotModelController;
         outfits.imagesPerkIcons = Many<Image>(Enum.GetValues(typeof(ClothingPerks)).Length, "Perk", outfits);
@@ -120,7 +127,11 @@ public static partial class Scenes
         freeGold.videoClaimed = Add<Image>("VideoClaimed", freeGold).gameObject;
 
         var achievements = menu.GetPanel(PanelType.Achievements).GetComponent<GSPanelAchievements>();
-        achievements.prefabAchievementTile = Engine.Asset("AchievementTile", g => new SceneWiring().Add(g.AddComponent<GSAchievementTile>()));
+        achievements.prefabAchievementTile = Engine.Asset("AchievementTile", g =>
+        {
+            var tile = new SceneWiring().Add(g.AddComponent<GSAchievementTile>());
+            (tile.buttonClaim, tile.buttonShare) = (ButtonOn(tile, "ButtonClaim", tile.OnClickClaim), ButtonOn(tile, "ButtonShare", tile.OnClickShare));
+        });
         achievements.scrollboxContent = new GameObject("Content").transform;
 
         var map = menu.GetPanel(PanelType.Map).GetComponent<GSPanelMap>();

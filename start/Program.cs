@@ -54,6 +54,9 @@ static class Program
         new System.Collections.Generic.Dictionary<GSTutorialController.TutorialStep, (GSMenuManager.MenuPanelType, string)>
     {
         [GSTutorialController.TutorialStep.ClickUpgradeFirstWeapon] = (GSMenuManager.MenuPanelType.Shop, "ButtonShop"),
+        [GSTutorialController.TutorialStep.ClickFinishUpgrading] = (GSMenuManager.MenuPanelType.Shop, "ButtonShop"),
+        [GSTutorialController.TutorialStep.ClickAmmoPanel] = (GSMenuManager.MenuPanelType.Shop, "ButtonShop"),
+        [GSTutorialController.TutorialStep.ClickBuyAmmoCoins] = (GSMenuManager.MenuPanelType.Shop, "ButtonShop"),
         [GSTutorialController.TutorialStep.ClickClaimCrystals] = (GSMenuManager.MenuPanelType.Achievements, "ButtonAchievements"),
         [GSTutorialController.TutorialStep.ClickConfirmChestPurchase] = (GSMenuManager.MenuPanelType.Chests, "ButtonChests"),
     };
@@ -65,28 +68,21 @@ static class Program
         shownFor = menu && shown == menu.GetActivePanel() ? shownFor + 1 : 0;
         shown = menu ? menu.GetActivePanel() : null;
         var tutorial = GSTutorialController.instance;
-        // The menu part of the tutorial: its panel is opened from Main (back to Main first), a chest is bought there.
-        if (menu && tutorial && !tutorial.IsTutorialActive() && tutorialPanels.TryGetValue(tutorial.GetCurrentStep(), out var wanted))
+        // Every half second in the menu, unless a hint shows, the player presses: OK on a chest's popup; during the
+        // tutorial's menu part, its panel's button on Main (back to Main first) and a chest there; else Play, Story,
+        // the last open stage on the map, or back.
+        if (menu && shownFor % 30 == 29 && !(tutorial && tutorial.IsTutorialActive()) && SceneManager.GetActiveScene().name == "Menu")
         {
-            if (shownFor % 30 != 29) return;
             var panel = menu.GetPanel(shown.Value).transform;
             var chests = menu.popupsManager.GetPopupByType(GSPopup.Type.Chests).transform;
-            var press = chests.gameObject.activeSelf ? chests.Find("ButtonOK") : shown == wanted.panel ? panel.Find("ButtonBuyCommon")
-                : shown == GSMenuManager.MenuPanelType.Main ? panel.Find(wanted.button) : GameObject.Find("ButtonBack")?.transform;
-            if (press == null || !press.gameObject.activeInHierarchy) return;
-            Console.WriteLine("[start] presses " + press.name + " on " + shown + " (tutorial: " + tutorial.GetCurrentStep() + ")");
-            press.GetComponent<Button>().Press();
-            return;
-        }
-        // A panel is pressed on once it has been up for half a second.
-        if (shownFor == 30 && SceneManager.GetActiveScene().name == "Menu")
-        {
             var chosen = shown == GSMenuManager.MenuPanelType.Map ? "Stage" + DWChapters.GetLastUnlocked() : null;
-            var button = menu.GetPanel(shown.Value).GetComponentsInChildren<Button>()
-                .FirstOrDefault(b => b.name == "ButtonPlay" || b.name == "ButtonStory" || b.transform.parent.name == chosen);
-            if (button == null) return;
-            Console.WriteLine("[start] presses " + (chosen ?? button.name) + " on " + shown);
-            button.Press();
+            var back = GameObject.Find("ButtonBack")?.transform;
+            var press = chests.gameObject.activeSelf ? chests.Find("ButtonOK")
+                : tutorialPanels.TryGetValue(tutorial.GetCurrentStep(), out var wanted) ? (shown == wanted.panel ? panel.Find("ButtonBuyCommon") : shown == GSMenuManager.MenuPanelType.Main ? panel.Find(wanted.button) : back)
+                : panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.name == "ButtonPlay" || b.name == "ButtonStory" || b.transform.parent.name == chosen)?.transform ?? back;
+            if (press == null || !press.gameObject.activeInHierarchy) return;
+            Console.WriteLine("[start] presses " + (press.parent.name == chosen ? chosen : press.name) + " on " + shown + (tutorial.IsTutorialInProgress() ? " (tutorial: " + tutorial.GetCurrentStep() + ")" : ""));
+            press.GetComponent<Button>().Press();
         }
         // A hint of the tutorial is tapped away, or its target pressed.
         if (tutorial && tutorial.IsTutorialActive() && Time.frameCount % 30 == 0)

@@ -303,6 +303,8 @@ namespace UnityEngine
                 copy.isAsset = false;
                 foreach (var x in Subtree(copy)) { x.isAsset = false; x.sceneHandle = currentScene.handle; }
                 foreach (var pair in map.ToList()) if (pair.Key is Component) Serialization.CopyFields(pair.Key, pair.Value, map);
+                // The listeners the start gives a prefab's buttons stand for its persistent calls: a copy's buttons call the copy.
+                if (source.isAsset) foreach (var pair in map.ToList()) if (pair.Key is UI.Button b) b.onClick.CopyTo(((UI.Button)pair.Value).onClick, map);
                 // As a prefab's data is whole before any of its clones wakes, fill every copy before the first Awake.
                 foreach (var m in map.Values.OfType<MonoBehaviour>()) Serialization.Fill(m);
                 if (parent != null) copy.transform.SetParent(parent, worldStays);

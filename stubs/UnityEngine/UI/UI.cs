@@ -21,6 +21,12 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() => listeners.Clear();
         public int GetPersistentEventCount() => 0;
         public void Invoke() { foreach (var l in listeners.ToList()) l(); }
+        /// <summary>Gives copy the listeners bound to objects of a cloned prefab, bound to their copies.</summary>
+        internal void CopyTo(UnityEvent copy, IDictionary<object, object> map)
+        {
+            foreach (var l in listeners)
+                if (l.Target != null && map.TryGetValue(l.Target, out var target)) copy.listeners.Add((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, l.Method));
+        }
     }
 
     [Serializable]
