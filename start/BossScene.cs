@@ -79,6 +79,7 @@ public static partial class Scenes
         stick.gameObject.AddComponent<RectTransform>();
         var buttons = new[] { "primarySuport", "secondarySupport", "furryButton", "powerpunchButon", "flyButton" }.Select(f => Put<Button>(f, stick.transform.parent)).ToArray();
         for (int i = 0; i < buttons.Length; i++) Set(player, buttons[i].name, buttons[i]);
+        PowerButtons(player);
         Set(player, "character midlePoint marker moveJoystick primaryWepon secondaryWepon", body, Node("MidlePoint", player.transform), Node("Marker", body),
             stick, Put<ButtonPress>("FirePrimary"), Put<ButtonPress>("FireSecondary"));
         Set(walk, "joystick", stick);
