@@ -32,10 +32,7 @@ public class BossTests : TestBase
 		RunUntil(() => Playing("Game"));
 		Engine.Run(120);
 		GameController.instance.health.currentHealth = health;
-		var finish = GameController.instance.townBuilder.roadSegmentManager.lastSegmentPool.GetItem<RoadSegment>(0).GetComponentInChildren<WinTrigger>();
-		finish.transform.position = PlayerControl.instance.player.position;
-		RunUntil(() => Playing("Boss_Prefab"));
-		game = GameController.instance;
+		game = EnterTheArena();
 	}
 
 	static T Field<T>(string name) => (T)typeof(PlayerControl).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PlayerControl.instance);

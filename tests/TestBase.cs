@@ -50,6 +50,14 @@ public abstract class TestBase : IDisposable
         return GameController.instance;
     }
 
+    /// <summary>Puts the stage's finish gate on the robot, as a boss stage's street ends; returns once the arena's run plays.</summary>
+    protected static GameController EnterTheArena()
+    {
+        GameController.instance.townBuilder.roadSegmentManager.lastSegmentPool.GetItem<RoadSegment>(0).GetComponentInChildren<WinTrigger>().transform.position = PlayerControl.instance.player.position;
+        RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Boss_Prefab" && GameController.instance && GameController.instance.IsPlaying());
+        return GameController.instance;
+    }
+
     /// <summary>Runs frames until done holds, failing after the given number or on an exception in the game.</summary>
     protected static void RunUntil(Func<bool> done, int frames = 3600)
     {

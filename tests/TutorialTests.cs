@@ -51,9 +51,7 @@ public class TutorialTests : TestBase
 		for (int task = 10; task < 13; task++)
 			DWMission.completeMission(task);
 		StartGame();
-		GameController.instance.townBuilder.roadSegmentManager.lastSegmentPool.GetItem<RoadSegment>(0).GetComponentInChildren<WinTrigger>().transform.position = PlayerControl.instance.player.position;
-		RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 4 && GameController.instance && GameController.instance.IsPlaying());
-		var game = GameController.instance;
+		var game = EnterTheArena();
 		GameObject.Find("FirePrimary").GetComponent<ButtonPress>().OnPointerDown(new PointerEventData(null));
 
 		Go(Step.ClickOpenCrate);
