@@ -56,12 +56,7 @@ public static partial class Scenes
 
     static void BuildBoss()
     {
-        foreach (var t in new[] { typeof(TimeManager), typeof(GSTutorialController), typeof(GSAnimatorsManager), typeof(AudioControl) })
-            new GameObject(t.Name).AddComponent(t);
-        var combo = Put<ComboManager>("ComboManager");
-        combo.maxTimeBetweenKills = 3;
-        combo.messageNames = new[] { Put<Text>("ComboTitle", combo.transform), Put<Text>("ComboText", combo.transform) };
-        RenderSettings.skybox = new Material((Shader)null);
+        RunManagers();
 
         // The robot walks the arena; the camera aim follows it.
         var aim = Put<CameraStalker>("CameraAim");
