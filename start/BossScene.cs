@@ -62,21 +62,8 @@ public static partial class Scenes
         var aim = Put<CameraStalker>("CameraAim");
         var camera = Put<Camera>("Main Camera", aim.transform, new Vector3(0, 26, -20));
         camera.gameObject.tag = "MainCamera";
-        var player = Put<PlayerControl>("Robot");
+        var (player, body, stick) = Robot();
         var walk = player.gameObject.AddComponent<PlayerMovment>();
-        var body = player.player = Node("Body", player.transform);
-        body.gameObject.tag = "Player";
-        body.gameObject.AddComponent<BoxCollider>().size = Vector3.one;
-        body.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-        player.radius = 1.5f;
-        player.robotParticle = Enumerable.Range(0, 4).Select(i => new RobotParticleEffectContener { name = "Effect" + i, particleSystems = new List<ParticleSystem> { Put<ParticleSystem>("Particles" + i, player.transform) } }).ToList();
-        var stick = Put<GSJoystick>("Joystick");
-        stick.gameObject.AddComponent<RectTransform>();
-        var buttons = new[] { "primarySuport", "secondarySupport", "furryButton", "powerpunchButon", "flyButton" }.Select(f => Put<Button>(f, stick.transform.parent)).ToArray();
-        for (int i = 0; i < buttons.Length; i++) Set(player, buttons[i].name, buttons[i]);
-        PowerButtons(player);
-        Set(player, "character midlePoint marker moveJoystick primaryWepon secondaryWepon", body, Node("MidlePoint", player.transform), Node("Marker", body),
-            stick, Put<ButtonPress>("FirePrimary"), Put<ButtonPress>("FireSecondary"));
         Set(walk, "joystick", stick);
 
         var control = Put<GameController>("GameController");
@@ -115,13 +102,13 @@ public static partial class Scenes
 
         // The power buttons: the arena hides the fly power (its timer's button and the button itself).
         var powers = Put<GSSpecialPowersUI>("SpecialPowersUI", ui.transform);
-        var timers = new[] { "flyButton", "furryButton", "powerpunchButon" }.Select(b => Put<Image>("Timer", buttons.First(x => x.name == b).gameObject.AddComponent<Image>().transform)).ToArray();
+        var timers = new[] { "flyButton", "furryButton", "powerpunchButon" }.Select(b => Put<Image>("Timer", GameObject.Find(b).AddComponent<Image>().transform)).ToArray();
         powers.timerImageFly = timers[0];
         powers.timerImageFury = timers[1];
         powers.timerImagePunch = timers[2];
         HideDuringTutorial(ui, stick.gameObject);
 
-        Tutorial(ui, (Step.ClickOpenCrate, null), (Step.ClickSpecialPowerFury, buttons[2].gameObject), (Step.ClickBackToLevel, quit));
+        Tutorial(ui, (Step.ClickOpenCrate, null), (Step.ClickSpecialPowerFury, GameObject.Find("furryButton")), (Step.ClickBackToLevel, quit));
 
         // The arena: its locations (robot start, boss spawn, camera, mutant gates), the bosses by id
         // and the mutants' pool.
