@@ -169,9 +169,9 @@ public class DWSupportManager : MonoBehaviour {
 	 * 	Adds 24 hour ammo, need to be called in safe environment (enough ammo, enough money etc)
 	 */
 	public static void AddInfiniteAmmoTime() {
-		// Applies only while nothing is cached, so a boost already loaded this session is not
-		// extended by a second purchase.
-		if(!infiniteAmmoTimeLimit.HasValue || !infiniteAmmoTimeLimit.HasValue) { // then it is not active
+		// Applies only while no boost runs (none cached, or the cached one has passed), so a
+		// running boost is not extended by a second purchase.
+		if(!infiniteAmmoTimeLimit.HasValue || infiniteAmmoTimeLimit.Value < DateTime.UtcNow) { // then it is not active
 			// Stored as six '#'-separated fields with no milliseconds, e.g. 2024#3#5#14#7#9, which
 			// InfiniteAmmo splits and rebuilds.
 			infiniteAmmoTimeLimit = DateTime.UtcNow.AddDays(1);

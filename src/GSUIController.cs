@@ -123,7 +123,7 @@ public class GSUIController : MonoBehaviour
         int specialCoins = gameController.GetMultipliedSpecialCoinsCollected();
         int distance = gameController.DistanceTravelled;
         // Recomputes the same multiplied coin values fetched just above.
-        int points = GameHelper.CalcPoints(gameController.GetMultipliedCoinsThisRun(), gameController.GetMultipliedSpecialCoinsCollected(), false);
+        int points = GameHelper.CalcPoints(gameController.GetMultipliedCoinsThisRun(), gameController.DistanceTravelled, false);
         int kills = gameController.zombiesKilledThisRun;
         popupsManager.ShowGameOverpopup(commonCoins, specialCoins, distance, points, kills, false, true);
         buttonPauseContinue.SetActive(true);

@@ -1064,7 +1064,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		int skullCount = GetMultipliedSpecialCoinsCollected();
 		int coins = GetMultipliedCoinsThisRun();
 		int dist = DistanceTravelled;
-		int points = GameHelper.CalcPoints(GetMultipliedCoinsThisRun(), GetMultipliedSpecialCoinsCollected(), false);
+		int points = GameHelper.CalcPoints(GetMultipliedCoinsThisRun(), DistanceTravelled, false);
 		int kills = zombiesKilledThisRun;
 
 		popupsManager.ShowGameOverpopup(coins, skullCount, dist, points, kills, true, false);
@@ -1095,7 +1095,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		int skullCount = GetMultipliedSpecialCoinsCollected();
 		int coins = GetMultipliedCoinsThisRun();
 		int dist = DistanceTravelled;
-		int points = GameHelper.CalcPoints(GetMultipliedCoinsThisRun(), GetMultipliedSpecialCoinsCollected(), false);
+		int points = GameHelper.CalcPoints(GetMultipliedCoinsThisRun(), DistanceTravelled, false);
 		int kills = zombiesKilledThisRun; 
 		
 		popupsManager.ShowGameOverpopup(coins, skullCount, dist, points, kills, true, false);
@@ -1113,7 +1113,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		RunCoins = GetMultipliedCoinsThisRun();
 		RunSpecialCoins = GetMultipliedSpecialCoinsCollected();
 		RunDistance = DistanceTravelled;
-		RunPoints = GameHelper.CalcPoints(GetMultipliedCoinsThisRun(), GetMultipliedSpecialCoinsCollected(), false);
+		RunPoints = GameHelper.CalcPoints(GetMultipliedCoinsThisRun(), DistanceTravelled, false);
 		RunKills = zombiesKilledThisRun;
 
 		// The street run time is kept separately because the boss scene has a new RunTimer.
@@ -1244,10 +1244,14 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		
 		ComboManager.Reset();
 		
+		if (!TryModeInfo.tryModeActive && Leaderboards.IsLoggedIn())
+		{
+			Leaderboards.PostScore(zombiesKilledThisRun);
+		}
 		int skullCount = GetMultipliedSpecialCoinsCollected();
 		int coins = GetMultipliedCoinsThisRun();
 		int dist = DistanceTravelled;
-		int points = GameHelper.CalcPoints(GetMultipliedCoinsThisRun(), GetMultipliedSpecialCoinsCollected(), false);
+		int points = GameHelper.CalcPoints(GetMultipliedCoinsThisRun(), DistanceTravelled, false);
 		int kills = zombiesKilledThisRun;
 		popupsManager.ShowGameOverpopup(coins, skullCount, dist, points, kills, false, false);
 	}

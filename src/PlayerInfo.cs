@@ -167,11 +167,19 @@ public static class PlayerInfo {
 	}
 
 	public static bool TryToSpend(int price) {
-		return Spend(ref coins, price);
+		if(!Spend(ref coins, price))
+			return false;
+		Stats.CoinsSpent += price;
+		Stats.Save();
+		return true;
 	}
 
 	public static bool TryToSpendSkulls(int price) {
-		return Spend(ref diamonds, price);
+		if(!Spend(ref diamonds, price))
+			return false;
+		Stats.SkullsSpent += price;
+		Stats.Save();
+		return true;
 	}
 
 	static bool Spend(ref int balance, int price) {

@@ -222,6 +222,7 @@ public static class Stats
 		OverallSlides += slideNum;
 		OverallJumps += jumpNum;
 		MinigamesWon += minigamesWon;
+		OverallZombiesKilled += zombiesKilled;
 
 		// Save stats
 		Save();

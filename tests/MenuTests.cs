@@ -41,6 +41,7 @@ public class MenuTests : TestBase
 		popup.OnClickOK();
 
 		Assert.Equal(crystals - DWShopInfo.treasureChestPriceCrystals[GSTreasureChestType.Common], PlayerInfo.Diamonds);
+		Assert.Equal(DWShopInfo.treasureChestPriceCrystals[GSTreasureChestType.Common], Stats.SkullsSpent);
 		// The reward shown is the one paid: its amount, or the weapon it unlocks.
 		string shown = popup.textRewardCount.text;
 		Assert.Equal(shown == Lang.instance.weaponNames[(int)WeaponType.DualLaser] ? "1" : shown, (Stock() - stock).ToString());

@@ -183,7 +183,12 @@ public class RunTests : TestBase
 	[Fact]
 	public void ThePlayerDiesAndTheRunEndsWithTheGameOverPopup()
 	{
+		var leaderboard = new ScoreRecorder();
+		Social.Active = leaderboard;
 		StartRun();
+		FireButton.OnPointerDown(Pointer(0, 0));
+		RunUntil(() => game.zombiesKilledThisRun > 0);
+		FireButton.OnPointerUp(Pointer(0, 0));
 
 		RunUntil(() => !game.IsPlaying(), 60 * 60);
 
@@ -192,9 +197,20 @@ public class RunTests : TestBase
 		Assert.True(popup.gameObject.activeSelf);
 		Assert.Equal("GAME OVER", popup.textTitle.text);
 		Assert.Contains("DISTANCE " + game.DistanceTravelled, popup.textContents.text);
+		Assert.Contains("POINTS " + (2 * game.DistanceTravelled + game.GetMultipliedCoinsThisRun() * PlayerInfo.Level), popup.textContents.text);
+		// The run's kills reach the kills total and its achievement, and are posted as the survival score.
+		Assert.Equal(game.zombiesKilledThisRun, Stats.OverallZombiesKilled);
+		Assert.Equal(game.zombiesKilledThisRun, Achievements.GetProgressAmount(Achievements.Type.KillsTotal, 0));
+		Assert.Equal(game.zombiesKilledThisRun, leaderboard.score);
 		var stopped = town.town.localPosition;
 		Engine.Run(60);
 		Assert.Equal(stopped, town.town.localPosition);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	class ScoreRecorder : UnityEngine.SocialPlatforms.ISocialPlatform
+	{
+		public long score = -1;
+		public void ReportScore(long score, string board, Action<bool> callback) => this.score = score;
 	}
 }

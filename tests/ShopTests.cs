@@ -81,6 +81,20 @@ public class ShopTests : TestBase
 	}
 
 	[Fact]
+	public void UnlimitedAmmoBoughtAfterAnExpiredOneIsOnAgain()
+	{
+		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
+		Press(shop, "ButtonAmmo");
+		SecurePrefs.SetString("InfAmmBooActTo", "2020#1#1#0#0#0");
+		Assert.False(DWSupportManager.InfiniteAmmo());
+		PlayerInfo.AddDiamonds(DWShopInfo.bulletPriceSkull[BulletType.Unlimited]);
+
+		Items(shop, Section.Ammo)[(int)BulletType.Unlimited].OnClickBuyPremium();
+		Assert.True(DWSupportManager.InfiniteAmmo());
+		Assert.Equal(StartCrystals, PlayerInfo.Diamonds);
+	}
+
+	[Fact]
 	public void APowerupUpgradeEndsInTheShopWhenItsTimeIsUpAndIsSaved()
 	{
 		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
