@@ -105,10 +105,14 @@ public static partial class Scenes
             (item.buttonBuyPremium, item.buttonUpgradePremium) = (ButtonOn(item, "ButtonBuyPremium", item.OnClickBuyPremium).gameObject, ButtonOn(item, "ButtonUpgradePremium", item.OnClickBuyPremium).gameObject);
             item.containerUpgradeDialog = Add<Image>("UpgradeDialog", item).gameObject;
             Add<Text>("TextPrice", ButtonOn(item.containerUpgradeDialog.transform, "ButtonFinishNow", item.OnClickSkipUpgrade));
+            (item.buttonTry, item.buttonEquip, item.buttonUnequip) = (ButtonOn(item, "ButtonTry", item.OnClickTry), ButtonOn(item, "ButtonEquip", item.OnClickEquip), ButtonOn(item, "ButtonUnequip", item.OnClickEquip));
         });
         var outfits = shop.shopSections[(int)GSPanelShop.ShopMenuSection.Customization].AddComponent<GSPanelShopCustomization>();
         outfits.robotController = menu.robotModelController;
         outfits.imagesPerkIcons = Many<Image>(Enum.GetValues(typeof(ClothingPerks)).Length, "Perk", outfits);
+        (outfits.buttonBuy, outfits.buttonEquip) = (ButtonOn(outfits, "ButtonBuy", outfits.OnClickBuy), ButtonOn(outfits, "ButtonEquip", outfits.OnClickEquip));
+        ButtonOn(outfits, "ButtonLeft", outfits.OnClickLeft);
+        ButtonOn(outfits, "ButtonRight", outfits.OnClickRight);
         var inApps = new[] { "crystals", "coins" }.SelectMany(k => Enumerable.Range(1, 6).Select(i => "purchase." + k + i)).Concat(new[] { "purchase.noads", "purchase.energy" }).ToArray();
         for (int i = 0; i < inApps.Length; i++)
         {
@@ -122,9 +126,27 @@ public static partial class Scenes
         var supports = Many<GSEQSupportView>(2, "SupportSlot", equipment);
         weapons[0].isPrimary = supports[0].isPrimary = true;
         equipment.equipmentItemViews = new DWItemView[] { weapons[0], weapons[1], Add<GSEQAmmoView>("AmmoSlot", equipment), supports[0], supports[1] };
+        var ammo = (GSEQAmmoView)equipment.equipmentItemViews[2];
+        ButtonOn(ammo, "ButtonEquip", ammo.EquipClick);
+        foreach (var w in weapons) w.change = ButtonOn(w, "ButtonEquip", w.EquipClick).gameObject;
+        foreach (var s in supports) s.change = ButtonOn(s, "ButtonEquip", s.EquipClick).gameObject;
+        (weapons[1].unlockPremium, supports[1].unlockPremium) = (ButtonOn(weapons[1], "ButtonUnlock", equipment.UnlockSecondWepClick).gameObject, ButtonOn(supports[1], "ButtonUnlock", equipment.UnlockSecondSupportSlot).gameObject);
+        // The free-by-video unlocks are private: the game's ButtonWithEvent sends them to the panel.
+        GameObject Daily(Component slot, string message)
+        {
+            var button = Add<ButtonWithEvent>("ButtonUnlockDaily", slot);
+            (button.target, button.message) = (equipment.gameObject, message);
+            return button.gameObject;
+        }
+        (weapons[1].unlockDaily, supports[1].unlockDaily) = (Daily(weapons[1], "DailyUnlock2ndWeaponClick"), Daily(supports[1], "DailyUnlock2ndSupportClick"));
 
         var freeGold = menu.GetPanel(PanelType.FreeGold).GetComponent<GSPanelFreeGold>();
         freeGold.videoClaimed = Add<Image>("VideoClaimed", freeGold).gameObject;
+        foreach (var (name, click) in new (string, UnityAction)[] { ("WatchVideo", freeGold.OnClick_watchVideo), ("FbConnect", freeGold.OnClick_fbConnect), ("FbLike", freeGold.OnClick_fbLike), ("GplusLike", freeGold.OnClick_gplusLike), ("FbInvite", freeGold.OnClick_fbInvite) })
+            ButtonOn(freeGold, "Button" + name, click);
+        GameObject Claim(string name, UnityAction click) => ButtonOn(freeGold, "ButtonClaim" + name, click).gameObject;
+        (freeGold.buttonClaimWatchVideo, freeGold.buttonClaimFbConnect, freeGold.buttonClaimFbLike, freeGold.buttonClaimGplusLike, freeGold.buttonClaimFbInvite) = (Claim("WatchVideo", freeGold.OnClick_claimWatchedVideo),
+            Claim("FbConnect", freeGold.OnClick_claimFbConnect), Claim("FbLike", freeGold.OnClick_claimFbLike), Claim("GplusLike", freeGold.OnClick_claimGPlusLike), Claim("FbInvite", freeGold.OnClick_claimFbInvited));
 
         var achievements = menu.GetPanel(PanelType.Achievements).GetComponent<GSPanelAchievements>();
         achievements.prefabAchievementTile = Engine.Asset("AchievementTile", g =>
@@ -152,6 +174,7 @@ public static partial class Scenes
 
         var tasks = menu.GetPanel(PanelType.Tasks).GetComponent<GSPanelTasks>();
         tasks.tasks = Many<GSTask>(3, "Task", tasks);
+        foreach (var task in tasks.tasks) task.buttonSkip = ButtonOn(task, "ButtonSkip", task.OnClickSkip).gameObject;
         tasks.imagesRewardIcons = Many<Image>(2, "RewardIcon", tasks);
         tasks.textsRewardAmounts = Many<Text>(2, "RewardAmount", tasks);
         var chestPanel = menu.GetPanel(PanelType.Chests).GetComponent<GSPanelChests>();
@@ -163,6 +186,9 @@ public static partial class Scenes
         AddPopups(menu.popupsManager);
         menu.popupLevelCompleted = menu.popupsManager.GetComponentInChildren<GSPopupLevelCompleted>(true);
         menu.popupSpecialOffers = menu.popupsManager.GetComponentInChildren<GSPopupSpecialOffers>(true);
+        var equip = menu.popupsManager.GetComponentInChildren<GSPopupEquip>(true);
+        equip.buttonsNavigationArrows = new[] { ButtonOn(equip, "ButtonLeft", equip.onClickLeft).gameObject, ButtonOn(equip, "ButtonRight", equip.onClickRight).gameObject };
+        equip.shopItem = UnityEngine.Object.Instantiate(shop.prefabShopItem, equip.transform).GetComponent<GSShopItem>();
         var chests = menu.popupsManager.GetComponentInChildren<GSPopupChests>(true);
         chests.objectChestSmall = Add<Animator>("ChestSmall", chests).gameObject;
         chests.objectChestMedium = Add<Animator>("ChestMedium", chests).gameObject;
