@@ -96,8 +96,8 @@ public class MenuFlowTests : TestBase
 		var task = On<GSPanelTasks>(P.Tasks).tasks;
 		Assert.Equal("10", task[0].textTaskSkipPrice.text);
 
-		task[0].OnClickSkip();
-		task[1].OnClickSkip();
+		task[0].transform.Find("ButtonSkip").GetComponent<UIButton>().Press();
+		task[1].transform.Find("ButtonSkip").GetComponent<UIButton>().Press();
 		Assert.Equal(2, PlayerInfo.Diamonds);
 		Assert.Equal((true, false), (DWMission.isMissionComplete(10), DWMission.isMissionComplete(11)));
 		Assert.Equal((false, true), (task[0].buttonSkip.activeSelf, task[1].buttonSkip.activeSelf));
@@ -132,7 +132,7 @@ public class MenuFlowTests : TestBase
 		int coins = PlayerInfo.Coins;
 		OpenFirstStage();
 
-		On<GSPanelTasks>(P.Tasks).tasks[2].OnClickSkip();
+		On<GSPanelTasks>(P.Tasks).tasks[2].transform.Find("ButtonSkip").GetComponent<UIButton>().Press();
 		Assert.Equal(coins + 500, PlayerInfo.Coins);
 		Assert.True(Menu.popupLevelCompleted.gameObject.activeSelf);
 	}

@@ -54,12 +54,13 @@ public class MenuTests : TestBase
 		var panel = menu.GetPanel(PanelType.FreeGold).GetComponent<GSPanelFreeGold>();
 		int crystals = PlayerInfo.Diamonds;
 
-		panel.OnClick_fbLike();
-		panel.OnClick_claimFbLike();
-		panel.OnClick_fbLike();
-		panel.OnClick_claimFbLike();
+		foreach (var like in new[] { "FbLike", "GplusLike", "FbLike", "GplusLike" })
+		{
+			Press(panel, "Button" + like);
+			Press(panel, "ButtonClaim" + like);
+		}
 
-		Assert.Equal(crystals + FreeItemsManager.likeOnFacebookReward.amountOrId, PlayerInfo.Diamonds);
+		Assert.Equal(crystals + FreeItemsManager.likeOnFacebookReward.amountOrId + FreeItemsManager.likeGPlusReward.amountOrId, PlayerInfo.Diamonds);
 		Assert.False(panel.buttonClaimFbLike.activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -117,13 +117,13 @@ public class ShopTests : TestBase
 	{
 		var outfits = OpenOutfits();
 		PlayerInfo.AddDiamonds(500);
-		outfits.OnClickRight();
+		Press(outfits, "ButtonRight");
 		Assert.Equal(("Savage Scouter", "500"), (outfits.textSetName.text, outfits.textSetPrice.text));
 
-		outfits.OnClickBuy();
+		Press(outfits, "ButtonBuy");
 		Assert.Equal(StartCrystals, PlayerInfo.Diamonds);
 		Assert.False(outfits.buttonBuy.gameObject.activeSelf);
-		outfits.OnClickEquip();
+		Press(outfits, "ButtonEquip");
 		Assert.False(outfits.buttonEquip.gameObject.activeSelf);
 
 		PlayerInfo.Load();
@@ -136,12 +136,12 @@ public class ShopTests : TestBase
 	public void OutfitsBrowseRoundAndOneTriedOnWithoutSkullsComesOffWhenTheShopCloses()
 	{
 		var outfits = OpenOutfits();
-		outfits.OnClickLeft();
+		Press(outfits, "ButtonLeft");
 		Assert.Equal("Sampo General", outfits.textSetName.text);
 		Assert.Same(Skin(6), Worn);
 		Assert.Equal(GSClothing.GetPerksList(ClothingType.SampoGeneral).Count, outfits.imagesPerkIcons.Count(i => i.gameObject.activeSelf));
 
-		outfits.OnClickBuy();
+		Press(outfits, "ButtonBuy");
 		Assert.False(GSClothing.IsOwned(ClothingType.SampoGeneral));
 		Assert.True(outfits.buttonBuy.gameObject.activeSelf);
 		Press(Menu.panelCommonControls, "ButtonBack");
@@ -159,12 +159,12 @@ public class ShopTests : TestBase
 		PlayerInfo.AddDiamonds(500);
 		PlayerInfo.grenadeAmount = 2;
 
-		equipment.UnlockSecondSupportSlot();
+		Press(slot, "ButtonUnlock");
 		Assert.False(slot.lockIcon.activeSelf);
-		slot.EquipClick();
+		Press(slot, "ButtonEquip");
 		Assert.True(EquipPopup.gameObject.activeSelf);
 		Assert.Equal("Grenade", EquipPopup.shopItem.textItemName.text);
-		EquipPopup.shopItem.OnClickEquip();
+		Press(EquipPopup.shopItem, "ButtonEquip");
 
 		Assert.Equal(StartCrystals, PlayerInfo.Diamonds);
 		Assert.Equal(SupportType.Grenade, DWEquipmentManager.secondSupportSlot);
@@ -178,7 +178,7 @@ public class ShopTests : TestBase
 		var slot = (GSEQSupportView)equipment.equipmentItemViews[4];
 		Assert.True(slot.unlockDaily.activeSelf);
 
-		equipment.SendMessage("DailyUnlock2ndSupportClick");
+		slot.transform.Find("ButtonUnlockDaily").GetComponent<ButtonWithEvent>().OnTouchDown();
 		Engine.Run(60);
 		Assert.InRange(DWEquipmentManager.secondSupportSlotTimeLeft().TotalHours, 23.9, 24);
 		Assert.False(slot.lockIcon.activeSelf);
@@ -189,7 +189,7 @@ public class ShopTests : TestBase
 	public void WithoutSkullsTheSlotStaysLocked()
 	{
 		var equipment = OpenPanel<GSPanelEquipment>("ButtonEquipment", PanelType.Equipment);
-		equipment.UnlockSecondSupportSlot();
+		Press(equipment.equipmentItemViews[4], "ButtonUnlock");
 		Assert.True(((GSEQSupportView)equipment.equipmentItemViews[4]).lockIcon.activeSelf);
 		Assert.True(Menu.popupsManager.GetPopupByType(GSPopup.Type.NoMoney).activeSelf);
 	}
@@ -197,17 +197,31 @@ public class ShopTests : TestBase
 	[Fact]
 	public void ThePrimaryWeaponCannotBeTakenOffButTheSecondCan()
 	{
-		OpenPanel<GSPanelEquipment>("ButtonEquipment", PanelType.Equipment);
-		Menu.popupsManager.ShowPopupEquip(0);
-		EquipPopup.shopItem.OnClickEquip();
+		var slots = OpenPanel<GSPanelEquipment>("ButtonEquipment", PanelType.Equipment).equipmentItemViews;
+		Press(slots[0], "ButtonEquip");
+		Press(EquipPopup.shopItem, "ButtonUnequip");
 		Assert.Equal(Lang.instance.primaryWepCantBeNone, Menu.popupsManager.GetPopupByType(GSPopup.Type.Common).GetComponent<GSPopupCommon>().textTitle.text);
 		Assert.Equal(WeaponType.RadiatorBlaster, DWEquipmentManager.firstWeaponSlot);
 
-		Menu.popupsManager.ShowPopupEquip(1);
-		EquipPopup.onClickRight();
+		PlayerInfo.AddDiamonds(500);
+		Press(slots[1], "ButtonUnlock");
+		Press(slots[1], "ButtonEquip");
+		Press(EquipPopup, "ButtonRight");
 		Assert.Equal("Laser", EquipPopup.shopItem.textItemName.text);
-		EquipPopup.shopItem.OnClickEquip();
+		Press(EquipPopup.shopItem, "ButtonUnequip");
 		Assert.Equal(WeaponType.None, DWEquipmentManager.secondWeaponSlot);
+	}
+
+	[Fact]
+	public void AmmoChosenInTheEquipPopupIsEquipped()
+	{
+		var ammo = (GSEQAmmoView)OpenPanel<GSPanelEquipment>("ButtonEquipment", PanelType.Equipment).equipmentItemViews[2];
+		PlayerInfo.bulletsPiercing = 100;
+		Press(ammo, "ButtonEquip");
+		Press(EquipPopup, "ButtonRight");
+		Press(EquipPopup.shopItem, "ButtonEquip");
+		Assert.Equal(BulletType.Piercing, DWEquipmentManager.bulletSlot);
+		Assert.Equal(Lang.instance.ammoNames[1], ammo.itemName.text);
 	}
 
 	static GSPopupChests ChestPopup => Menu.popupsManager.GetPopupByType(GSPopup.Type.Chests).GetComponent<GSPopupChests>();
@@ -248,11 +262,11 @@ public class ShopTests : TestBase
 	{
 		var free = OpenPanel<GSPanelFreeGold>("ButtonFreeGold", PanelType.FreeGold);
 		Assert.False(free.buttonClaimWatchVideo.activeSelf);
-		free.OnClick_watchVideo();
+		Press(free, "ButtonWatchVideo");
 		Engine.Run(5);
 		Assert.True(free.buttonClaimWatchVideo.activeSelf);
 
-		free.OnClick_claimWatchedVideo();
+		Press(free, "ButtonClaimWatchVideo");
 		Engine.Run(120);
 		Assert.Equal(StartCrystals + 10, PlayerInfo.Diamonds);
 		Assert.False(free.buttonClaimWatchVideo.activeSelf);
@@ -262,14 +276,14 @@ public class ShopTests : TestBase
 	public void FacebookConnectPaysOnceLoggedInButAnInviteNobodyTakesPaysNothing()
 	{
 		var free = OpenPanel<GSPanelFreeGold>("ButtonFreeGold", PanelType.FreeGold);
-		free.OnClick_fbConnect();
-		free.OnClick_fbInvite();
+		Press(free, "ButtonFbConnect");
+		Press(free, "ButtonFbInvite");
 		Engine.Run(2);
 		Assert.True(free.buttonClaimFbConnect.activeSelf);
 		Assert.False(free.buttonClaimFbInvite.activeSelf);
 
-		free.OnClick_claimFbConnect();
-		free.OnClick_claimFbInvited();
+		Press(free, "ButtonClaimFbConnect");
+		Press(free, "ButtonClaimFbInvite");
 		Assert.Equal((StartCrystals + 50, "Claimed"), (PlayerInfo.Diamonds, free.textFbConnectReward.text));
 	}
 
