@@ -6,12 +6,12 @@ public class DWObstacle : MonoBehaviour
     {
         if (DWChapters.selectedChapter != null)
         {
-            // Each enable rolls again, so the obstacle stays active with probability
-            // obstacleChance; with no chapter selected it always stays.
-            if (Random.value > DWChapters.selectedChapter.obstacleChance)
-            {
-                gameObject.SetActive(false);
-            }
+            // Each enable rolls again, so the obstacle's parts show with probability
+            // obstacleChance; with no chapter selected they always stay. The parts are hidden,
+            // not the object, which would get no next enable out of a road piece's pool.
+            bool shown = Random.value <= DWChapters.selectedChapter.obstacleChance;
+            foreach (Transform part in transform)
+                part.gameObject.SetActive(shown);
         }
     }
 }

@@ -181,6 +181,19 @@ public class RunTests : TestBase
 	}
 
 	[Fact]
+	public void RunningIntoAShownObstacleEndsTheRunWithTheRunFinishedPopup()
+	{
+		StartRun();
+		Assert.True(town.roadsAnchor.GetComponentInChildren<Fireplace>());
+		UnityEngine.Object.FindObjectOfType<GSJoystick>().OnPointerDown(Pointer(36, 0));
+
+		RunUntil(() => !game.IsPlaying(), 120);
+
+		Assert.True(game.IsPlayerAlive());
+		Assert.True(game.popupsManager.GetPopupByType(GSPopup.Type.RunFinished).gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void ThePlayerDiesAndTheRunEndsWithTheGameOverPopup()
 	{
 		StartRun();
