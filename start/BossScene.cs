@@ -73,7 +73,7 @@ public static partial class Scenes
         clock.runTimer = Put<RunTimer>("RunTimer", control.transform);
         Set(control, "joystick", stick.gameObject);
         control.runningSpeeds = new[] { 0f, 1f, 2f };
-        control.availableSupports = new DWSupport[] { Put<Grenade>("Grenade", control.transform), Put<Multicoins>("Multicoins", control.transform),
+        control.availableSupports = new DWSupport[] { Put<Grenade>("Grenade", control.transform), Set(Put<Multicoins>("Multicoins", control.transform), "multiplier", MulticoinsFactor),
             Put<FastReload>("FastReload", control.transform), Put<DWSupport>("Defibrilator", control.transform), Put<Molotov>("Molotov", control.transform) };
         control.bruceTransform = body;
         control.townBuilder = Put<TownBuilder>("TownBuilder", control.transform);

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// A survival run in the Game scene: special powers, the molotov, pause and quit.
+/// A survival run in the Game scene with the molotov and Multicoins equipped: special powers, the molotov, pause and quit.
 /// </summary>
 public class RunMoreTests : TestBase
 {
@@ -18,8 +18,10 @@ public class RunMoreTests : TestBase
 		Global.Init();
 		DWChapters.Load();
 		DWChapters.selectedChapter = null;
-		PlayerInfo.molotovAmount = 1;
+		PlayerInfo.molotovAmount = PlayerInfo.multicoinsAmount = 1;
 		DWEquipmentManager.EquipFirstSupport(SupportType.Molotov);
+		DWEquipmentManager.EnableSecondSupportSlot();
+		DWEquipmentManager.EquipSecondSupport(SupportType.Multicoins);
 		game = StartGame();
 		game.townBuilder.roadItemSpawner.powerupSpawnChance = 0;
 	}
@@ -118,15 +120,16 @@ public class RunMoreTests : TestBase
 	}
 
 	[Fact]
-	public void QuittingARunPaysItsCoinsAndGoesBackToTheMenuHome()
+	public void QuittingARunPaysItsCoinsMultipliedByMulticoinsAndGoesBackToTheMenuHome()
 	{
 		int coins = PlayerInfo.Coins;
 		game.coinsThisRun = 25;
 		Press("ButtonPause");
+		Assert.Contains("COINS 50", game.popupsManager.GetPopupByType(GSPopup.Type.RunFinished).GetComponent<GSPopupCommon>().textContents.text);
 		Press("ButtonQuit");
 		RunUntil(() => SceneManager.GetActiveScene().name == "Menu");
 
-		Assert.Equal(coins + 25, PlayerInfo.Coins);
+		Assert.Equal(coins + 50, PlayerInfo.Coins);
 		Assert.Equal(MenuPane.Home, DWMenuController.backFromGameTo);
 	}
 }
