@@ -194,6 +194,23 @@ public class RunTests : TestBase
 	}
 
 	[Fact]
+	public void AStagesObstacleShowsByItsChanceEachTimeARoadPieceIsTakenAgain()
+	{
+		StartRun();
+		var stage = DWChapters.selectedChapter = DWChapters.GetChapterById(1);
+		var pieces = RoadContener.INSTANCE.RoadSegments;
+		stage.obstacleChance = 0;
+		var piece = pieces.Push();
+		Assert.False(piece.GetComponentInChildren<Fireplace>(true).gameObject.activeInHierarchy);
+		RoadContener.INSTANCE.Return(piece);
+
+		stage.obstacleChance = 1;
+		Assert.Same(piece, pieces.Push());
+		Assert.True(piece.GetComponentInChildren<Fireplace>(true).gameObject.activeInHierarchy);
+		DWChapters.Load();
+	}
+
+	[Fact]
 	public void ThePlayerDiesAndTheRunEndsWithTheGameOverPopup()
 	{
 		var leaderboard = new ScoreRecorder();
