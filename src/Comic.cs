@@ -66,6 +66,7 @@ public class Comic : MonoBehaviour, IHardwareBackable
 	}
 	void ShowPage(int page)
 	{
+		CancelInvoke("NextPage");
 		if(page < pageTextures.Length)
 		{
 			comicStrip.sprite = pageTextures[page];
@@ -121,6 +122,7 @@ public class Comic : MonoBehaviour, IHardwareBackable
 
 	public void Hide()
 	{
+		CancelInvoke("NextPage");
 		gameObject.SetActive(false);
 
 		if(pageTextures != null)

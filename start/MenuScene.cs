@@ -91,6 +91,13 @@ public static partial class Scenes
         ButtonOn(mode, "ButtonSurvival", menu.PlaySurvival);
         ButtonOn(menu.GetPanel(PanelType.Tasks), "ButtonPlay", menu.PlayGame);
 
+        // The comic: blank pages (its art is missing) and its buttons.
+        var comic = menu.GetPanel(PanelType.Comic).GetComponent<Comic>();
+        comic.pageTextures = Enumerable.Range(1, 2).Select(i => new Sprite { name = "Page" + i }).ToArray();
+        ButtonOn(comic, "ButtonNextPage", comic.NextPage);
+        ButtonOn(comic, "ButtonPrevPage", comic.PrevPage);
+        ButtonOn(comic, "ButtonSkip", comic.Skip);
+
         var shop = menu.GetPanel(PanelType.Shop).GetComponent<GSPanelShop>();
         int sections = (int)GSPanelShop.ShopMenuSection.END;
         shop.shopSections = Enumerable.Range(0, sections).Select(i => { var s = new GameObject("Section" + i); s.transform.SetParent(shop.transform, false); return s; }).ToArray();

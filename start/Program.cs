@@ -1,8 +1,8 @@
 // The start: does the engine's part. It registers the build's scenes (Scenes.cs), opens the boot
 // scene and runs the player loop until Application.Quit or the frame limit, printing the log. With
-// --play it goes on as a player: Play in the menu (choosing a stage on the map when none is chosen),
-// then in the run it holds the fire button (for --fire seconds); the run's end is logged with its
-// distance, coins and kills.
+// --play it goes on as a player: pages through a new profile's comic, Play in the menu (choosing a stage
+// on the map when none is chosen), then in the run it holds the fire button (for --fire seconds); the
+// run's end is logged with its distance, coins and kills.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -69,8 +69,8 @@ static class Program
         shown = menu ? menu.GetActivePanel() : null;
         var tutorial = GSTutorialController.instance;
         // Every half second in the menu, unless a hint shows, the player presses: OK on a chest's popup; during the
-        // tutorial's menu part, its panel's button on Main (back to Main first) and a chest there; else Play, Story,
-        // the last open stage on the map, or back.
+        // tutorial's menu part, its panel's button on Main (back to Main first) and a chest there; else the comic's
+        // next page, Play, Story, the last open stage on the map, or back.
         if (menu && shownFor % 30 == 29 && !(tutorial && tutorial.IsTutorialActive()) && SceneManager.GetActiveScene().name == "Menu")
         {
             var panel = menu.GetPanel(shown.Value).transform;
@@ -79,7 +79,7 @@ static class Program
             var back = GameObject.Find("ButtonBack")?.transform;
             var press = chests.gameObject.activeSelf ? chests.Find("ButtonOK")
                 : tutorialPanels.TryGetValue(tutorial.GetCurrentStep(), out var wanted) ? (shown == wanted.panel ? panel.Find("ButtonBuyCommon") : shown == GSMenuManager.MenuPanelType.Main ? panel.Find(wanted.button) : back)
-                : panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.name == "ButtonPlay" || b.name == "ButtonStory" || b.transform.parent.name == chosen)?.transform ?? back;
+                : panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.name == "ButtonNextPage" || b.name == "ButtonPlay" || b.name == "ButtonStory" || b.transform.parent.name == chosen)?.transform ?? back;
             if (press == null || !press.gameObject.activeInHierarchy) return;
             Console.WriteLine("[start] presses " + (press.parent.name == chosen ? chosen : press.name) + " on " + shown + (tutorial.IsTutorialInProgress() ? " (tutorial: " + tutorial.GetCurrentStep() + ")" : ""));
             press.GetComponent<Button>().Press();

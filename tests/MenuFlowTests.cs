@@ -241,28 +241,26 @@ public class MenuFlowTests : TestBase
 
 	// ---- comic and tutorial ----
 
-	/// <summary>The start's Menu scene with comic pages, as the scene file gives them.</summary>
-	static Sprite[] MenuWithComicPages()
-	{
-		var pages = new[] { new Sprite(), new Sprite() };
-		var build = typeof(Scenes).GetMethod("BuildMenu", BindingFlags.NonPublic | BindingFlags.Static);
-		Engine.RegisterScene("Menu", 1, () => { build.Invoke(null, null); ((Comic)Resources.FindObjectsOfTypeAll(typeof(Comic))[0]).pageTextures = pages; });
-		return pages;
-	}
-
 	[Fact]
-	public void TheFirstLaunchShowsTheComicPageByPageThenMainAndTheTutorial()
+	public void TheFirstLaunchShowsTheComicPagedByItsButtonsThenMainAndTheTutorial()
 	{
-		var pages = MenuWithComicPages();
+		PlayerPrefs.DeleteKey("comicSeen");
 		Open("Menu");
 		var comic = Comic.instance;
+		var first = comic.comicStrip.sprite;
 		Assert.Equal(P.Comic, Menu.GetActivePanel());
-		Assert.Same(pages[0], comic.comicStrip.sprite);
 		Assert.False(GSTutorialController.instance.IsTutorialActive());
 
-		Engine.Run(6 * 60);
-		Assert.Same(pages[1], comic.comicStrip.sprite);
-		Engine.Run(6 * 60);
+		Press(P.Comic, "ButtonNextPage");
+		Assert.NotSame(first, comic.comicStrip.sprite);
+		Engine.Run(3 * 60);
+		Press(P.Comic, "ButtonPrevPage");
+		// The page turned back to stays its time, past the turns due before the presses.
+		Engine.Run(4 * 60);
+		Assert.Same(first, comic.comicStrip.sprite);
+		Press(P.Comic, "ButtonNextPage");
+		Press(P.Comic, "ButtonNextPage");
+		Engine.Step();
 		Assert.Equal(P.Main, Menu.GetActivePanel());
 		Assert.Equal(0, PlayerPrefs.GetInt("comicSeen", 1));
 		Assert.True(GSTutorialController.instance.IsTutorialActive());
@@ -272,12 +270,16 @@ public class MenuFlowTests : TestBase
 	[Fact]
 	public void TheBackKeySkipsTheComic()
 	{
-		MenuWithComicPages();
+		PlayerPrefs.DeleteKey("comicSeen");
 		Open("Menu");
 		Escape();
 		Assert.Equal(P.Main, Menu.GetActivePanel());
 		Assert.True(Comic.seen);
 		Assert.Equal(0, PlayerPrefs.GetInt("comicSeen", 1));
+		// The comic's page turns end with it.
+		Press(P.Main, "ButtonShop");
+		Engine.Run(13 * 60);
+		Assert.Equal(P.Shop, Menu.GetActivePanel());
 	}
 
 	[Fact]

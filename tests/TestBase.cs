@@ -6,8 +6,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test is a new start of the app: empty PlayerPrefs, no Facebook session, a fresh scene, and the set-up that the
-/// game does once per process ready to run again.
+/// Each test is a new start of the app: empty PlayerPrefs but for the comic seen (a comic test deletes that), no Facebook
+/// session, a fresh scene, and the set-up that the game does once per process ready to run again.
 /// </summary>
 public abstract class TestBase : IDisposable
 {
@@ -19,6 +19,7 @@ public abstract class TestBase : IDisposable
         Engine.Reset();
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetInt("comicSeen", 0);
         Facebook.Unity.FB.LogOut();
         foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC"),
             (typeof(EscapeListener), "created"), (typeof(EscapeListener), "EscapeEvent"), (typeof(Comic), "_comicSeen"), (typeof(DWRaterManager), "initialized"), (typeof(DWRaterManager), "tried"), (typeof(DWRaterManager), "playCountThisSession"),
