@@ -31,7 +31,7 @@ public static partial class Scenes
 
     static readonly Type[] panelScripts =
     {
-        typeof(GSPanelMain), null, typeof(GSPanelAchievements), typeof(GSPanelFreeGold), typeof(GSPanelEquipment),
+        typeof(GSPanelMain), typeof(DWSettingsPane), typeof(GSPanelAchievements), typeof(GSPanelFreeGold), typeof(GSPanelEquipment),
         typeof(GSPanelShop), typeof(GSPanelTasks), null, typeof(GSPanelMap), typeof(GSPanelChests), typeof(Comic),
     };
 
@@ -90,6 +90,24 @@ public static partial class Scenes
         ButtonOn(mode, "ButtonStory", () => menu.ShowPanel(PanelType.Map));
         ButtonOn(mode, "ButtonSurvival", menu.PlaySurvival);
         ButtonOn(menu.GetPanel(PanelType.Tasks), "ButtonPlay", menu.PlayGame);
+
+        // Settings: the pane's labels on its buttons; each volume slider in front of the camera, its slide area (the
+        // pane's fill for it, with the on/off icons) where it shows on the screen.
+        var settings = menu.GetPanel(PanelType.Settings).GetComponent<DWSettingsPane>();
+        settings.textGraphics = Add<Text>("Text", ButtonOn(settings, "ButtonQuality", settings.QualityClick));
+        settings.textAutoBuyAmmo = Add<Text>("Text", ButtonOn(settings, "ButtonAutoBuyAmmo", settings.AutoBuyAmmoClick));
+        settings.textFacebook = Add<Text>("Text", ButtonOn(settings, "ButtonFacebook", settings.FacebookLogInOutClick));
+        settings.buttonRestorePurchases = ButtonOn(settings, "ButtonRestorePurchases", settings.OnClickButtonRestorePurchases).gameObject;
+        foreach (var music in new[] { true, false })
+        {
+            var slider = Put<DWVolumeSlider>(music ? "MusicSlider" : "SfxSlider", settings.transform, new Vector3(music ? -2 : 2, 0, 10));
+            (slider.isMusic, slider.optionsPane) = (music, settings);
+            var area = Put<Image>("SlideArea", settings.transform, menu.cameraMain.WorldToScreenPoint(slider.transform.position));
+            area.rectTransform.sizeDelta = new Vector2(40, 60);
+            Set(slider, "slideArea", area);
+            if (music) (settings.imageMusicOn, settings.imageMusicOff, settings.imageMusicBackground) = (Add<Image>("On", area), Add<Image>("Off", area), area);
+            else (settings.imageSfxOn, settings.imageSfxOff, settings.imageSfxBackground) = (Add<Image>("On", area), Add<Image>("Off", area), area);
+        }
 
         // The comic: blank pages (its art is missing) and its buttons.
         var comic = menu.GetPanel(PanelType.Comic).GetComponent<Comic>();

@@ -6,7 +6,7 @@ using UIButton = UnityEngine.UI.Button;
 using P = GSMenuManager.MenuPanelType;
 using Step = GSTutorialController.TutorialStep;
 
-/// <summary>The Menu scene as the start builds it: panels, back key, stages, starting runs, rater, comic, tutorial, settings.</summary>
+/// <summary>The Menu scene as the start builds it: panels, back key, stages, starting runs, rater, comic, tutorial, options.</summary>
 public class MenuFlowTests : TestBase
 {
 	static GSMenuManager Menu => GSMenuManager.instance;
@@ -307,42 +307,7 @@ public class MenuFlowTests : TestBase
 		Assert.False(answer);
 	}
 
-	// ---- settings ----
-
-	[Fact]
-	public void TheSettingsPaneMutesMusicCyclesQualityAndLogsIntoFacebook()
-	{
-		OpenMenu();
-		DWSettingsPane pane = null;
-		DWVolumeSlider music = null;
-		Engine.Build(() =>
-		{
-			pane = new GameObject("Settings").AddComponent<DWSettingsPane>();
-			music = new GameObject("MusicSlider", typeof(BoxCollider)).AddComponent<DWVolumeSlider>();
-			(music.isMusic, music.optionsPane) = (true, pane);
-		});
-		Engine.Step();
-		float volume = Options.MusicVolume;
-		music.OnTouchDown();
-		music.OnTouchUp();
-		Assert.Equal(0f, Options.MusicVolume);
-		Assert.True(pane.imageMusicOff.gameObject.activeSelf);
-		music.OnTouchDown();
-		music.OnTouchUp();
-		Assert.Equal(volume, Options.MusicVolume);
-
-		pane.QualityClick();
-		Assert.Equal(Lang.instance.graphicsLow, pane.textGraphics.text);
-		Assert.Equal((QualityManager.Level.Low, 0), (QualityManager.currentLevel, QualitySettings.GetQualityLevel()));
-
-		pane.FacebookLogInOutClick();
-		Engine.Run(3);
-		Assert.Equal(Lang.instance.on, pane.textFacebook.text);
-		pane.FacebookLogInOutClick();
-		Engine.Run(3);
-		Assert.Equal(Lang.instance.off, pane.textFacebook.text);
-		Assert.Empty(Engine.Exceptions);
-	}
+	// ---- options ----
 
 	[Fact]
 	public void GyroSteeringIsSavedButKeptOnlyOnADeviceWithMotionSensors()

@@ -51,6 +51,7 @@ namespace UnityEngine
         {
             pressed.Clear(); pressed.UnionWith(queued); queued.Clear();
             touchList.Clear(); touchList.AddRange(queuedTouches); queuedTouches.Clear();
+            if (touchList.Count > 0) mousePosition = touchList[0].position; // the mouse follows the first touch, as on a device
             mouseDown = queuedDown; mouseUp = queuedUp; queuedDown = queuedUp = false;
             if (mouseDown) mouseHeld = true;
             if (mouseUp) mouseHeld = false;
