@@ -89,6 +89,7 @@ public static partial class Scenes
         var mode = menu.GetPanel(PanelType.GameMode);
         ButtonOn(mode, "ButtonStory", () => menu.ShowPanel(PanelType.Map));
         ButtonOn(mode, "ButtonSurvival", menu.PlaySurvival);
+        ButtonOn(mode, "ButtonLeaderboard", Add<GSLeaderboardUI>("Leaderboard", mode).OnLeaderboardClick);
         ButtonOn(menu.GetPanel(PanelType.Tasks), "ButtonPlay", menu.PlayGame);
 
         // Settings: the pane's labels on its buttons; each volume slider in front of the camera, its slide area (the
@@ -108,6 +109,15 @@ public static partial class Scenes
             if (music) (settings.imageMusicOn, settings.imageMusicOff, settings.imageMusicBackground) = (Add<Image>("On", area), Add<Image>("Off", area), area);
             else (settings.imageSfxOn, settings.imageSfxOff, settings.imageSfxBackground) = (Add<Image>("On", area), Add<Image>("Off", area), area);
         }
+
+        // The player's bar: each amount with its button to the shop.
+        var bar = Add<GSPanelPlayerInfoController>("PlayerInfo", canvas);
+        (GameObject, Text, GameObject) Amount(string name, UnityAction add) { var g = Add<Image>(name, bar); return (g.gameObject, Add<Text>("Amount", g), ButtonOn(g, "ButtonAdd", add).gameObject); }
+        (bar.ammoRegular, bar.ammoRegularAmount, bar.ammoRegularButton) = Amount("AmmoRegular", bar.OnClickAddAmmo);
+        (bar.ammoPiercing, bar.ammoPiercingAmount, bar.ammoPiercingButton) = Amount("AmmoPiercing", bar.OnClickAddAmmo);
+        (bar.ammoExplo, bar.ammoExploAmount, bar.ammoExploButton) = Amount("AmmoExplo", bar.OnClickAddAmmo);
+        (bar.coins, bar.coinsAmount, bar.coinsButton) = Amount("Coins", bar.OnClickAddCurrency);
+        (bar.premiumCurrency, bar.premiumCurrencyAmount, bar.premiumCurrencyButton) = Amount("Crystals", bar.OnClickAddDiamonds);
 
         // The comic: blank pages (its art is missing) and its buttons.
         var comic = menu.GetPanel(PanelType.Comic).GetComponent<Comic>();
@@ -193,6 +203,14 @@ public static partial class Scenes
         chests.objectChestMedium = Add<Animator>("ChestMedium", chests).gameObject;
         chests.objectChestBig = Add<Animator>("ChestBig", chests).gameObject;
         chests.buttonOK = ButtonOn(chests, "ButtonOK", chests.OnClickOK).gameObject;
+        // The rate prompt's answers are private: a touch button each, below the middle of the screen.
+        var rater = menu.popupsManager.GetComponentInChildren<DWRaterView>(true);
+        foreach (var (answer, i) in new[] { "Rate", "Later", "Never" }.Select((a, i) => (a, i)))
+        {
+            var button = Put<ButtonWithEvent>("Button" + answer, rater.transform, new Vector3(i - 1, -2, 10));
+            (button.target, button.message) = (rater.gameObject, answer + "Click");
+            button.gameObject.AddComponent<BoxCollider>();
+        }
         menu.popupSpecialOffers.rewardIcons = Many<GSSpecialOfferRewardIcon>(3, "RewardIcon", menu.popupSpecialOffers);
 
         wiring.Add(menu);

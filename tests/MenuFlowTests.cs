@@ -33,6 +33,7 @@ public class MenuFlowTests : TestBase
 	static void Press(P panel, string button) => Menu.GetPanel(panel).transform.Find(button).GetComponent<UIButton>().Press();
 	static UIButton Back => Menu.panelCommonControls.objectButtonBack.GetComponent<UIButton>();
 	static T On<T>(P panel) => Menu.GetPanel(panel).GetComponent<T>();
+	static void Touch(GameObject popup, string button) => popup.transform.Find(button).GetComponent<ButtonWithEvent>().OnTouchDown();
 
 	static void Escape()
 	{
@@ -222,7 +223,7 @@ public class MenuFlowTests : TestBase
 		DWRaterManager.OnRun();
 		Open("Menu");
 		var prompt = Popups.GetPopupByType(GSPopup.Type.RateUs);
-		prompt.SendMessage("RateClick");
+		Touch(prompt, "ButtonRate");
 		Assert.False(prompt.activeSelf);
 		Assert.Equal(3, PlayerPrefs.GetInt("raterState"));
 
@@ -233,9 +234,14 @@ public class MenuFlowTests : TestBase
 	[Fact]
 	public void APlayerWhoAnsweredNeverIsNotAskedAgain()
 	{
-		PlayerPrefs.SetInt("raterState", 2);
 		for (int i = 0; i < 5; i++) DWRaterManager.OnRun();
 		OpenMenu();
+		Touch(Popups.GetPopupByType(GSPopup.Type.RateUs), "ButtonNever");
+		Assert.False(Popups.GetPopupByType(GSPopup.Type.RateUs).activeSelf);
+		Assert.Equal(2, PlayerPrefs.GetInt("raterState"));
+
+		typeof(DWRaterManager).GetField("tried", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false); // a new session
+		Open("Menu");
 		Assert.False(Popups.GetPopupByType(GSPopup.Type.RateUs).activeSelf);
 	}
 

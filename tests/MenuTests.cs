@@ -26,6 +26,26 @@ public class MenuTests : TestBase
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Fact]
+	public void ThePlayersBarShowsTheCoinsAndCrystalsGivenAndItsButtonsOpenTheirShopSection()
+	{
+		Open("Menu");
+		PlayerInfo.AddCoins(250);
+		PlayerInfo.AddDiamonds(7);
+		Engine.Step();
+		var bar = GameObject.Find("PlayerInfo").transform;
+		string Shown(string amount) => bar.Find(amount + "/Amount").GetComponent<UnityEngine.UI.Text>().text;
+		Assert.Equal(("250", (StartCrystals + 7).ToString()), (Shown("Coins"), Shown("Crystals")));
+
+		var shop = menu.GetPanel(PanelType.Shop).GetComponent<GSPanelShop>();
+		Press(bar, "AmmoRegular/ButtonAdd");
+		Assert.Equal(PanelType.Shop, menu.GetActivePanel());
+		Assert.True(shop.shopSections[(int)GSPanelShop.ShopMenuSection.Ammo].activeSelf);
+		Press(bar, "Crystals/ButtonAdd");
+		Assert.True(shop.shopSections[(int)GSPanelShop.ShopMenuSection.Premium].activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	static int Stock() => PlayerInfo.Coins + PlayerInfo.bulletsNormal + PlayerInfo.bulletsPiercing + PlayerInfo.grenadeAmount
 		+ PlayerInfo.molotovAmount + PlayerInfo.defibrilatorAmount + PlayerInfo.GetWeaponLevel(WeaponType.DualLaser);
 
