@@ -7,7 +7,6 @@ public class BootTests : TestBase
     [Fact]
     public void BootInitialisesTheGameAndOpensTheMenuOnItsMainPanel()
     {
-        PlayerPrefs.SetInt("comicSeen", 0);
         Open(Scenes.Boot, 600);
 
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);

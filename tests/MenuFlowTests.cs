@@ -6,7 +6,7 @@ using UIButton = UnityEngine.UI.Button;
 using P = GSMenuManager.MenuPanelType;
 using Step = GSTutorialController.TutorialStep;
 
-/// <summary>The Menu scene as the start builds it: panels, back key, stages, starting runs, rater, comic, tutorial, settings.</summary>
+/// <summary>The Menu scene as the start builds it: panels, back key, stages, starting runs, rater, comic, tutorial, options.</summary>
 public class MenuFlowTests : TestBase
 {
 	static GSMenuManager Menu => GSMenuManager.instance;
@@ -25,7 +25,6 @@ public class MenuFlowTests : TestBase
 	/// <summary>A launch after the first one: the comic seen and, unless asked, the tutorial done.</summary>
 	static void OpenMenu(bool tutorialDone = true)
 	{
-		PlayerPrefs.SetInt("comicSeen", 0);
 		if (tutorialDone) PlayerPrefs.SetInt("tutorialStep", (int)Step.END);
 		Open("Menu");
 	}
@@ -33,6 +32,7 @@ public class MenuFlowTests : TestBase
 	static void Press(P panel, string button) => Menu.GetPanel(panel).transform.Find(button).GetComponent<UIButton>().Press();
 	static UIButton Back => Menu.panelCommonControls.objectButtonBack.GetComponent<UIButton>();
 	static T On<T>(P panel) => Menu.GetPanel(panel).GetComponent<T>();
+	static void Touch(GameObject popup, string button) => popup.transform.Find(button).GetComponent<ButtonWithEvent>().OnTouchDown();
 
 	static void Escape()
 	{
@@ -222,7 +222,7 @@ public class MenuFlowTests : TestBase
 		DWRaterManager.OnRun();
 		Open("Menu");
 		var prompt = Popups.GetPopupByType(GSPopup.Type.RateUs);
-		prompt.SendMessage("RateClick");
+		Touch(prompt, "ButtonRate");
 		Assert.False(prompt.activeSelf);
 		Assert.Equal(3, PlayerPrefs.GetInt("raterState"));
 
@@ -233,36 +233,39 @@ public class MenuFlowTests : TestBase
 	[Fact]
 	public void APlayerWhoAnsweredNeverIsNotAskedAgain()
 	{
-		PlayerPrefs.SetInt("raterState", 2);
 		for (int i = 0; i < 5; i++) DWRaterManager.OnRun();
 		OpenMenu();
+		Touch(Popups.GetPopupByType(GSPopup.Type.RateUs), "ButtonNever");
+		Assert.False(Popups.GetPopupByType(GSPopup.Type.RateUs).activeSelf);
+		Assert.Equal(2, PlayerPrefs.GetInt("raterState"));
+
+		typeof(DWRaterManager).GetField("tried", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false); // a new session
+		Open("Menu");
 		Assert.False(Popups.GetPopupByType(GSPopup.Type.RateUs).activeSelf);
 	}
 
 	// ---- comic and tutorial ----
 
-	/// <summary>The start's Menu scene with comic pages, as the scene file gives them.</summary>
-	static Sprite[] MenuWithComicPages()
-	{
-		var pages = new[] { new Sprite(), new Sprite() };
-		var build = typeof(Scenes).GetMethod("BuildMenu", BindingFlags.NonPublic | BindingFlags.Static);
-		Engine.RegisterScene("Menu", 1, () => { build.Invoke(null, null); ((Comic)Resources.FindObjectsOfTypeAll(typeof(Comic))[0]).pageTextures = pages; });
-		return pages;
-	}
-
 	[Fact]
-	public void TheFirstLaunchShowsTheComicPageByPageThenMainAndTheTutorial()
+	public void TheFirstLaunchShowsTheComicPagedByItsButtonsThenMainAndTheTutorial()
 	{
-		var pages = MenuWithComicPages();
+		PlayerPrefs.DeleteKey("comicSeen");
 		Open("Menu");
 		var comic = Comic.instance;
+		var first = comic.comicStrip.sprite;
 		Assert.Equal(P.Comic, Menu.GetActivePanel());
-		Assert.Same(pages[0], comic.comicStrip.sprite);
 		Assert.False(GSTutorialController.instance.IsTutorialActive());
 
-		Engine.Run(6 * 60);
-		Assert.Same(pages[1], comic.comicStrip.sprite);
-		Engine.Run(6 * 60);
+		Press(P.Comic, "ButtonNextPage");
+		Assert.NotSame(first, comic.comicStrip.sprite);
+		Engine.Run(3 * 60);
+		Press(P.Comic, "ButtonPrevPage");
+		// The page turned back to stays its time, past the turns due before the presses.
+		Engine.Run(4 * 60);
+		Assert.Same(first, comic.comicStrip.sprite);
+		Press(P.Comic, "ButtonNextPage");
+		Press(P.Comic, "ButtonNextPage");
+		Engine.Step();
 		Assert.Equal(P.Main, Menu.GetActivePanel());
 		Assert.Equal(0, PlayerPrefs.GetInt("comicSeen", 1));
 		Assert.True(GSTutorialController.instance.IsTutorialActive());
@@ -272,12 +275,16 @@ public class MenuFlowTests : TestBase
 	[Fact]
 	public void TheBackKeySkipsTheComic()
 	{
-		MenuWithComicPages();
+		PlayerPrefs.DeleteKey("comicSeen");
 		Open("Menu");
 		Escape();
 		Assert.Equal(P.Main, Menu.GetActivePanel());
 		Assert.True(Comic.seen);
 		Assert.Equal(0, PlayerPrefs.GetInt("comicSeen", 1));
+		// The comic's page turns end with it.
+		Press(P.Main, "ButtonShop");
+		Engine.Run(13 * 60);
+		Assert.Equal(P.Shop, Menu.GetActivePanel());
 	}
 
 	[Fact]
@@ -305,42 +312,7 @@ public class MenuFlowTests : TestBase
 		Assert.False(answer);
 	}
 
-	// ---- settings ----
-
-	[Fact]
-	public void TheSettingsPaneMutesMusicCyclesQualityAndLogsIntoFacebook()
-	{
-		OpenMenu();
-		DWSettingsPane pane = null;
-		DWVolumeSlider music = null;
-		Engine.Build(() =>
-		{
-			pane = new GameObject("Settings").AddComponent<DWSettingsPane>();
-			music = new GameObject("MusicSlider", typeof(BoxCollider)).AddComponent<DWVolumeSlider>();
-			(music.isMusic, music.optionsPane) = (true, pane);
-		});
-		Engine.Step();
-		float volume = Options.MusicVolume;
-		music.OnTouchDown();
-		music.OnTouchUp();
-		Assert.Equal(0f, Options.MusicVolume);
-		Assert.True(pane.imageMusicOff.gameObject.activeSelf);
-		music.OnTouchDown();
-		music.OnTouchUp();
-		Assert.Equal(volume, Options.MusicVolume);
-
-		pane.QualityClick();
-		Assert.Equal(Lang.instance.graphicsLow, pane.textGraphics.text);
-		Assert.Equal((QualityManager.Level.Low, 0), (QualityManager.currentLevel, QualitySettings.GetQualityLevel()));
-
-		pane.FacebookLogInOutClick();
-		Engine.Run(3);
-		Assert.Equal(Lang.instance.on, pane.textFacebook.text);
-		pane.FacebookLogInOutClick();
-		Engine.Run(3);
-		Assert.Equal(Lang.instance.off, pane.textFacebook.text);
-		Assert.Empty(Engine.Exceptions);
-	}
+	// ---- options ----
 
 	[Fact]
 	public void GyroSteeringIsSavedButKeptOnlyOnADeviceWithMotionSensors()

@@ -15,7 +15,6 @@ public class ShopTests : TestBase
 	/// <summary>The Menu scene of the start, on its main panel, with the given panel opened by its button there.</summary>
 	static T OpenPanel<T>(string button, PanelType panel) where T : Component
 	{
-		PlayerPrefs.SetInt("comicSeen", 0);
 		Open("Menu");
 		Press(Menu.GetPanel(PanelType.Main), button);
 		Engine.Run(2);

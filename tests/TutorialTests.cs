@@ -66,7 +66,6 @@ public class TutorialTests : TestBase
 	[Fact]
 	public void InTheShopTheStepsGoFromTheFirstUpgradeThroughTheAmmoTabToAnAmmoBuy()
 	{
-		PlayerPrefs.SetInt("comicSeen", 0);
 		PlayerPrefs.SetInt("tutorialStep", (int)Step.ClickUpgradeFirstWeapon);
 		Open("Menu");
 		PlayerInfo.AddCoins(5000);
