@@ -20,6 +20,7 @@ public abstract class TestBase : IDisposable
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
         Stats.Reset();
+        HardwareBackHandler.Reset();
         PlayerPrefs.SetInt("comicSeen", 0);
         Facebook.Unity.FB.LogOut();
         foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC"),
