@@ -170,6 +170,7 @@ public static partial class Scenes
         GameObject Daily(Component slot, string message)
         {
             var button = Add<ButtonWithEvent>("ButtonUnlockDaily", slot);
+            button.gameObject.AddComponent<BoxCollider>();
             (button.target, button.message) = (equipment.gameObject, message);
             return button.gameObject;
         }
