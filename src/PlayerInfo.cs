@@ -167,22 +167,15 @@ public static class PlayerInfo {
 	}
 
 	public static bool TryToSpend(int price) {
-		if(!Spend(ref coins, price))
-			return false;
-		Stats.CoinsSpent += price;
-		Stats.Save();
-		return true;
+		return Spend(ref coins, price, Stats.Stat.CoinsSpent);
 	}
 
 	public static bool TryToSpendSkulls(int price) {
-		if(!Spend(ref diamonds, price))
-			return false;
-		Stats.SkullsSpent += price;
-		Stats.Save();
-		return true;
+		return Spend(ref diamonds, price, Stats.Stat.SkullsSpent);
 	}
 
-	static bool Spend(ref int balance, int price) {
+	/// <summary>Pays price out of balance and adds it to the spending stat (read by the spending achievements).</summary>
+	static bool Spend(ref int balance, int price, Stats.Stat spent) {
 		if(balance < price) {
 			if(InsufficientCurrenciesEvent != null)
 				InsufficientCurrenciesEvent();
@@ -190,6 +183,8 @@ public static class PlayerInfo {
 		}
 		balance -= price;
 		Save();
+		Stats.SetStatValue((int)spent, Stats.GetStatValue(spent) + price);
+		Stats.Save();
 		return true;
 	}
 

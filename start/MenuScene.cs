@@ -29,6 +29,15 @@ public static partial class Scenes
         return button;
     }
 
+    /// <summary>A touch button under parent that sends message to target, as the scene's ButtonWithEvent for a private handler would.</summary>
+    static ButtonWithEvent ButtonWithEventOn(Component parent, string name, Component target, string message)
+    {
+        var button = Add<ButtonWithEvent>(name, parent);
+        (button.target, button.message) = (target.gameObject, message);
+        button.gameObject.AddComponent<BoxCollider>();
+        return button;
+    }
+
     static readonly Type[] panelScripts =
     {
         typeof(GSPanelMain), typeof(DWSettingsPane), typeof(GSPanelAchievements), typeof(GSPanelFreeGold), typeof(GSPanelEquipment),
@@ -167,14 +176,8 @@ public static partial class Scenes
         foreach (var s in supports) s.change = ButtonOn(s, "ButtonEquip", s.EquipClick).gameObject;
         (weapons[1].unlockPremium, supports[1].unlockPremium) = (ButtonOn(weapons[1], "ButtonUnlock", equipment.UnlockSecondWepClick).gameObject, ButtonOn(supports[1], "ButtonUnlock", equipment.UnlockSecondSupportSlot).gameObject);
         // The free-by-video unlocks are private: the game's ButtonWithEvent sends them to the panel.
-        GameObject Daily(Component slot, string message)
-        {
-            var button = Add<ButtonWithEvent>("ButtonUnlockDaily", slot);
-            button.gameObject.AddComponent<BoxCollider>();
-            (button.target, button.message) = (equipment.gameObject, message);
-            return button.gameObject;
-        }
-        (weapons[1].unlockDaily, supports[1].unlockDaily) = (Daily(weapons[1], "DailyUnlock2ndWeaponClick"), Daily(supports[1], "DailyUnlock2ndSupportClick"));
+        (weapons[1].unlockDaily, supports[1].unlockDaily) = (ButtonWithEventOn(weapons[1], "ButtonUnlockDaily", equipment, "DailyUnlock2ndWeaponClick").gameObject,
+            ButtonWithEventOn(supports[1], "ButtonUnlockDaily", equipment, "DailyUnlock2ndSupportClick").gameObject);
 
         var freeGold = menu.GetPanel(PanelType.FreeGold).GetComponent<GSPanelFreeGold>();
         freeGold.videoClaimed = Add<Image>("VideoClaimed", freeGold).gameObject;
@@ -233,11 +236,7 @@ public static partial class Scenes
         // The rate prompt's answers are private: a touch button each, below the middle of the screen.
         var rater = menu.popupsManager.GetComponentInChildren<DWRaterView>(true);
         foreach (var (answer, i) in new[] { "Rate", "Later", "Never" }.Select((a, i) => (a, i)))
-        {
-            var button = Put<ButtonWithEvent>("Button" + answer, rater.transform, new Vector3(i - 1, -2, 10));
-            (button.target, button.message) = (rater.gameObject, answer + "Click");
-            button.gameObject.AddComponent<BoxCollider>();
-        }
+            ButtonWithEventOn(rater, "Button" + answer, rater, answer + "Click").transform.localPosition = new Vector3(i - 1, -2, 10);
         menu.popupSpecialOffers.rewardIcons = Many<GSSpecialOfferRewardIcon>(3, "RewardIcon", menu.popupSpecialOffers);
 
         wiring.Add(menu);
