@@ -14,14 +14,6 @@ public class MenuFlowTests : TestBase
 
 	public MenuFlowTests() => Engine.RegisterScene("Loader", 3, () => { });
 
-	public override void Dispose()
-	{
-		// TutorialManager's state is once per process: back to not loaded.
-		foreach (var (name, value) in new (string, object)[] { ("_currentState", TutorialState.Uninitialized), ("dataLoaded", false), ("tutorialPrefabs", null) })
-			typeof(TutorialManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
-		base.Dispose();
-	}
-
 	/// <summary>A launch after the first one: the comic seen and, unless asked, the tutorial done.</summary>
 	static void OpenMenu(bool tutorialDone = true)
 	{

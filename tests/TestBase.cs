@@ -25,7 +25,7 @@ public abstract class TestBase : IDisposable
         Facebook.Unity.FB.LogOut();
         foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC"),
             (typeof(EscapeListener), "created"), (typeof(EscapeListener), "EscapeEvent"), (typeof(Comic), "_comicSeen"), (typeof(DWRaterManager), "initialized"), (typeof(DWRaterManager), "tried"), (typeof(DWRaterManager), "playCountThisSession"),
-            (typeof(Leaderboards), "isLogedIn"), (typeof(Leaderboards), "isInitialized"), (typeof(GSMenuManager), "panelAtLaunch"), (typeof(DWMenuController), "backFromGameTo"), (typeof(DWSupportManager), "infiniteAmmoTimeLimit") })
+            (typeof(Leaderboards), "isLogedIn"), (typeof(Leaderboards), "isInitialized"), (typeof(GSMenuManager), "panelAtLaunch"), (typeof(GSMenuManager), "showRater"), (typeof(GSMenuManager), "showLevelUpRewards"), (typeof(DWMenuController), "backFromGameTo"), (typeof(DWSupportManager), "infiniteAmmoTimeLimit") })
         {
             var field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
@@ -33,6 +33,9 @@ public abstract class TestBase : IDisposable
         (AdManager.gameCount, AdManager.lastShownAtCount, AdManager.onAdClose) = (0, -1, null);
         foreach (var (name, value) in new (string, object)[] { ("canShowIngameAd", true), ("cooldownVideoAds", default(DateTime)), ("lastVideoSeenTime", default(DateTime)) })
             typeof(AdManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+        // TutorialManager's state is once per process: back to not loaded.
+        foreach (var (name, value) in new (string, object)[] { ("_currentState", TutorialState.Uninitialized), ("dataLoaded", false), ("tutorialPrefabs", null), ("_canEscape", false) })
+            typeof(TutorialManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
         TryModeInfo.Deactivate();
         Scenes.Register();
     }
