@@ -103,6 +103,7 @@ public class StageTests : TestBase
 	{
 		var file = Path.GetTempFileName();
 		PlayerPrefs.FilePath = file;
+		PlayerPrefs.SetInt("comicSeen", 0);
 		Open("Menu");
 		ChooseOnMap(1);
 		WinRun(150, 500, 20);

@@ -20,6 +20,7 @@ public abstract class TestBase : IDisposable
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
         Stats.Reset();
+        PlayerInfo.Load();
         HardwareBackHandler.Reset();
         PlayerPrefs.SetInt("comicSeen", 0);
         Facebook.Unity.FB.LogOut();
@@ -37,6 +38,7 @@ public abstract class TestBase : IDisposable
         foreach (var (name, value) in new (string, object)[] { ("_currentState", TutorialState.Uninitialized), ("dataLoaded", false), ("tutorialPrefabs", null), ("_canEscape", false) })
             typeof(TutorialManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
         TryModeInfo.Deactivate();
+        DWChapters.selectedChapter = null;
         Scenes.Register();
     }
 
