@@ -6,8 +6,6 @@ using PanelType = GSMenuManager.MenuPanelType;
 
 public class StageTests : TestBase
 {
-	public StageTests() => PlayerInfo.Reset();
-
 	static GSMenuPanel GetPanel(PanelType type) => GSMenuManager.instance.GetPanel(type);
 	static void Press(Component c, string button) => c.transform.Find(button).GetComponent<UnityEngine.UI.Button>().Press();
 	static GSMapChapterTile Tile(int id) => System.Array.Find(GetPanel(PanelType.Map).GetComponent<GSPanelMap>().chapterTiles, t => t.chapterId == id);

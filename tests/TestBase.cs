@@ -32,11 +32,10 @@ public abstract class TestBase : IDisposable
             field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
         }
         (AdManager.gameCount, AdManager.lastShownAtCount, AdManager.onAdClose) = (0, -1, null);
-        foreach (var (name, value) in new (string, object)[] { ("canShowIngameAd", true), ("cooldownVideoAds", default(DateTime)), ("lastVideoSeenTime", default(DateTime)) })
-            typeof(AdManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
-        // TutorialManager's state is once per process: back to not loaded.
-        foreach (var (name, value) in new (string, object)[] { ("_currentState", TutorialState.Uninitialized), ("dataLoaded", false), ("tutorialPrefabs", null), ("_canEscape", false) })
-            typeof(TutorialManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+        // Static fields back to their start values (TutorialManager back to not loaded).
+        foreach (var (type, name, value) in new (Type, string, object)[] { (typeof(AdManager), "canShowIngameAd", true), (typeof(AdManager), "cooldownVideoAds", default(DateTime)), (typeof(AdManager), "lastVideoSeenTime", default(DateTime)),
+            (typeof(TutorialManager), "_currentState", TutorialState.Uninitialized), (typeof(TutorialManager), "dataLoaded", false), (typeof(TutorialManager), "tutorialPrefabs", null), (typeof(TutorialManager), "_canEscape", false) })
+            type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
         TryModeInfo.Deactivate();
         DWChapters.selectedChapter = null;
         Scenes.Register();
