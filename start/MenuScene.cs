@@ -238,6 +238,20 @@ public static partial class Scenes
         foreach (var (answer, i) in new[] { "Rate", "Later", "Never" }.Select((a, i) => (a, i)))
             ButtonWithEventOn(rater, "Button" + answer, rater, answer + "Click").transform.localPosition = new Vector3(i - 1, -2, 10);
         menu.popupSpecialOffers.rewardIcons = Many<GSSpecialOfferRewardIcon>(3, "RewardIcon", menu.popupSpecialOffers);
+        menu.popupSpecialOffers.textPrice = Add<Text>("Text", ButtonOn(menu.popupSpecialOffers, "ButtonBuy", menu.popupSpecialOffers.OnClickBuy));
+        Transform Popup(GSPopup.Type type) => menu.popupsManager.GetComponentsInChildren<GSPopup>(true).First(p => p.type == type).transform;
+        var info = Popup(GSPopup.Type.Common).GetComponent<GSPopupCommon>();
+        info.textButtonOK = Add<Text>("Text", ButtonOn(info, "ButtonOK", info.OnClickOK));
+        // The yes/no answers are private, as the rate prompt's: a touch button each, with its label.
+        var yesNo = menu.popupsManager.GetComponentInChildren<DWYesNoPopupView>(true);
+        foreach (var (answer, i) in new[] { ("Yes", "OkClick"), ("No", "CancelClick") }.Select((a, i) => (a, i)))
+        {
+            var label = Add<TextMesh>("Text", ButtonWithEventOn(yesNo, "Button" + answer.Item1, yesNo, answer.Item2));
+            label.transform.parent.localPosition = new Vector3(i - 0.5f, -2, 10);
+            if (i == 0) yesNo.yes = label; else yesNo.no = label;
+        }
+        foreach (var type in new[] { GSPopup.Type.NoMoney, GSPopup.Type.LowEnergy, GSPopup.Type.LevelUp, GSPopup.Type.Equip, GSPopup.Type.SpecialOffers })
+            ButtonOn(Popup(type), "ButtonClose", menu.popupsManager.HideAllPopups);
 
         wiring.Add(menu);
         foreach (var c in menu.menuPanels.Select(p => p.GetComponents<MonoBehaviour>().Last())
@@ -245,6 +259,9 @@ public static partial class Scenes
             wiring.Add(c);
         ButtonOn(menu.panelCommonControls, "ButtonBack", menu.panelCommonControls.GoBack).gameObject.AddComponent<HardwareBackButtonHandler>();
         menu.panelCommonControls.objectButtonBack = menu.panelCommonControls.transform.Find("ButtonBack").gameObject;
+        menu.panelCommonControls.objectButtonSpecialOffers = ButtonOn(menu.panelCommonControls, "ButtonSpecialOffers", () => menu.popupsManager.ShowPopup(menu.popupSpecialOffers.gameObject)).gameObject;
+        // The quit prompt on Main, after the back button: with a stage chosen, Escape goes back to the map first.
+        main.gameObject.AddComponent<HardwareQuitHandler>();
         var hide = ButtonOn(menu.popupLevelCompleted, "ButtonOK", menu.popupsManager.HideAllPopups).gameObject;
         Tutorial(canvas, (Step.ClickHideFirstCompleted, hide), (Step.ClickHideSecondCompleted, hide), (Step.ClickAmmoPanel, shop.buttonsSections[(int)GSPanelShop.ShopMenuSection.Ammo].gameObject));
     }

@@ -59,6 +59,26 @@ public class MenuFlowTests : TestBase
 	}
 
 	[Fact]
+	public void EscapeOnMainAsksToQuitAndOnlyYesQuits()
+	{
+		// From the boot scene, as the start opens the menu (the back key's listener made there first).
+		PlayerPrefs.SetInt("tutorialStep", (int)Step.END);
+		Engine.OpenScene(Scenes.Boot);
+		RunUntil(() => GSMenuManager.instance && Menu.GetActivePanel() == P.Main);
+		var prompt = Popups.GetPopupByType(GSPopup.Type.YesNo);
+		Escape();
+		Assert.True(prompt.activeSelf);
+		Assert.Equal("Are you sure you want to exit the game?", prompt.GetComponent<DWYesNoPopupView>().question.text);
+		Touch(prompt, "ButtonNo");
+		Assert.False(prompt.activeSelf);
+		Assert.False(Engine.QuitRequested);
+
+		Escape();
+		Touch(prompt, "ButtonYes");
+		Assert.True(Engine.QuitRequested);
+	}
+
+	[Fact]
 	public void BackKeyWaitsForTheTutorialAndForAnOpenPopup()
 	{
 		OpenMenu(tutorialDone: false);
@@ -108,7 +128,7 @@ public class MenuFlowTests : TestBase
 		OpenFirstStage();
 		var popup = Popups.GetPopupByType(GSPopup.Type.Common).GetComponent<GSPopupCommon>();
 		Assert.Equal(Lang.instance.no_ammo_txt, popup.textTitle.text);
-		popup.OnClickOK();
+		popup.transform.Find("ButtonOK").GetComponent<UIButton>().Press();
 		Assert.Equal(P.Equipment, Menu.GetActivePanel());
 		Assert.Equal(-1, Menu.GetChosenChapter());
 	}

@@ -115,7 +115,7 @@ public class MenuTests : TestBase
 		Assert.Equal(Lang.instance.level_too_low, popup.textTitle.text);
 		Assert.Equal(Lang.instance.cant_play_level_too_low, popup.textContents.text);
 
-		popup.OnClickOK();
+		Press(popup, "ButtonOK");
 		Assert.False(menu.popupsManager.IsAnyPopupVisible());
 	}
 

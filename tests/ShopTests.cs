@@ -76,7 +76,15 @@ public class ShopTests : TestBase
 		Assert.False(Menu.popupsManager.IsAnyPopupVisible());
 		basic.OnClickBuy();
 		Assert.Equal(200, PlayerInfo.bulletsNormal);
-		Assert.True(Menu.popupsManager.GetPopupByType(GSPopup.Type.NoMoney).activeSelf);
+		var noMoney = Menu.popupsManager.GetPopupByType(GSPopup.Type.NoMoney);
+		Assert.True(noMoney.activeSelf);
+		// The player's bar hides its + buttons while the popup shows; its close button brings them back.
+		var plus = GameObject.Find("PlayerInfo").transform.Find("Coins/ButtonAdd").gameObject;
+		Engine.Step();
+		Assert.False(plus.activeSelf);
+		Press(noMoney.transform, "ButtonClose");
+		Engine.Run(2);
+		Assert.True(plus.activeSelf);
 	}
 
 	[Fact]
@@ -159,6 +167,21 @@ public class ShopTests : TestBase
 		Assert.True(outfits.buttonBuy.gameObject.activeSelf);
 		Press(Menu.panelCommonControls, "ButtonBack");
 		Assert.Same(Skin(12), Worn);
+	}
+
+	[Fact]
+	public void WithBothWeaponSlotsOpenTheShopAsksForTheSlotAndYesTakesTheFirst()
+	{
+		DWEquipmentManager.EnableSecondWeaponSlot();
+		PlayerInfo.UpgradeWeapon(WeaponType.Laser, 1, false);
+		var shop = OpenPanel<GSPanelShop>("ButtonShop", PanelType.Shop);
+		Press(Items(shop, Section.Weapons)[(int)WeaponType.Laser], "ButtonEquip");
+		var prompt = Menu.popupsManager.GetPopupByType(GSPopup.Type.YesNo);
+		Assert.Equal(Lang.instance.primary_text, prompt.GetComponent<DWYesNoPopupView>().yes.text);
+
+		prompt.transform.Find("ButtonYes").GetComponent<ButtonWithEvent>().OnTouchDown();
+		Assert.Equal((WeaponType.Laser, WeaponType.None), (DWEquipmentManager.firstWeaponSlot, DWEquipmentManager.secondWeaponSlot));
+		Assert.False(prompt.activeSelf);
 	}
 
 	static GSPopupEquip EquipPopup => Menu.popupsManager.GetPopupByType(GSPopup.Type.Equip).GetComponent<GSPopupEquip>();
@@ -359,10 +382,14 @@ public class ShopTests : TestBase
 		Assert.Equal("$0.99", popup.textPrice.text);
 		Assert.Contains(popup.rewardIcons[0].textName.text, Lang.instance.rewardNames);
 
-		popup.OnClickBuy();
+		Press(popup, "ButtonBuy");
 		Assert.Equal((StartCrystals, 0), (PlayerInfo.Diamonds, PlayerInfo.Coins));
 		Assert.True(AdManager.AdsEnabled);
 		Assert.Equal(0, PlayerInfo.GetSpecialCount());
+		Press(popup, "ButtonClose");
+		Assert.False(popup.gameObject.activeSelf);
+		Press(Menu.panelCommonControls, "ButtonSpecialOffers");
+		Assert.True(popup.gameObject.activeSelf);
 	}
 
 	[Fact]
