@@ -141,5 +141,6 @@ public static partial class Scenes
 
         // No town, and no Cap (the street's camera rig): the camera follows the aim.
         new SceneWiring().Without(typeof(Town), typeof(Cap)).Add(control, player, stick, events, weapon, models, shots, ui, popups, fx, spawner, mutants, clock, powers, walk);
+        Hud(ui, control);
     }
 }

@@ -140,6 +140,28 @@ public class RunTests : TestBase
 	}
 
 	[Fact]
+	public void TheHudShowsHealthAndHeatAndItsAmmoButtonBuysAPackWithTheRunsCoins()
+	{
+		StartRun();
+		var ammo = GameObject.Find("AmmoRegular").transform.Find("ButtonAdd").GetComponent<UnityEngine.UI.Button>();
+		var bought = (PlayerInfo.bulletsNormal + DWShopInfo.bulletAmountInPack[BulletType.Basic], 1);
+		game.coinsThisRun = DWShopInfo.bulletPriceNormal[BulletType.Basic] + 1;
+		ammo.Press();
+		Assert.Equal(bought, (PlayerInfo.bulletsNormal, game.coinsThisRun));
+		ammo.Press();
+		Assert.Equal(bought, (PlayerInfo.bulletsNormal, game.coinsThisRun));
+		// A new profile's second support slot is locked: its button is hidden.
+		Assert.Null(GameObject.Find("secondarySupport"));
+
+		game.DamagePlayer(game.health.maximumArmor + 30);
+		FireButton.OnPointerDown(Pointer(0, 0));
+		Engine.Run(10);
+		Assert.True(game.health.currentHealth < game.health.maximumHealth);
+		Assert.Equal(Mathf.CeilToInt(game.health.currentHealth).ToString(), UnityEngine.Object.FindObjectOfType<GSHealthUI>().healthValue.text);
+		Assert.True(UnityEngine.Object.FindObjectOfType<GSWeaponHeatUI>().primaryHeatRight.fillAmount > 0);
+	}
+
+	[Fact]
 	public void APowerupPickedUpMultipliesTheCoinsForItsDuration()
 	{
 		StartRun();
