@@ -38,6 +38,16 @@ public static partial class Scenes
         return button;
     }
 
+    /// <summary>Blank placeholder art, one per name of the enum.</summary>
+    static Sprite[] Sprites(Type e) => Enum.GetNames(e).Select(n => new Sprite { name = n }).ToArray();
+
+    /// <summary>An amount on the player's bar, with its + button when add is given.</summary>
+    static (GameObject, Text, GameObject) BarAmount(Component bar, string name, UnityAction add = null)
+    {
+        var g = Add<Image>(name, bar);
+        return (g.gameObject, Add<Text>("Amount", g), add == null ? null : ButtonOn(g, "ButtonAdd", add).gameObject);
+    }
+
     static readonly Type[] panelScripts =
     {
         typeof(GSPanelMain), typeof(DWSettingsPane), typeof(GSPanelAchievements), typeof(GSPanelFreeGold), typeof(GSPanelEquipment),
@@ -70,7 +80,6 @@ public static partial class Scenes
     static void BuildMenu()
     {
         var icons = Add<DWIconManager>("Icons");
-        Sprite[] Sprites(Type e) => Enum.GetNames(e).Select(n => new Sprite { name = n }).ToArray();
         (icons.weaponsGraphics, icons.clothingsGraphics, icons.clothingPerksIcons) = (Sprites(typeof(WeaponType)), Sprites(typeof(ClothingType)), Sprites(typeof(ClothingPerks)));
         Add<AudioSource>("GlobalAudio").gameObject.tag = "GlobalAudioSource";
         var canvas = Add<Canvas>("Canvas");
@@ -121,12 +130,11 @@ public static partial class Scenes
 
         // The player's bar: each amount with its button to the shop.
         var bar = Add<GSPanelPlayerInfoController>("PlayerInfo", canvas);
-        (GameObject, Text, GameObject) Amount(string name, UnityAction add) { var g = Add<Image>(name, bar); return (g.gameObject, Add<Text>("Amount", g), ButtonOn(g, "ButtonAdd", add).gameObject); }
-        (bar.ammoRegular, bar.ammoRegularAmount, bar.ammoRegularButton) = Amount("AmmoRegular", bar.OnClickAddAmmo);
-        (bar.ammoPiercing, bar.ammoPiercingAmount, bar.ammoPiercingButton) = Amount("AmmoPiercing", bar.OnClickAddAmmo);
-        (bar.ammoExplo, bar.ammoExploAmount, bar.ammoExploButton) = Amount("AmmoExplo", bar.OnClickAddAmmo);
-        (bar.coins, bar.coinsAmount, bar.coinsButton) = Amount("Coins", bar.OnClickAddCurrency);
-        (bar.premiumCurrency, bar.premiumCurrencyAmount, bar.premiumCurrencyButton) = Amount("Crystals", bar.OnClickAddDiamonds);
+        (bar.ammoRegular, bar.ammoRegularAmount, bar.ammoRegularButton) = BarAmount(bar, "AmmoRegular", bar.OnClickAddAmmo);
+        (bar.ammoPiercing, bar.ammoPiercingAmount, bar.ammoPiercingButton) = BarAmount(bar, "AmmoPiercing", bar.OnClickAddAmmo);
+        (bar.ammoExplo, bar.ammoExploAmount, bar.ammoExploButton) = BarAmount(bar, "AmmoExplo", bar.OnClickAddAmmo);
+        (bar.coins, bar.coinsAmount, bar.coinsButton) = BarAmount(bar, "Coins", bar.OnClickAddCurrency);
+        (bar.premiumCurrency, bar.premiumCurrencyAmount, bar.premiumCurrencyButton) = BarAmount(bar, "Crystals", bar.OnClickAddDiamonds);
 
         // The comic: blank pages (its art is missing) and its buttons.
         var comic = menu.GetPanel(PanelType.Comic).GetComponent<Comic>();
@@ -244,12 +252,13 @@ public static partial class Scenes
         info.textButtonOK = Add<Text>("Text", ButtonOn(info, "ButtonOK", info.OnClickOK));
         // The yes/no answers are private, as the rate prompt's: a touch button each, with its label.
         var yesNo = menu.popupsManager.GetComponentInChildren<DWYesNoPopupView>(true);
-        foreach (var (answer, i) in new[] { ("Yes", "OkClick"), ("No", "CancelClick") }.Select((a, i) => (a, i)))
+        TextMesh Answer(string name, string message, float x)
         {
-            var label = Add<TextMesh>("Text", ButtonWithEventOn(yesNo, "Button" + answer.Item1, yesNo, answer.Item2));
-            label.transform.parent.localPosition = new Vector3(i - 0.5f, -2, 10);
-            if (i == 0) yesNo.yes = label; else yesNo.no = label;
+            var button = ButtonWithEventOn(yesNo, name, yesNo, message);
+            button.transform.localPosition = new Vector3(x, -2, 10);
+            return Add<TextMesh>("Text", button);
         }
+        (yesNo.yes, yesNo.no) = (Answer("ButtonYes", "OkClick", -0.5f), Answer("ButtonNo", "CancelClick", 0.5f));
         foreach (var type in new[] { GSPopup.Type.NoMoney, GSPopup.Type.LowEnergy, GSPopup.Type.LevelUp, GSPopup.Type.Equip, GSPopup.Type.SpecialOffers })
             ButtonOn(Popup(type), "ButtonClose", menu.popupsManager.HideAllPopups);
 
