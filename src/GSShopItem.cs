@@ -692,7 +692,7 @@ public class GSShopItem : MonoBehaviour {
 
             // During the tutorial, the highlighted copy of the button gets the live price too,
             // found by the child name "TextPrice".
-            if(GSTutorialController.instance.GetCurrentStep() == GSTutorialController.TutorialStep.ClickFinishUpgrading) {
+            if(someTimeLeft && GSTutorialController.instance.GetCurrentStep() == GSTutorialController.TutorialStep.ClickFinishUpgrading) {
                 Text textToChange = GetPriceText();
                 textToChange.text = priceUpgradeSkip.ToString();
             }

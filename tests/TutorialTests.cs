@@ -73,6 +73,10 @@ public class TutorialTests : TestBase
 		GSMenuManager.instance.GetPanel(GSMenuManager.MenuPanelType.Main).transform.Find("ButtonShop").GetComponent<Button>().Press();
 
 		Go(Step.ClickUpgradeFirstWeapon);
+		RunUntil(() => Tutorial.GetObjectCopy());
+		Engine.Run(90);
+		var upgrading = System.Array.Find(Object.FindObjectsOfType<GSShopItem>(), i => i.containerUpgradeDialog.activeSelf);
+		Assert.Equal(upgrading.textItemUpgradeSkipWaitText.text, Tutorial.GetObjectCopy().GetComponentInChildren<Text>().text);
 		Go(Step.ClickFinishUpgrading);
 		RunUntil(() => Tutorial.GetCurrentStep() == Step.ClickAmmoPanel);
 		Assert.Equal(2, PlayerInfo.GetWeaponLevel(WeaponType.RadiatorBlaster));
