@@ -79,6 +79,11 @@ public class Comic : MonoBehaviour, IHardwareBackable
 			PlayerPrefs.Save();
 			
 			_comicSeen = true;
+			if(AudioControl.instance != null)AudioControl.instance.StartBackground();
+			for(int i = 0; i<menuAmbientSources.Length; i++)
+			{
+				menuAmbientSources[i].Play();
+			}
 
 			Hide ();
 			GSMenuManager.instance.ShowPanel(GSMenuManager.MenuPanelType.Main);

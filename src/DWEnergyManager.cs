@@ -155,10 +155,9 @@ public static class DWEnergyManager {
 			// min.
 			DateTime rt_date = _loadingStartTime + loadingTimePerUnit.Multiply(maxEnergy - _energy);
 			// No energy notification is set when the refill is less than 30 seconds away.
-			if (rt_date.AddSeconds(- MIN_NOTIF_TIME) < DateTime.UtcNow) return;
-			
-			Notifications.CreateSingleNotification(rt_date.ToLocalTime(), Lang.instance.notification_energy_title,
-											Lang.instance.notification_energy_message, 0);
+			if (rt_date.AddSeconds(- MIN_NOTIF_TIME) >= DateTime.UtcNow)
+				Notifications.CreateSingleNotification(rt_date.ToLocalTime(), Lang.instance.notification_energy_title,
+												Lang.instance.notification_energy_message, 0);
 		}
 
 		foreach (var pendingUpgrade in PlayerInfo.weaponUpgradesPending) {
@@ -223,7 +222,7 @@ public static class DWEnergyManager {
 			return;
 		}
 
-		_energy += amount;
+		_energy = canExceedMaximum ? _energy + amount : Mathf.Min(_energy + amount, maxEnergy);
 		
 		if (_energy >= maxEnergy) {
 			MonoBehExtensions.StopCoroutineSafe(coroutineDispatcher, _refillC); _refillC = null;

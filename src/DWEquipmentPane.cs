@@ -100,10 +100,10 @@ public sealed class DWEquipmentPane : DWMenuPane
             var input = UICam.Get().ScreenToViewportPoint(Input.mousePosition);
 
             // The viewport x difference is multiplied by the aspect ratio to get units comparable
-            // to the vertical scale. lastFingerPos is not updated while dragging, so the offset
-            // grows every frame the finger is held.
+            // to the vertical scale.
             var delta = input.x - lastFingerPos.x;
             delta *= Device.ScreenAspectRaw;
+            lastFingerPos = input;
 
             var pos = itemsTr.localPosition;
             pos.x += delta;

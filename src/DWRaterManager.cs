@@ -71,12 +71,11 @@ public static class DWRaterManager
 
         if (willRate)
         {
-            // Setting tried first makes the following willRate return false.
             tried = true;
             GSMenuManager.showRater = true;
+            return true;
         }
-        // Always false here: when willRate held, tried was set above.
-        return willRate;
+        return false;
     }
 
     public static void OnRated()

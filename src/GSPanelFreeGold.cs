@@ -245,6 +245,7 @@ public class GSPanelFreeGold : MonoBehaviour
         yield return new WaitForSeconds(1.5f);
 
         videoClaimed.SetActive(false);
+        videoClaimed.GetComponent<Image>().CrossFadeColor(Color.white, 0, false, true);
         videoClaimed.GetComponent<Image>().color = starting;
     }
 

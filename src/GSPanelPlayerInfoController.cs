@@ -77,10 +77,10 @@ public class GSPanelPlayerInfoController : MonoBehaviour
 			coinsButton.SetActive(true);
 
 			premiumCurrency.SetActive(true);
-			premiumCurrency.SetActive(true);
+			premiumCurrencyButton.SetActive(true);
 
 			keys.SetActive(false);
-			keys.SetActive(false);
+			keysButton.SetActive(false);
 
 			enemysKilled.SetActive(false);
 
