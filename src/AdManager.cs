@@ -157,26 +157,28 @@ public class AdManager : MonoBehaviour
 			if (!isInterstitialEntryReady)
 			{
 				MoPub.requestInterstitialAd(interstitialEntryAdUnitId, string.Empty);
+				isInterstitialEntryInit = true;
 			}
 			if (!isInterstitialInGameReady)
 			{
 				MoPub.requestInterstitialAd(interstitialInGameAdUnitId, string.Empty);
+				isInterstitialInGameInit = true;
 			}
 		}
 	}
 
 	/// <summary>
-	/// Readiness is set only for a slot whose request was started by RequestEntryAd or
-	/// RequestIngameAd; the Init flag is consumed so a later load event does not set it again.
+	/// Readiness is set only for the slot of the unit that loaded, when a request for it was
+	/// started; the Init flag is consumed so a later load event does not set it again.
 	/// </summary>
 	private void InterstitialAdReceived(string recived)
 	{
-		if (isInterstitialEntryInit)
+		if (isInterstitialEntryInit && recived == interstitialEntryAdUnitId)
 		{
 			isInterstitialEntryReady = true;
 			isInterstitialEntryInit = false;
 		}
-		if (isInterstitialInGameInit)
+		if (isInterstitialInGameInit && recived == interstitialInGameAdUnitId)
 		{
 			isInterstitialInGameReady = true;
 			isInterstitialInGameInit = false;
@@ -211,7 +213,7 @@ public class AdManager : MonoBehaviour
 
 	private void VideoInterstitialAdClosed(string closed)
 	{
-		MoPub.requestInterstitialAd(videoAdUnitId, string.Empty);
+		RequestVideoAd();
 
 		if (onAdClose != null)
 		{
@@ -398,8 +400,8 @@ public class AdManager : MonoBehaviour
 		// two-minute lock is off.
 		if (!isInterstitialInGameReady && canShowIngameAd) return;
 
-		// Can't show ads in game
-		if (GameController.instance != null && !force)
+		// Can't show ads in game, nor during the two-minute lock
+		if ((GameController.instance != null && !force) || !canShowIngameAd)
 		{
 			if (onAdClose != null)
 			{

@@ -326,7 +326,7 @@ public class FacebookController : MonoBehaviour
                     title,
                     caption,
                     content,
-                    null,
+                    photoUrl,
                     string.Empty,
                     ShareCallback
                 );
@@ -348,7 +348,7 @@ public class FacebookController : MonoBehaviour
         switch (type)
         {
             case Achievements.Type.Losses: throw new NotImplementedException("It's an old Last Run functionality, so I hope it's not used anymore...");
-            default: break;
+            default: text = Achievements.GetByType(type).GetName(tier + 1); break;
         }
 
         if (enableDebugLogs)

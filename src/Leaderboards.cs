@@ -35,6 +35,7 @@ public class Leaderboards : MonoBehaviour
 			// Reached when already signed in or not initialized, so calling this while signed in
 			// signs the player out.
 			PlayGamesPlatform.Instance.SignOut();
+			isLogedIn = false;
 		}
 	}
 	

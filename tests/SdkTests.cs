@@ -5,14 +5,19 @@ using Xunit;
 public class SdkTests : TestBase
 {
     [Fact]
-    public void ARewardedVideoWatchedToTheEndAnswersTrue()
+    public void ARewardedVideoWatchedToTheEndAnswersTrueAndTheNextOneLoads()
     {
-        Open("Menu");
+        Open("Menu", 5);
+        var loaded = new System.Collections.Generic.List<string>();
+        System.Action<string> onLoaded = loaded.Add;
+        MoPubManager.onRewardedVideoLoadedEvent += onLoaded;
         bool? watched = null;
         AdManager.ShowVideo(result => watched = result);
         Assert.Null(watched);
         Engine.Run(10);
+        MoPubManager.onRewardedVideoLoadedEvent -= onLoaded;
         Assert.True(watched);
+        Assert.Contains(AdManager.videoAdUnitId, loaded);
     }
 
     [Fact]

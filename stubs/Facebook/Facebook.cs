@@ -72,7 +72,7 @@ namespace Facebook.Unity
         public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "", string linkDescription = "",
             Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null)
         {
-            Debug.Log("[Facebook] feed share " + link + ": cancelled");
+            Debug.Log("[Facebook] feed share " + link + " \"" + linkName + "\": cancelled");
             callback?.Invoke(new Result { Cancelled = true });
         }
 
