@@ -11,7 +11,7 @@ public class GSSpecialPowers : MonoBehaviour {
 	public static float FLY_LANDING_TIME = 1.41f;
 	public static float FURY_DURATION = 7.0f;
 	public static float FURY_DELAY = 2.05f;
-	public static float PUNCH_DURATION;
+	public static float PUNCH_DURATION = 1.0f;
 	public static float PUNCH_DELAY;
 	public static float PUNCH_STUN_DURATION = 10f;
 
@@ -258,6 +258,7 @@ public class GSSpecialPowers : MonoBehaviour {
 
 		PlayerControl.instance.StartPoweruPunch();
 
+		punchActive = true;
 		return true;
 	}
 

@@ -63,21 +63,18 @@ public class GSUIController : MonoBehaviour
             DWMenuController.instance.PlayTutorial();
         } else if(DWRaterManager.willRate == false && AdManager.isVideoReady()) {
             if(wasTryMode) {
+                DWMenuController.backFromGameTo = MenuPane.Shop;
                 AdManager.onAdClose = delegate() {
-                    DWMenuController.backFromGameTo = MenuPane.Shop;
                     SceneManager.LoadScene("Menu");
                 };
                 AdManager.ForceShowAd();
             } else if (GameController.instance.survivalMode) {
+                DWMenuController.backFromGameTo = MenuPane.Home;
                 AdManager.onAdClose = delegate () {
-                    DWMenuController.backFromGameTo = MenuPane.Home;
                     SceneManager.LoadScene("Menu");
                 };
                 AdManager.ForceShowAd();
             } else {
-                
-                // Only this branch sets the target pane before the ad; the others set it inside
-                // the close callback.
                 DWMenuController.backFromGameTo = MenuPane.Story;
                 AdManager.onAdClose = delegate () {                    
                     SceneManager.LoadScene("Menu");
@@ -102,6 +99,8 @@ public class GSUIController : MonoBehaviour
 
     IEnumerator ForceReturn() {
         yield return new WaitForSeconds(5.0f);
+        // The menu is loaded here, so an ad closing later must not load it again.
+        AdManager.onAdClose = null;
         DWChapters.selectedChapter = null;
         SceneManager.LoadScene("Menu");
 

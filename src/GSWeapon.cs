@@ -581,6 +581,8 @@ public class GSWeapon : MonoBehaviour
 
 	private void Update()
 	{
+		incrementPrimaryWeaponTimer = Mathf.Max(0, incrementPrimaryWeaponTimer - Time.deltaTime);
+		incrementSecondaryWeaponTimer = Mathf.Max(0, incrementSecondaryWeaponTimer - Time.deltaTime);
 		if (!isGameRunning)
 			return;
 
@@ -683,6 +685,11 @@ public class GSWeapon : MonoBehaviour
 	public void SetRunning(bool b)
 	{
 		isGameRunning = b;
+	}
+
+	public bool IsRunning()
+	{
+		return isGameRunning;
 	}
 
 	//

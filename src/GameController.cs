@@ -998,7 +998,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		coinsThisRun = 0;
 		ui.Reset ();
 		SwipeController.ResetTotalDistance ();
-		coinsThisRun = 0;
+		SpecialCoinsCollected = 0;
 		DistanceTravelled = 0;
 		NextContinueCost = 1;
 
@@ -1110,7 +1110,8 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	/// </summary>
 	public void CacheProgress()
 	{
-		RunCoins = GetMultipliedCoinsThisRun();
+		// The raw coins: the boss scene's payout applies the support multiplier once more.
+		RunCoins = coinsThisRun;
 		RunSpecialCoins = GetMultipliedSpecialCoinsCollected();
 		RunDistance = DistanceTravelled;
 		RunPoints = GameHelper.CalcPoints(GetMultipliedCoinsThisRun(), DistanceTravelled, false);
@@ -1532,6 +1533,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		
 		zombieSpawner.Pause ();
 		
+		tutorialWeaponEnabledCache = weapon.IsRunning();
 		SetGameRunning (false);
 		DWSupportManager.Pause();
 		GSAnimatorsManager.instance.StopAnimations();
@@ -1777,8 +1779,8 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	
 	/// <summary>
 	/// Fast reload grants no-overheat and uses up one support item per run. Clothing with
-	/// no-overheat grants it for free. Boss_Prefab never uses up an item. An emptied support is
-	/// unequipped from both slots.
+	/// no-overheat grants it for free. Boss_Prefab never uses up an item, nor a Reset before the run
+	/// starts. An emptied support is unequipped from both slots.
 	/// </summary>
 	public void NoOverheatStartRunCheck()
 	{
@@ -1799,7 +1801,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 			fastReloadCheck = false;
 		}
 		
-		if (SceneManager.GetActiveScene().name == "Boss_Prefab")
+		if (SceneManager.GetActiveScene().name == "Boss_Prefab" || currentState != State.Playing)
 			fastReloadCheck = false;
 		
 		if (noOverheat)

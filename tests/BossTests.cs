@@ -62,6 +62,19 @@ public class BossTests : TestBase
 	}
 
 	[Fact]
+	public void TheStreetsCoinsReachTheArenaMultipliedOnceByMulticoins()
+	{
+		PlayerInfo.multicoinsAmount = 1;
+		DWEquipmentManager.EquipFirstSupport(SupportType.Multicoins);
+		DWGameLoader.levelToLoad = "Game";
+		Engine.OpenScene("Loader");
+		RunUntil(() => Playing("Game"));
+		GameController.instance.coinsThisRun = 25;
+		game = EnterTheArena();
+		Assert.Equal(50, game.GetMultipliedCoinsThisRun());
+	}
+
+	[Fact]
 	public void AHitArenaMutantStandsForItsHitThenWalksOn()
 	{
 		ReachTheArena();

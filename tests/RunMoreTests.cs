@@ -88,7 +88,10 @@ public class RunMoreTests : TestBase
 		RunUntil(() => Zombies.Length > 0);
 		var zombies = Zombies;
 		game.specialPowers.SetPunchProgress(1);
+		game.specialPowers.SetFuryProgress(1);
 		Press("powerpunchButon");
+		Press("furryButton");
+		Assert.False(game.specialPowers.furyActive);
 		Engine.Run(2);
 		var at = zombies.Select(z => z.transform.localPosition).ToArray();
 
@@ -96,6 +99,8 @@ public class RunMoreTests : TestBase
 
 		Assert.Equal(0f, game.specialPowers.punchReady);
 		Assert.Equal(at, zombies.Select(z => z.transform.localPosition).ToArray());
+		Press("furryButton");
+		Assert.True(game.specialPowers.furyActive);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -131,5 +136,24 @@ public class RunMoreTests : TestBase
 
 		Assert.Equal(coins + 50, PlayerInfo.Coins);
 		Assert.Equal(MenuPane.Home, DWMenuController.backFromGameTo);
+	}
+
+	[Fact]
+	public void QuittingWithAnAdLongerThanFiveSecondsLoadsTheMenuHomeOnce()
+	{
+		DWMenuController.backFromGameTo = MenuPane.Story; // left by an earlier story run
+		AdManager.gameCount += 2;
+		var close = MoPubManager.onInterstitialShownEvent;
+		MoPubManager.onInterstitialShownEvent = null; // the ad stays up
+		Press("ButtonPause");
+		Press("ButtonQuit");
+		RunUntil(() => SceneManager.GetActiveScene().name == "Menu");
+		Assert.Equal(MenuPane.Home, DWMenuController.backFromGameTo);
+
+		var menu = UnityEngine.Object.FindObjectOfType<GSMenuManager>();
+		MoPubManager.onInterstitialShownEvent = close;
+		close("ad");
+		Engine.Run(2);
+		Assert.True(menu);
 	}
 }

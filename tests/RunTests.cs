@@ -140,6 +140,20 @@ public class RunTests : TestBase
 	}
 
 	[Fact]
+	public void ARetryStartsANewRunWithoutTheLastRunsCrystalsAndUsesOneFastReload()
+	{
+		PlayerInfo.fastReloadAmount = 3;
+		DWEquipmentManager.EquipFirstSupport(SupportType.FastReload);
+		StartRun();
+		Assert.Equal(2, PlayerInfo.fastReloadAmount);
+		game.Award(new GSReward(GSRewardType.Crystals, 5));
+
+		game.ui.RetryAction();
+		RunUntil(() => game.IsPlaying());
+		Assert.Equal((1, 0), (PlayerInfo.fastReloadAmount, game.SpecialCoinsCollected));
+	}
+
+	[Fact]
 	public void TheHudShowsHealthAndHeatAndItsAmmoButtonBuysAPackWithTheRunsCoins()
 	{
 		StartRun();

@@ -43,6 +43,23 @@ public class TutorialTests : TestBase
 	}
 
 	[Fact]
+	public void TheTutorialRunPausedWhileTheAppIsAwayShootsAgainOnItsReturn()
+	{
+		PlayerPrefs.SetInt("tutorialStep", (int)Step.S1Wait);
+		Global.Init();
+		DWChapters.Load();
+		PlayerInfo.UpgradeWeapon(WeaponType.Bull, 1, false); // the tutorial run's weapon
+		TutorialManager.StartTutorialRun();
+		var game = StartGame();
+		Engine.Broadcast("OnApplicationPause", true);
+		Engine.Broadcast("OnApplicationPause", false);
+
+		GameObject.Find("FirePrimary").GetComponent<ButtonPress>().OnPointerDown(new PointerEventData(null));
+		Engine.Run(30);
+		Assert.True(game.weapon.primaryHeat > 0);
+	}
+
+	[Fact]
 	public void TheArenaShowsTheCrateAndTheFuryAndItsWinLeadsBackToTheMenusCompletedStage()
 	{
 		PlayerPrefs.SetInt("tutorialStep", (int)Step.ClickOpenCrate);
