@@ -61,11 +61,11 @@ public class GSRobotDamageEffectsSpawner : MonoBehaviour {
 		}
 
 		// The early return on armor damage skips both the fade-out and the bookkeeping below;
-		// ArmorDamage updates rememberedArmor itself, and rememberedHealth was already compared
-		// this frame.
+		// ArmorDamage updates rememberedArmor itself, and the branch updates rememberedHealth.
 		if(health.currentArmor < rememberedArmor) { // damage to armor
 			PlayerControl.instance.TakeHit();
 			ArmorDamage();
+			rememberedHealth = health.currentHealth;
 			return;
 		} else { // expire
 			if(forceFieldMaterial.GetFloat("_Static") > 0) {

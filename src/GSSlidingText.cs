@@ -39,6 +39,7 @@ public class GSSlidingText : MonoBehaviour
             timer = 0;
 
             textObject.text = currentText.text;
+            textObject.color = currentText.color;
         }
 
         if ( currentText != null )

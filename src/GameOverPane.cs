@@ -108,11 +108,15 @@ public class GameOverPane : MonoBehaviour
             missionsDescription[x].text = missions[x].description;
 
             progressDone[x].text = missions[x].GetProgressText();
-            // Flags are only ever set here, never cleared, across shows.
+            // Flags and marks are set both ways on every show, so none stays from an earlier show.
             if(DWMission.isMissionComplete(missions[x].missionID)) {
                 finishNow[x].SetActive(false);
                 goodJob[x].SetActive(true);
                 isMissionComplete[x] = true;
+            } else {
+                finishNow[x].SetActive(true);
+                goodJob[x].SetActive(false);
+                isMissionComplete[x] = false;
             }
             missionsProgBar[x].material.SetFloat("_Progress", missions[x].GetProgress());
         }

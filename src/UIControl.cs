@@ -336,7 +336,8 @@ public class UIControl : MonoBehaviour, IHardwareBackable {
 		comboMessage.SetActive(true);
 		comboMessageLine1.text = line1;
 		comboMessageLine2.text = line2;
-		// A second message within 2 s can be hidden early by the earlier message's pending call.
+		// An earlier message's pending hide is dropped, so each message shows its full 2 s.
+		CancelInvoke("HideComboMessage");
 		Invoke("HideComboMessage", 2f);
 	}
 
