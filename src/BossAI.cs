@@ -30,8 +30,7 @@ public sealed class BossAI : DWEnemy
     Vector3 startPosition;
 
     /// <summary>
-    /// Returns true for any non-null object, because this sealed type's GetType is always BossAI.
-    /// This matches the constant hash code.
+    /// Returns true for any other BossAI, which matches the constant hash code.
     /// </summary>
     public override bool Equals (object obj)
     {
@@ -41,7 +40,7 @@ public sealed class BossAI : DWEnemy
             return false;
         }
         
-        if (GetType() != typeof(BossAI))
+        if (obj.GetType() != typeof(BossAI))
         {
             return false;
         }
@@ -145,6 +144,7 @@ public sealed class BossAI : DWEnemy
         if (bossCurrentHP <= 0) {
             bossCurrentHP = BOSS_MAX_HP;
         }
+        isDead = false;
         gameObject.SetActive(true);
     }
     public void Stop()

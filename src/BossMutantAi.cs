@@ -322,8 +322,10 @@ public class BossMutantAi : DWEnemy
                 deplyPiwPaw.transform.position = new Vector3(robot.transform.position.x, deplyPiwPaw.transform.position.y, robot.transform.position.z);
                 SpawnPiwPaw(upper, deplyPiwPaw);
             }
-
-            animator.SetBool(ATTACK, false);
+            else
+            {
+                animator.SetBool(ATTACK, false);
+            }
         }
         else if(chicken)
         {

@@ -42,6 +42,7 @@ public class Quuen : DWEnemy {
 	/// multiplies them again.
 	/// </summary>
 	public override void Init(int tier, Transform player) {
+        this.player = player;
         tier = tier == 0 ? 1 : tier;
         hp *= tier;
         attackRatio *= tier;

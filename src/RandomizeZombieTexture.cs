@@ -40,7 +40,8 @@ public class RandomizeZombieTexture : MonoBehaviour {
         yield return new WaitForSeconds (1);
         if (DWSettings.graphics != DWSettings.Quality.Low)
         {
-            shadow.SetActive(false);
+            if (shadow)
+                shadow.SetActive(false);
             // Dissolve power falls from 0.65 to 0 in about 0.65 × dissolveTime seconds; for
             // example, 2 gives about 1.3 s.
             float t = 0.65f;

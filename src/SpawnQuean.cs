@@ -62,7 +62,7 @@ public class SpawnQuean : MonoBehaviour
             queenPrefab.transform.eulerAngles = Vector3.Lerp(queenPrefab.transform.eulerAngles,new Vector3(0f,angle,0f),Time.deltaTime);
             // Movement is along world +Z whatever the facing. Speed doubles once the robot's fly
             // event has fired.
-            queenPrefab.transform.position +=  Vector3.forward * (speed * (fly? 2: 1)) * Time.fixedDeltaTime;
+            queenPrefab.transform.position +=  Vector3.forward * (speed * (fly? 2: 1)) * Time.deltaTime;
         }else{
             // Within 0.2 units the boss counts as arrived and stops moving.
             if(Vector3.Distance(transformComePoint.position,queenPrefab.transform.position) <= 0.2f) {
@@ -81,7 +81,7 @@ public class SpawnQuean : MonoBehaviour
                     animator.SetFloat("RUN",0);
 
                 }
-                queenPrefab.transform.position += delta2 * Time.fixedDeltaTime;
+                queenPrefab.transform.position += delta2 * Time.deltaTime;
                 
             }
         }

@@ -83,7 +83,7 @@ public class ZombiChildren : DWEnemy
         {
             Vector3 _rotation = player.position - this.zombiTransform.position;
             float _nexRotY = Mathf.Atan2(_rotation.x, _rotation.z) * Mathf.Rad2Deg;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), this.speed * Time.fixedDeltaTime);
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), this.speed * Time.deltaTime);
             this.animator.SetFloat(MOVE, 0);
             this.Berling();
             return;
@@ -240,6 +240,8 @@ public class ZombiChildren : DWEnemy
     /// </summary>
     protected override void Die()
     {
+        if (this.isDead)
+            return;
         this.particle.SetActive(true);
         this.particle.gameObject.GetComponent<ParticleSystem>().Play();
         this.CancelInvoke();

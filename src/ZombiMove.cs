@@ -167,7 +167,7 @@ public class ZombiMove : MonoBehaviour
         if (this.isBehing)
         {
             this.isAttack = false;
-            this.zombiTransform.position += -Vector3.forward * this.speed * Time.fixedDeltaTime;
+            this.zombiTransform.position += -Vector3.forward * this.speed * Time.deltaTime;
             this.SetMoveAnim(true);
             return;
         }
@@ -190,9 +190,9 @@ public class ZombiMove : MonoBehaviour
         {
             this.Flying();
             float _nexRotY = Mathf.Atan2(-Vector3.forward.x, -Vector3.forward.y) * Mathf.Rad2Deg;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), Time.fixedDeltaTime);
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), Time.deltaTime);
             Vector3 nexPos = this.zombiTransform.position + -Vector3.forward * this.speed;
-            this.zombiTransform.position = Vector3.Lerp(this.zombiTransform.position, nexPos, Time.fixedDeltaTime);
+            this.zombiTransform.position = Vector3.Lerp(this.zombiTransform.position, nexPos, Time.deltaTime);
             this.SetMoveAnim(true);
             if (Vector3.Distance(player.position, this.zombiTransform.position) <= this.radius)
             {
@@ -230,12 +230,13 @@ public class ZombiMove : MonoBehaviour
             {
                 float disToZombi = Vector3.Distance(this.nearZombi[i].zombiTransform.position, this.zombiTransform.position);
                 Vector3 zDir = dir;
-                zDir.z = 0;
+                zDir.x = 0;
                 if (Vector3.Distance(this.zombiTransform.position + zDir, this.nearZombi[i].zombiTransform.position) < disToZombi)
                 {
                     dir.z = 0;
                 }
-                zDir.x = 0;
+                zDir = dir;
+                zDir.z = 0;
                 if (Vector3.Distance(this.zombiTransform.position + zDir, this.nearZombi[i].zombiTransform.position) < disToZombi)
                 {
                     dir.x = 0;
@@ -258,7 +259,7 @@ public class ZombiMove : MonoBehaviour
             }
             Vector3 _rotation = player.position - this.zombiTransform.position;
             float _nexRotY = Mathf.Atan2(_rotation.x, _rotation.z) * Mathf.Rad2Deg;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), this.speed * Time.fixedDeltaTime);
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), this.speed * Time.deltaTime);
             this.SetMoveAnim(false);
             if (this.Shoting)
             {
@@ -278,8 +279,8 @@ public class ZombiMove : MonoBehaviour
             Vector3 dir = (player.position - this.zombiTransform.position).normalized;
             dir.y = 0;
             float _nexRotY = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), this.speed * Time.fixedDeltaTime);
-            this.zombiTransform.position += dir * this.speed * Time.fixedDeltaTime;
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), this.speed * Time.deltaTime);
+            this.zombiTransform.position += dir * this.speed * Time.deltaTime;
             this.SetMoveAnim(true);
             return;
         }
@@ -292,8 +293,8 @@ public class ZombiMove : MonoBehaviour
     private void ForwardMove()
     {
         float _nexRotY = Mathf.Atan2(-Vector3.forward.x, -Vector3.forward.y) * Mathf.Rad2Deg;
-        this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), Time.fixedDeltaTime);
-        this.zombiTransform.position += -Vector3.forward * this.speed * Time.fixedDeltaTime;
+        this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), Time.deltaTime);
+        this.zombiTransform.position += -Vector3.forward * this.speed * Time.deltaTime;
         this.SetMoveAnim(true);
     }
 
@@ -454,8 +455,8 @@ public class ZombiMove : MonoBehaviour
     /// </summary>
     private void Move(ref Vector3 dir)
     {
-        float nexRotY = Mathf.Atan2(dir.x, dir.y) * Mathf.Rad2Deg;
-        this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(nexRotY, Vector3.up), Time.fixedDeltaTime);
+        float nexRotY = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
+        this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(nexRotY, Vector3.up), Time.deltaTime);
         dir.y = 0;
         dir = dir * speed;
 
@@ -471,7 +472,7 @@ public class ZombiMove : MonoBehaviour
 
         float distance = 0f;
         // Only the X offset from the lane centre is checked. At 3.5 units or more outside the boss
-        // scene, the mutant is turned toward the centre instead of taking the flocking step.
+        // scene, the mutant turns and steps toward the centre instead of taking the flocking step.
         distance = Vector3.Distance(new Vector3(ZombiTransform.position.x, 0, 0), this.GetMidlePoint());
         if (distance >= 3.5f && !this.bossScene)
         {
@@ -479,8 +480,8 @@ public class ZombiMove : MonoBehaviour
             pos.z = 1;
             dir = (pos - this.zombiTransform.position + Vector3.back).normalized * speed;
             SetMoveAnim(true);
-            float nexY = Mathf.Atan2(dir.x, dir.y) * Mathf.Rad2Deg;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(nexY, Vector3.up), Time.fixedDeltaTime);
+            float nexY = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(nexY, Vector3.up), Time.deltaTime);
             for (int i = 0; i < this.nearZombi.Count; i++)
             {
                 float disToZombi = Vector3.Distance(this.nearZombi[i].zombiTransform.position, this.zombiTransform.position);
@@ -491,13 +492,14 @@ public class ZombiMove : MonoBehaviour
                     return;
                 }
             }
+            this.zombiTransform.position += dir * Time.deltaTime;
             SetMoveAnim(true);
             return;
         }
         else
         {
-            // Inside the lane the step is applied per fixed tick, giving speed units per second.
-            this.zombiTransform.position += dir * Time.fixedDeltaTime;
+            // Inside the lane the step is scaled by the frame time, giving speed units per second.
+            this.zombiTransform.position += dir * Time.deltaTime;
 
         }
     }
@@ -670,7 +672,7 @@ public class ZombiMove : MonoBehaviour
     public void HitEnd()
     {
         takeHit = false;
-        animator.SetFloat(MOVE, 1);
+        SetMoveAnim(true);
     }
 
     public void SetWeponID(int weaponType)

@@ -517,15 +517,16 @@ public sealed class ZombieSpawner : MonoBehaviour
         if (targetIndex != -1 && zombies[targetIndex].GetBodyAnchor() != null)
         {
             Vector3 result = zombies[targetIndex].GetBodyAnchor().position - playerPos;
+            targetedZombie = zombies[targetIndex];
             if (!retarget)
             {
-                targetedZombie = zombies[targetIndex];
                 targetedZombieList.Add(targetedZombie);
             }
             zombies.Clear();
             return result.normalized;
         }
         zombies.Clear();
+        targetedZombie = null;
         // With no target, the shot goes straight along +z.
         return new Vector3(0, 0, 1);
     }

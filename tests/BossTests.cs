@@ -75,6 +75,28 @@ public class BossTests : TestBase
 		RunUntil(() => !mutant.ZombiMove.takeHit, 60);
 		Engine.Run(10);
 		Assert.NotEqual(at, mutant.transform.position);
+		at = mutant.transform.position;
+		Engine.Step();
+		Assert.Equal(mutant.ZombiMove.speed * Time.deltaTime, Vector3.Distance(at, mutant.transform.position), 3);
+	}
+
+	[Fact]
+	public void ABroodChildHitOrStunnedAgainWhileItDiesGoesBackToThePoolOnTime()
+	{
+		ReachTheArena();
+		var boss = UnityEngine.Object.FindObjectOfType<BossMutantAi>();
+		var born = typeof(BossMutantAi).GetField("born", BindingFlags.Instance | BindingFlags.NonPublic);
+		born.SetValue(boss, true);
+		RunUntil(() => boss.zombiChild.Any(), 10 * 60);
+		var child = boss.zombiChild[0];
+		born.SetValue(boss, false);
+
+		child.Damage(100, 0);
+		Engine.Run(30);
+		child.Damage(100, 0);
+		child.Stun(1);
+		Engine.Run(20);
+		Assert.False(child.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -124,6 +124,19 @@ public class RunTests : TestBase
 	}
 
 	[Fact]
+	public void TheSpawnerTargetsTheZombieInFrontAndAShotClaimsItOnce()
+	{
+		StartRun();
+		RunUntil(() => Zombies.Length > 0);
+		var zombie = Assert.Single(Zombies);
+		var spawner = ZombieSpawner.instance;
+
+		Assert.Same(zombie, spawner.GetTargetedZombie(Vector3.forward));
+		Assert.Same(zombie, spawner.GetTargetedZombie(Vector3.forward, false));
+		Assert.Null(spawner.GetTargetedZombie(Vector3.forward, false));
+	}
+
+	[Fact]
 	public void AnOverheatedWeaponStopsFiringUntilItCools()
 	{
 		StartRun();
