@@ -28,13 +28,14 @@ public class DWInfoPopupView : MonoBehaviour, IHardwareBackable
 	{
 		gameObject.SetActive(false);
 
-		// The callback runs after the popup is hidden, so it may open another popup or close its
-		// caller.
-		if(closeCallback != null)
-			closeCallback();
-
-		// Cleared so a later close without a new Show does not run the old callback.
+		// Cleared before it runs, so a later close without a new Show does not run the old callback.
+		var callback = closeCallback;
 		closeCallback = null;
+
+		// The callback runs after the popup is hidden, so it may open another popup, this one too,
+		// or close its caller.
+		if(callback != null)
+			callback();
 	}
 
 	public void Show(string title = null, string message = null, string buttonText = null, Action closeCallback = null)

@@ -213,7 +213,7 @@ public sealed class DWStoryModePane : DWMenuPane {
         float MaxX;
         // Cutoff is the right edge of mapFog0, taken as its centre plus half its local x scale.
         MaxX = this.mapFog0.transform.position.x + this.mapFog0.transform.localScale.x / 2;
-        BoxCollider[] chaptersColliders = this.map.GetComponentsInChildren<BoxCollider>();
+        BoxCollider[] chaptersColliders = this.map.GetComponentsInChildren<BoxCollider>(true);
 
         foreach (Collider chapterCollider in chaptersColliders)
         {

@@ -32,23 +32,26 @@ public class DWYesNoPopupView : MonoBehaviour, IHardwareBackable {
 
     void CancelClick()
     {
-        // The dialog is hidden and the callback cleared, so each Show gets exactly one answer.
+        // The dialog is hidden and the callback cleared before it runs, so each Show gets exactly one
+        // answer and the callback may Show again.
         gameObject.SetActive(false);
-        if (closeAction != null)
-        {
-            closeAction(false);
-        }
+        var action = closeAction;
         closeAction = null;
+        if (action != null)
+        {
+            action(false);
+        }
     }
 
     void OkClick()
     {
         gameObject.SetActive(false);
-        if (closeAction != null)
-        {
-            closeAction(true);
-        }
+        var action = closeAction;
         closeAction = null;
+        if (action != null)
+        {
+            action(true);
+        }
     }
 
     public void Show(Action<bool> onClose, string title = null, string question = null, string yesText = null, string noText = null) {

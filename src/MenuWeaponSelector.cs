@@ -56,6 +56,9 @@ public class MenuWeaponSelector : MonoBehaviour
     {
         bool noWeaponPrim = false;
         bruceAnimator.SetInteger(menuWeaponHash, (int)wType);
+        // The weapon type's integer value indexes the models too, as it does the skins below.
+        activeModel = weaponModels[(int)wType];
+        activeModel.SetActive(true);
         if (!noWeaponPrim)
         {
             // The weapon type's integer value indexes the skin array, so weaponSkins must follow

@@ -79,6 +79,37 @@ public class MenuFlowTests : TestBase
 	}
 
 	[Fact]
+	public void APopupsAnswerMayAskAgainAndGetsTheNextAnswer()
+	{
+		OpenMenu();
+		var prompt = Popups.GetPopupByType(GSPopup.Type.YesNo);
+		var answers = new System.Collections.Generic.List<bool>();
+		System.Action<bool> ask = null;
+		ask = yes => { answers.Add(yes); if (answers.Count < 3) Popups.ShowYesNoPopup(ask, null, "And then?", null, null); };
+		Popups.ShowYesNoPopup(ask, null, null, null, null);
+		Touch(prompt, "ButtonNo");
+		Touch(prompt, "ButtonYes");
+		Touch(prompt, "ButtonNo");
+		Assert.Equal(new[] { false, true, false }, answers);
+
+		// The info popup (the DW menu's), closed by the back key.
+		DWInfoPopupView info = null;
+		Engine.Build(() =>
+		{
+			info = new GameObject("Info").AddComponent<DWInfoPopupView>();
+			(info.title, info.message, info.button) = (new GameObject("T").AddComponent<TextMesh>(), new GameObject("M").AddComponent<TextMesh>(), new GameObject("B").AddComponent<TextMesh>());
+		});
+		int closed = 0;
+		System.Action again = null;
+		again = () => { if (++closed < 2) info.Show(closeCallback: again); };
+		info.Show(closeCallback: again);
+		info.HardwareBackAction();
+		info.HardwareBackAction();
+		Assert.Equal((2, false), (closed, info.gameObject.activeSelf));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void BackKeyWaitsForTheTutorialAndForAnOpenPopup()
 	{
 		OpenMenu(tutorialDone: false);

@@ -120,6 +120,31 @@ public class MenuTests : TestBase
 	}
 
 	[Fact]
+	public void TheMenuRobotHoldsTheEquippedPrimaryWeaponInItsSkin()
+	{
+		Open("Menu");
+		var models = new GameObject[(int)WeaponType.END];
+		var skins = new Texture[models.Length];
+		Engine.Build(() =>
+		{
+			var selector = new GameObject("Robot").AddComponent<MenuWeaponSelector>();
+			selector.gameObject.AddComponent<Animator>();
+			for (int i = 0; i < models.Length; i++)
+				(models[i], skins[i]) = (new GameObject("Weapon" + i).AddComponent<MeshRenderer>().gameObject, new Texture2D());
+			(selector.weaponModels, selector.weaponSkins) = (models, skins);
+		});
+		Engine.Run(10);
+		var first = (int)DWEquipmentManager.firstWeaponSlot;
+		Assert.True(models[first].activeSelf);
+		Assert.Same(skins[first], models[first].GetComponent<Renderer>().material.mainTexture);
+
+		DWEquipmentManager.EquipFirstWeapon(WeaponType.Laser);
+		Engine.Step();
+		Assert.Equal((false, true), (models[first].activeSelf, models[(int)WeaponType.Laser].activeSelf));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void EnergySpentOnARunComesBackOverTime()
 	{
 		Open("Menu");

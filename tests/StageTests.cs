@@ -75,6 +75,32 @@ public class StageTests : TestBase
 	}
 
 	[Fact]
+	public void TheStoryMapLetsTheStagesOfAScreenBeChosenOnceAStageOpensThatScreen()
+	{
+		Open("Menu");
+		// The DW story map: two screens 10 apart, a stage tile with its collider on the second.
+		DWStoryModePane story = null;
+		GameObject tile = null;
+		Engine.Build(() =>
+		{
+			story = new GameObject("Story").AddComponent<DWStoryModePane>();
+			story.map = new GameObject("Map").transform;
+			story.mapFog = new[] { new GameObject("Fog1"), new GameObject("Fog2") };
+			story.mapFog[1].transform.position = new Vector3(10, 0, 0);
+			story.mapFog0 = new GameObject("Fog0");
+			tile = new GameObject("Stage4").AddComponent<BoxCollider>().gameObject;
+			tile.transform.parent = story.map;
+			tile.transform.position = new Vector3(5, 0, 0);
+		});
+		story.RefreshMapFog();
+		Assert.False(tile.activeSelf);
+		DWChapters.GetChapterById(4).LevelUnlock();
+		story.RefreshMapFog();
+		Assert.True(tile.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void AWonRunMarksTheStageWonCompletesTheMetTasksAndOpensTheNextStageOnceAllAreDone()
 	{
 		Open("Menu");
