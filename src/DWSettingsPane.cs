@@ -88,8 +88,10 @@ public sealed class DWSettingsPane : DWMenuPane, IUIUpdatable
     IEnumerator WaitForLoginStatusChange()
     {
         var stat = FacebookController.IsLogedIn();
+        FacebookController.logInStatus = null;
 
-        while (FacebookController.IsLogedIn() == stat)
+        // A cancelled or failed login leaves the status as it was; its callback sets logInStatus.
+        while (FacebookController.IsLogedIn() == stat && FacebookController.logInStatus == null)
             yield return null;
 
         yield return null;

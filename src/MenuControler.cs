@@ -46,8 +46,8 @@ public class MenuControler : MonoBehaviour
     {
         // Duplicate panel names throw, so each name must be unique.
         panels.Add(panel.Name, panel);
-        // Every panel is shown as it is added, before Start picks Main.
-        panel.Show();
+        // Every panel is hidden as it is added, so only the one Start picks (Main) is shown.
+        panel.Hide();
     }
 
 

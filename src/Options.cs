@@ -38,15 +38,15 @@ public static class Options
         get { return DWSettings.music_on ? musicVolume : 0; }
         set
         {
-            // onMusicChange fires before the new value is stored, so handlers reading MusicVolume
-            // still see the old level.
+            // onMusicChange fires after the new value is stored, so handlers reading MusicVolume
+            // see the new level.
             if (musicVolume != value)
             {
+                musicVolume = value;
                 if (onMusicChange != null)
                 {
                     onMusicChange();
                 }
-                musicVolume = value;
                 Save();
                 EventExtensions.EventExtensions.Fire(MusicVolumeChanged);
             }
@@ -78,11 +78,11 @@ public static class Options
         {
             if (soundVolume != value)
             {
+                soundVolume = value;
                 if (onSFXChange != null)
                 {
                     onSFXChange();
                 }
-                soundVolume = value;
                 Save();
                 EventExtensions.EventExtensions.Fire(SoundVolumeChanged);
             }

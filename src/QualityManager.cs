@@ -41,6 +41,9 @@ public static class QualityManager {
             case Level.Med:
                 SetMed();
                 break;
+            case Level.High:
+                SetHigh();
+                break;
         }
     }
 
