@@ -228,7 +228,7 @@ public class Cap : MonoBehaviour
         else
 		{
         	lastPositionX = newPosition;
-    		AnimAndFXManager.instance.SetSideSpeed(deltaPos);
+    		AnimAndFXManager.instance.SetSideSpeed(playerMove ? deltaPos : 0);
 		}
 }
 

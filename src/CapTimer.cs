@@ -26,7 +26,7 @@ public class CapTimer : MonoBehaviour
 	{
 		currentTime += Time.deltaTime;
 
-		// Fires on the first frame past the target, then disables itself.
+		// On the first frame past the target it stops, then fires, so the action may start it again.
 		if(currentTime > targetTime)
 		{
 			Finish();
@@ -35,9 +35,9 @@ public class CapTimer : MonoBehaviour
 
 	void Finish()
 	{
-		CompletionAction.Invoke();
 		this.enabled = false;
 		on = false;
+		CompletionAction.Invoke();
 	}
 
 	public void Cancel()

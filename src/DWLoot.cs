@@ -143,7 +143,9 @@ public class DWLoot : MonoBehaviour
 
     void ActivateEffectOnChest()
     {
-        // The effect is a child of the chest, so it moves with the chest until pickup destroys it.
+        // The effect is a child of the chest, so it moves with the chest until pickup or the next
+        // spawn destroys it.
+        Destroy(chestSelfEffect);
         chestSelfEffect=Instantiate(particleObject, chestTransform) as GameObject;
         chestSelfEffect.transform.position = transform.position;
         chestSelfEffect.SetActive(true);

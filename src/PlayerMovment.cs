@@ -36,7 +36,7 @@ public class PlayerMovment : MonoBehaviour {
 
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         RobotEventAnimation.instance.onStepBack -= StepBack;
         RobotEventAnimation.instance.onResumeMovement -= UnlockMovement;

@@ -28,8 +28,8 @@ public class RoadSegmentManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plain and final-turn segments come from RoadContener's pools. The tutorial straight comes
-	/// from straightPool item 1.
+	/// Plain and final-turn segments come from RoadContener's pools, a final turn of a type that
+	/// finalTurnPool holds from there. The tutorial straight comes from straightPool item 1.
 	/// </summary>
 	public RoadSegment GetStraight()
 	{
@@ -56,7 +56,7 @@ public class RoadSegmentManager : MonoBehaviour
 	public TurnRoadSegment GetFinalTurn(RoadSegment.Type type)
 	{
 		TurnRoadSegment found = null;
-		for(int i = 0; i <= finalTurnPool.Size; i++)
+		for(int i = 0; i < finalTurnPool.Size; i++)
 		{
 			if(finalTurnPool.PeekItem<TurnRoadSegment>(i).type == type)
 			{
@@ -64,6 +64,6 @@ public class RoadSegmentManager : MonoBehaviour
 				break;
 			}
 		}
-		return roadContener.TurnRoadSegmets.Push();
+		return found != null ? found : roadContener.TurnRoadSegmets.Push();
     }
 }

@@ -10,13 +10,15 @@ public class RunButton: Touchable {
     public GameController control;
     public static void ForcedWalking()
     {
-        // Clears the held finger without restoring speed or unsubscribing the touch-up handler.
+        // Clears the held finger without restoring speed; the next touch-down drops the touch-up
+        // handler left subscribed before adding it again.
         fingerId = -1;
     }
     public override void OnTouchDown(Touch t) {
         if (fingerId == -1) {
             control.SetSpeed(2);
             fingerId = t.fingerId;
+            STouchSCamController.touchUp -= TouchUpEventHandler;
             // Listens for the release anywhere on screen, so lifting the finger off the button
             // still ends the run.
             STouchSCamController.touchUp += TouchUpEventHandler;

@@ -26,7 +26,7 @@ public class Town : MonoBehaviour {
 	 public static Vector3 TURING_POINT = Vector3.zero;
 
 	 /// <summary>
-	 /// Moves the town back by a fixed -70 step along the current move vector, then applies the
+	 /// Moves the town back by a fixed -70 step along its heading, then applies the
 	 /// result at once instead of waiting for the next FixedUpdate.
 	 /// </summary>
 	 public void BackOff() {
@@ -146,14 +146,15 @@ public class Town : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Waits until a TurnRoadSegment has been entered. turnWaitEnd is never cleared here, so after
-	/// the first entry later waits finish at once.
+	/// Waits until a TurnRoadSegment has been entered, then clears turnWaitEnd, so the next wait
+	/// waits for the next entry.
 	/// </summary>
 	public IEnumerator WaitForTurn ()
 	{
 		while (!turnWaitEnd){
 			yield return null;
 		}
+		turnWaitEnd = false;
 	}
 
 	private void Rotate(float angle)
@@ -277,7 +278,7 @@ public class Town : MonoBehaviour {
 		actualSpeed = GetMoveVector ().magnitude * (speed*speedModi) * Time.fixedDeltaTime;
 
 		playerSpeed = GetMoveVector ().magnitude * (speed * speedModi);
-		currentPos += GetMoveVector() * (speed*speedModi) * Time.fixedDeltaTime; 
+		currentPos += GetMoveVector() * (speed*speedModi) * Time.fixedDeltaTime + GetMoveVectorTest() * distance; 
 
 		StrafeBy(Time.deltaTime);
 		lastPosition = currentPos;
@@ -458,7 +459,7 @@ public class Town : MonoBehaviour {
 		currentStrafePosition += delta;
 
 		Vector3 moveVector = GetMoveVector ();
-		Vector3 strafe = new Vector3 (-moveVector.x, 0, -moveVector.y);
+		Vector3 strafe = new Vector3 (-moveVector.x, 0, -moveVector.z);
 
 		currentPos += delta * strafe;
 

@@ -25,6 +25,12 @@ public class TurnRoadSegmentTrigger : MonoBehaviour
         isTriggered = false;
     }
 
+    // A segment taken again from the pool is enabled again, and takes a new entry.
+    void OnEnable()
+    {
+        isTriggered = false;
+    }
+
     void OnTriggerEnter(Collider c)
     {
         if(!c.CompareTag("Player")) {
@@ -39,7 +45,7 @@ public class TurnRoadSegmentTrigger : MonoBehaviour
 
         switch(type) {
             case Type.Inside:
-                // Inside fires once per trigger, so re-entering the segment does not call
+                // Inside fires once per use of the segment, so re-entering it does not call
                 // PlayerEnteredSegment again.
                 isTriggered = true;
                 // 2014-12-16: This is quite probably a bad way to solve the issue, but I couldn't find a better one

@@ -24,4 +24,24 @@ public class PoolTests : TestBase
         Assert.Same(first, pool.GetItem<RoadSegment>(0));
         Assert.NotSame(first, pool.GetItem<RoadSegment>(0));
     }
+
+    [Fact]
+    public void AChestTakenAgainAfterAResetWearsOneCopyOfItsEffect()
+    {
+        Pool pool = null;
+        Engine.Build(() =>
+        {
+            var chest = Engine.Asset("Chest", g => g.AddComponent<DWLoot>().particleObject = new GameObject("Effect"));
+            chest.GetComponent<DWLoot>().particleObject.transform.parent = chest.transform;
+            pool = new GameObject("Pool").AddComponent<Pool>();
+            pool.prefabs = new PoolItem[] { chest.GetComponent<PoolItem>() };
+        });
+        pool.Init();
+
+        var loot = pool.GetItem<DWLoot>(0);
+        DWLoot.OnReset();
+        Assert.Same(loot, pool.GetItem<DWLoot>(0));
+        Engine.Step();
+        Assert.Equal(2, loot.transform.childCount);
+    }
 }

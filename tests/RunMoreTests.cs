@@ -103,13 +103,19 @@ public class RunMoreTests : TestBase
 	public void APauseStopsTheTimeTheTownAndTheZombiesUntilResumed()
 	{
 		RunUntil(() => Zombies.Length > 0);
+		// The robot's timer halts too; an action that starts it again is kept.
+		var timer = game.cap.GetComponent<CapTimer>();
+		int fired = 0;
+		Action again = null;
+		again = () => { if (++fired == 1) timer.StartTimer(0.25f, again); };
+		timer.StartTimer(0.25f, again);
 		Press("ButtonPause");
 		var zombies = Zombies;
 		var at = zombies.Select(z => z.transform.position).ToArray();
 		var (town, time) = (game.town.town.localPosition, game.GetRunTimer().GetTime());
 
 		Engine.Run(120);
-		Assert.Equal((town, time), (game.town.town.localPosition, game.GetRunTimer().GetTime()));
+		Assert.Equal((town, time, 0), (game.town.town.localPosition, game.GetRunTimer().GetTime(), fired));
 		Assert.Equal(at, zombies.Select(z => z.transform.position).ToArray());
 
 		Press("ButtonContinue");
@@ -117,6 +123,7 @@ public class RunMoreTests : TestBase
 		Engine.Run(30);
 		Assert.True(game.GetRunTimer().GetTime() > time);
 		Assert.NotEqual(town, game.town.town.localPosition);
+		RunUntil(() => fired == 2, 60);
 	}
 
 	[Fact]

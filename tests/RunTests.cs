@@ -49,6 +49,15 @@ public class RunTests : TestBase
 		Assert.IsType<TurnRoadSegment>(pieces[1]);
 		Assert.Equal(pieces[0].GetNextSegmentAnchor().position, pieces[1].transform.position);
 		var robot = Robot;
+		// A strafe of 1 moves the town back by its move vector (here the run's forward, along z).
+		RunUntil(() => town.enabled);
+		var at = town.town.localPosition;
+		Engine.Step();
+		var step = town.town.localPosition - at;
+		Assert.True(town.StrafeBy(1));
+		at = town.town.localPosition;
+		Engine.Step();
+		Assert.True(town.town.localPosition.z - at.z > step.z + 0.1f);
 
 		Engine.Run(120);
 
@@ -66,6 +75,9 @@ public class RunTests : TestBase
 		UnityEngine.Object.FindObjectOfType<GSJoystick>().OnPointerDown(Pointer(-36, 0));
 
 		RunUntil(() => town.currentAngle == 90);
+		// The junction's entry ends one wait for a turn; the next waits for the next junction.
+		Assert.False(town.WaitForTurn().MoveNext());
+		Assert.True(town.WaitForTurn().MoveNext());
 
 		var street = town.roadsAnchor.GetComponentsInChildren<RoadSegment>().Where(s => s != junction && s.transform.eulerAngles.y > 1).ToArray();
 		Assert.Equal(GameParams.GetRandomStreetLength() + 1, street.Length);
@@ -79,14 +91,40 @@ public class RunTests : TestBase
 		StartRun();
 		var junction = RoadContener.INSTANCE.TurnRoadSegmets.Push();
 		var left = junction.GetComponentsInChildren<ChoseStreat>().First(c => c.name == "LEFT");
+		// A block after the turn, as a scene may hold, is hidden when the robot enters the junction.
+		var block = new GameObject("Block");
+		typeof(ChoseStreat).GetField("blockAfterTurn", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(junction.GetComponentsInChildren<ChoseStreat>().First(c => c.name == "FRONT"), block);
 		junction.transform.position = Robot - left.transform.localPosition;
 		Engine.Run(2);
 		Assert.Equal(ChoseStreat.ChoseSide.LEFT, junction.Side);
 		Assert.Single(junction.GetComponentsInChildren<ChoseStreat>());
 
 		RoadContener.INSTANCE.Return(junction);
+		Engine.Step();
 		Assert.Same(junction, RoadContener.INSTANCE.TurnRoadSegmets.Push());
 		Assert.Equal(3, junction.GetComponentsInChildren<ChoseStreat>().Length);
+		// Entered again, it hides the block again (shown since at the turn's threshold).
+		block.SetActive(true);
+		junction.transform.position = Robot - left.transform.localPosition;
+		Engine.Run(2);
+		Assert.False(block.activeSelf);
+	}
+
+	[Fact]
+	public void TheOldTutorialsStreetEndsInItsRightCornerAndADeathThereBacksTheTownOff()
+	{
+		// The old tutorial's start clears the prefs, and arms the robot with the Bull.
+		TutorialManager.StartTutorialRun();
+		PlayerInfo.Load();
+		PlayerInfo.UpgradeWeapon(WeaponType.Bull, 1, false);
+		PlayerPrefs.SetInt("tutorialStep", (int)GSTutorialController.TutorialStep.END);
+		StartRun();
+		Assert.Equal(RoadSegment.Type.CornerRight, town.roadsAnchor.GetComponentsInChildren<TurnRoadSegment>().Single().type);
+		Engine.Run(30);
+		float z = town.town.localPosition.z;
+
+		game.FinalizeGameOver();
+		Assert.True(town.town.localPosition.z > z + 60);
 	}
 
 	[Fact]
