@@ -21,6 +21,7 @@ public abstract class TestBase : IDisposable
         PlayerPrefs.DeleteAll();
         Stats.Reset();
         PlayerInfo.Load();
+        DWEquipmentManager.Load();
         HardwareBackHandler.Reset();
         PlayerPrefs.SetInt("comicSeen", 0);
         Facebook.Unity.FB.LogOut();
