@@ -41,9 +41,9 @@ public class Achievement {
 
   public void CalcTier () {
     CalcVals ();
+    tier = tiers.Length;
     for (int i = 0; i < tiers.Length; i++) {
-      // The current tier is the first incomplete one; if every tier is complete, tier keeps its
-      // previous value.
+      // The current tier is the first incomplete one; if every tier is complete, it is tiers.Length.
       if (!completedTiers[i]) { // not fully completed
         tier = i;
         break;
@@ -56,7 +56,7 @@ public class Achievement {
   }
 
   public virtual string GetCurrentTierName () {
-    return name + " " + Helper.IntToRoman(tier);
+    return name + " " + Helper.IntToRoman(tier + 1);
   }
 
   public string GetDescription (int tier) {

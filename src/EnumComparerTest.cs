@@ -37,6 +37,7 @@ public class EnumComparerTest : MonoBehaviour {
 		}
 
 		stopwatch.Stop();
+		UnityEngine.Debug.Log("Enum key: " + stopwatch.ElapsedMilliseconds + " ms");
 		
 		// Reset clears the elapsed time so each loop is timed from zero.
 		stopwatch.Reset();
@@ -47,6 +48,7 @@ public class EnumComparerTest : MonoBehaviour {
 		}
 
 		stopwatch.Stop();
+		UnityEngine.Debug.Log("Enum key with comparer: " + stopwatch.ElapsedMilliseconds + " ms");
 
 		stopwatch.Reset();
 		stopwatch.Start();
@@ -56,5 +58,6 @@ public class EnumComparerTest : MonoBehaviour {
 		}
 
 		stopwatch.Stop();
+		UnityEngine.Debug.Log("Int key: " + stopwatch.ElapsedMilliseconds + " ms");
 	}
 }

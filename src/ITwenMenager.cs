@@ -23,7 +23,7 @@ public class ITwenMenager
     /// </summary>
     public static void FadeOut(Image image, Color color, Hashtable hash)
     {
-        iTween.ValueTo(image.gameObject,iTween.Hash(hash));
+        iTween.ValueTo(image.gameObject,hash);
     }
     public static void FadeOut(CanvasGroup canvas)
     {

@@ -257,6 +257,7 @@ public static class Stats
 				// back.
 				long[] longStats = Helper.ParseStringToLongArray(loadedStats, ';');
 
+				stats.Clear();
 				stats.Add((int)Stat.RecordDistance,	longStats[0]);
 				stats.Add((int)Stat.OverallDistance,	longStats[1]);
 				stats.Add((int)Stat.RecordCoins,		longStats[2]);
@@ -273,6 +274,13 @@ public static class Stats
 				stats.Add((int)Stat.SkullsSpent,		longStats[16]);
 				stats.Add((int)Stat.ZombiesKilled,	longStats[17]);
 				stats.Add((int)Stat.OverallSkulls,	longStats[18]);
+
+				// Every stat not read above starts at 0, as Reset gives it.
+				foreach(Stat statID in Enum.GetValues(typeof(Stat)))
+				{
+					if(!stats.ContainsKey((int)statID))
+						stats.Add((int)statID, 0);
+				}
 
 				// GetString with no default returns an empty string for a missing key.
 				totalPlayerDistance = PlayerPrefs.GetString(totalPlayerDistancePrefsKey);

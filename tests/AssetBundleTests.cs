@@ -50,4 +50,23 @@ public class AssetBundleTests : TestBase
         Assert.Null(AssetBundleManager.GetAssetBundle("remote"));
         Assert.Contains("remote ERROR", AssetBundleManager.GetHistoryString());
     }
+
+    [Fact]
+    public void ACancelledBundleStaysUnloadedThoughItWasAskedForTwice()
+    {
+        DownloadConfig("{\"fx\":{\"version\":1,\"isLocal\":true}}");
+        StaticCoroutineAnchor.instance = new GameObject("anchor").AddComponent<StaticCoroutineAnchor>();
+        var file = Path.Combine(Resources.Folder, "AssetBundles", "LocalBundles", "fx.bytes");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, "bundle");
+
+        AssetBundleManager.LoadAssetBundle("fx");
+        AssetBundleManager.LoadAssetBundle("fx");
+        AssetBundleManager.CancelDownload("fx");
+        Engine.Run(3);
+        File.Delete(file);
+
+        Assert.Null(AssetBundleManager.GetAssetBundle("fx"));
+        Assert.Contains("fx ERROR: Cancelled", AssetBundleManager.GetHistoryString());
+    }
 }

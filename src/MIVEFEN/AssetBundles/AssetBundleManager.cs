@@ -195,14 +195,19 @@ namespace MIVEFEN.AssetBundles
 					// Already loaded and valid
 					return null;
 				}
+				bool waiting = assetBundleInfo.isBeingDownloaded;
+				Coroutine loadCoroutine;
 				if (onComplete == null) {
-					// The stored coroutine is what CancelDownload stops. With a callback, this is
-					// the wrapper coroutine.
-					assetBundleInfo.loadCoroutine = StaticCoroutineAnchor.StartCoro(LoadAssetBundle(assetBundleInfo));
+					loadCoroutine = StaticCoroutineAnchor.StartCoro(LoadAssetBundle(assetBundleInfo));
 				} else {
-					assetBundleInfo.loadCoroutine = StaticCoroutineAnchor.StartCoroWithCallback (LoadAssetBundle (assetBundleInfo), onComplete);
+					loadCoroutine = StaticCoroutineAnchor.StartCoroWithCallback (LoadAssetBundle (assetBundleInfo), onComplete);
 				}
-				return assetBundleInfo.loadCoroutine;
+				// The download's coroutine is stored for CancelDownload to stop; a second request only
+				// waits for it. With a callback, this is the wrapper coroutine.
+				if (!waiting) {
+					assetBundleInfo.loadCoroutine = loadCoroutine;
+				}
+				return loadCoroutine;
 			}
 			return null;
 		}
@@ -399,13 +404,12 @@ namespace MIVEFEN.AssetBundles
 			}
 			using (var www = new WWW(ConfigURL)) {
 				// configFileOK becomes true on success, and also when no URL is set. It is false
-				// only after a failed request.
+				// after a failed request or a config that fails to parse or merge.
 				yield return www;
 				if (!string.IsNullOrEmpty(www.error)) {
 					configFileOK = false;
 				} else {
-					SaveNewConfig(www.text);
-					configFileOK = true;
+					configFileOK = SaveNewConfig(www.text);
 				}
 			}
 		}
@@ -553,19 +557,21 @@ namespace MIVEFEN.AssetBundles
 		/// Saves the config to PlayerPrefs storage
 		/// </summary>
 		/// <param name="jsonString">Json string.</param>
-		private static void SaveNewConfig(string jsonString)
+		private static bool SaveNewConfig(string jsonString)
 		{
 			// saving flow - combine newly downloaded with existing one, save
 			try {
 				var newConfig = AssetBundleConfig.FromJson(jsonString);
-				// A parse or merge failure is swallowed. In that case neither the config nor the
-				// saved prefs change.
+				// A parse or merge failure returns false. In that case the saved prefs do not
+				// change.
 				config.MergeWith(newConfig);
 
 				// Only the raw downloaded text is saved, not the merged result. On the next start
 				// it is merged again over the builtin config.
 				PlayerPrefs.SetString(ConfigPrefsKey, jsonString);
+				return true;
 			} catch (Exception) {
+				return false;
 			}
 		}
 

@@ -33,10 +33,10 @@ namespace MIVEFEN.F260.i18n
         return _localeFile;
       }
       set {
-        // localeChanged records the switch, but ReadLocale still runs only when initialized is
-        // false.
+        // A switch marks the locale unread, so the next lookup reads the new file.
         if (_localeFile != value) {
           localeChanged = true;
+          initialized = false;
         }
         _localeFile = value;
       }
