@@ -62,7 +62,6 @@ public static class StringExtensions
 				// With no space, the word is cut with a hyphen so the segment stays within
 				// fitLength.
 				builder.Insert(x + fitLength - 1, "-\n");
-				length = builder.Length;
 				x += fitLength;
 			}
 		}
