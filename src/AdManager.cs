@@ -156,13 +156,11 @@ public class AdManager : MonoBehaviour
 		{
 			if (!isInterstitialEntryReady)
 			{
-				MoPub.requestInterstitialAd(interstitialEntryAdUnitId, string.Empty);
-				isInterstitialEntryInit = true;
+				RequestEntryAd();
 			}
 			if (!isInterstitialInGameReady)
 			{
-				MoPub.requestInterstitialAd(interstitialInGameAdUnitId, string.Empty);
-				isInterstitialInGameInit = true;
+				RequestIngameAd();
 			}
 		}
 	}
