@@ -285,8 +285,11 @@ public class GSWeapon : MonoBehaviour
 	public void ActivateNoOverheat()
 	{
 		noOverheat = true;
-		// Stats are recomputed so the heating rates become 0 at once.
+		// Stats are recomputed so the heating rates become 0 at once, and a weapon locked by
+		// overheating is cooled and unlocked, since CalmingAndTiming no longer does it.
 		SetWeaponsStats();
+		primaryHeat = secondaryHeat = 0;
+		primaryCanShoot = secondaryCanShoot = true;
 	}
 
 	/// <summary>
@@ -538,7 +541,7 @@ public class GSWeapon : MonoBehaviour
 	private void CalmingAndTiming()
 	{
 		// With noOverheat set, heat is neither cooled nor unlocked here. This relies on
-		// SetWeaponsStats having already set the heating rates to 0.
+		// ActivateNoOverheat having cleared the heat and set the heating rates to 0.
 		if (noOverheat)
 			return;
 

@@ -414,7 +414,8 @@ public sealed class ZombieSpawner : MonoBehaviour
         zombie.transform.position = startPos;
 
         ZombieAI zomZomZom = zombie.GetComponent<ZombieAI>();
-        // Exceptions from Init are swallowed; the zombie is then not tracked in either list.
+        // A zombie whose Init throws is logged and handed back to its pool; it still counts as
+        // spawned, so the wave goes on.
         try
         {
             zomZomZom.Init(waves[currentWave].zombieTier, player);
@@ -425,8 +426,10 @@ public sealed class ZombieSpawner : MonoBehaviour
                 NextWave();
             }
         }
-        catch
+        catch (Exception e)
         {
+            Debug.LogException(e);
+            zombie.GetComponent<PoolItem>().Remove();
         }
     }
 
@@ -612,13 +615,15 @@ public sealed class ZombieSpawner : MonoBehaviour
             zomZomZom.Init(waves[currentWave].zombieTier, player);
             currentZombies.Add(zomZomZom.gameObject);
             zombieBodyAnchors.Add(zomZomZom);
-            if (currentWaveZombieCount >= waves[currentWave].totalAmount)
-            {
-                NextWave();
-            }
         }
-        catch
+        catch (Exception e)
         {
+            Debug.LogException(e);
+            zombie.GetComponent<PoolItem>().Remove();
+        }
+        if (currentWaveZombieCount >= waves[currentWave].totalAmount)
+        {
+            NextWave();
         }
     }
 

@@ -188,6 +188,12 @@ public class RunTests : TestBase
 		RunUntil(() => game.weapon.primaryCanShoot);
 		Engine.Run(2);
 		Assert.True(PlayerInfo.bulletsNormal < bullets);
+
+		// No-overheat turned on while the weapon is locked unlocks it at once.
+		RunUntil(() => !game.weapon.primaryCanShoot);
+		bullets = PlayerInfo.bulletsNormal;
+		game.weapon.ActivateNoOverheat();
+		RunUntil(() => PlayerInfo.bulletsNormal < bullets, 30);
 	}
 
 	[Fact]
