@@ -285,8 +285,8 @@ public class GSWeapon : MonoBehaviour
 	public void ActivateNoOverheat()
 	{
 		noOverheat = true;
-		// Stats are recomputed so the heating rates become 0 at once, and a weapon locked by
-		// overheating is cooled and unlocked, since CalmingAndTiming no longer does it.
+		// Stats are recomputed so the heating rates become 0 at once. A weapon locked by
+		// overheating is cooled and unlocked here, as CalmingAndTiming stops once noOverheat is set.
 		SetWeaponsStats();
 		primaryHeat = secondaryHeat = 0;
 		primaryCanShoot = secondaryCanShoot = true;
