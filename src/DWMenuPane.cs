@@ -28,7 +28,7 @@ public abstract class DWMenuPane : MonoBehaviour, IHardwareBackable
 
         // Update low ammo indicator
         if (lowAmmoWarning != null)
-			lowAmmoWarning.SetActive(PlayerInfo.GetAmmoAmount(DWEquipmentManager.bulletSlot) < 50);
+			lowAmmoWarning.SetActive(PlayerInfo.GetAmmoAmount(DWEquipmentManager.bulletSlot) < DWEquipmentManager.LOW_AMMO_WARNING_AMOUNT);
     }
 
     public virtual void Hide()
