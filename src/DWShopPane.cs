@@ -45,31 +45,31 @@ public sealed class DWShopPane
     public void SetWeaponTab()
     {
         // These tab indices 0 to 5 must match the order the shop controller uses for its tabs.
-        shop.SetTab(0);
+        shop.SetTab(DWShopController.WEAPON_TAB_INDEX);
     }
 
     public void SetSupportTab()
     {
-        shop.SetTab(1);
+        shop.SetTab(DWShopController.SUPPORT_TAB_INDEX);
     }
 
     public void SetAmmoTab()
     {
-        shop.SetTab(2);
+        shop.SetTab(DWShopController.AMMO_TAB_INDEX);
     }
 
     public void SetPowerupTab()
     {
-        shop.SetTab(3);
+        shop.SetTab(DWShopController.POWERUP_TAB_INDEX);
     }
 
     public void SetCoinsTab()
     {
-        shop.SetTab(4);
+        shop.SetTab(DWShopController.COINS_TAB_INDEX);
     }
 
     public void SetClothingTab()
     {
-        shop.SetTab(5);
+        shop.SetTab(DWShopController.CLOTHING_TAB_INDEX);
     }
 }
