@@ -493,7 +493,7 @@ public sealed class DWMenuController : MonoBehaviour
     public void PlayTutorial()
     {
         TutorialManager.StartTutorialRun();
-        if ((bool)loaderObj)
+        if (loaderObj)
             loaderObj.SetActive(true);
         QualitySettings.shadowDistance = 100f;
         DWGameLoader.levelToLoad = DWChapters.selectedChapter.sceneName;
@@ -559,19 +559,19 @@ public sealed class DWMenuController : MonoBehaviour
     private void AddSkullClick()
     {
         SwitchPane(activePane, shop);
-        ((object)(shop) as DWShopPane).shop.SetTab(4);
+        (shop as DWShopPane).shop.SetTab(4);
     }
 
     private void AddBulletClick()
     {
         SwitchPane(activePane, shop);
-        ((object)(shop) as DWShopPane).shop.SetTab(2);
+        (shop as DWShopPane).shop.SetTab(2);
     }
 
     private void AddCoinsClick()
     {
         SwitchPane(activePane, shop);
-        ((object)(shop) as DWShopPane).shop.SetTab(4);
+        (shop as DWShopPane).shop.SetTab(4);
     }
 
     #endregion
