@@ -48,7 +48,7 @@ public sealed class DWAmmoItemView : DWItemView {
                 TryModeInfo.tryModeActive = true;
                 TryModeInfo.bulletTested = bType;
 
-                DWShopController.backFromGameTabIndex = 2;
+                DWShopController.backFromGameTabIndex = DWShopController.AMMO_TAB_INDEX;
                 DWMenuController.backFromGameTo = MenuPane.Shop;
 
                 DWMenuController.instance.loaderObj.SetActive(true);

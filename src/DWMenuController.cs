@@ -559,19 +559,19 @@ public sealed class DWMenuController : MonoBehaviour
     private void AddSkullClick()
     {
         SwitchPane(activePane, shop);
-        (shop as DWShopPane).shop.SetTab(4);
+        (shop as DWShopPane).shop.SetTab(DWShopController.COINS_TAB_INDEX);
     }
 
     private void AddBulletClick()
     {
         SwitchPane(activePane, shop);
-        (shop as DWShopPane).shop.SetTab(2);
+        (shop as DWShopPane).shop.SetTab(DWShopController.AMMO_TAB_INDEX);
     }
 
     private void AddCoinsClick()
     {
         SwitchPane(activePane, shop);
-        (shop as DWShopPane).shop.SetTab(4);
+        (shop as DWShopPane).shop.SetTab(DWShopController.COINS_TAB_INDEX);
     }
 
     #endregion
