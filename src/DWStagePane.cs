@@ -111,7 +111,7 @@ public sealed class DWStagePane : DWMenuPane
                 UnityEngine.Vector3 tmp = lockOtherSkull.localPosition;
                 // Places the skull icon just after the price text: the rendered width divided by
                 // the 0.003703704 unit scale plus 20 of padding.
-                tmp.x = ((TextMesh)unlockPriceOtherLock).GetComponent<Renderer>().bounds.size.x / 0.003703704f + 20;
+                tmp.x = unlockPriceOtherLock.GetComponent<Renderer>().bounds.size.x / 0.003703704f + 20;
                 lockOtherSkull.localPosition = tmp;
             }
             else if (selectedChapter.isLevelLocked())
@@ -120,7 +120,7 @@ public sealed class DWStagePane : DWMenuPane
                 previousIncompleteLockGO.SetActive(false);
                 unlockPriceLevelLock.text = string.Format(Lang.instance.unlockStagePrice, selectedChapter.unlockPrice);
                 UnityEngine.Vector3 tmp = lockLevelSkull.localPosition;
-                tmp.x = ((TextMesh)unlockPriceLevelLock).GetComponent<Renderer>().bounds.size.x / 0.003703704f + 20;
+                tmp.x = unlockPriceLevelLock.GetComponent<Renderer>().bounds.size.x / 0.003703704f + 20;
                 lockLevelSkull.localPosition = tmp;
             }
             else
