@@ -283,7 +283,7 @@ public class DWMission
         return (float)idToProgressMap[missionID] / this.missionValue;
     }
 
-    private int GetMissionIDByType(MissionType type)
+    private int GetDescriptionIndexByType(MissionType type)
     {
         int descriptionIndex = -1;
 
@@ -331,11 +331,11 @@ public class DWMission
 
     private string GetMissionDescriptionByType(MissionType type)
     {
-        return Lang.instance.missionDescriptions[GetMissionIDByType(type)];
+        return Lang.instance.missionDescriptions[GetDescriptionIndexByType(type)];
     }
 
     private string GetMissionProgressByType(MissionType type)
     {
-        return Lang.instance.missionProgressTexts[GetMissionIDByType(type)];
+        return Lang.instance.missionProgressTexts[GetDescriptionIndexByType(type)];
     }
 }

@@ -78,7 +78,7 @@ public class Lang {
 	// 0 is the energy label, then [LevelRewardType] from 1.
 	public string[] levelRewards = { "Energy", "Coins", "Skulls", "Grenades", "Fast Reloads", "Defibrillators", "Standard Bullets", "Piercing Bullets", "Explosive Bullets" };
 
-	// Indexed as DWMission.GetMissionIDByType: TimeMin, TimeBelow, Kills, KillsTotalChapter, CoinsTotalChapter,
+	// Indexed as DWMission.GetDescriptionIndexByType: TimeMin, TimeBelow, Kills, KillsTotalChapter, CoinsTotalChapter,
 	// Coins, Distance, DistanceTotalChapter. {0} is the target, then the progress.
 	public string[] missionDescriptions = {
 		"Survive for {0} seconds",
