@@ -10,7 +10,7 @@ using System.Text;
 public class DWMission
 {
     private const string prefsKey = "completedMissions";
-    private const string prefsKey2 = "mProgress";
+    private const string progressPrefsKey = "mProgress";
 
     /// <summary>
     /// Every constructed mission is added here and never removed; a duplicate ID adds a second
@@ -57,7 +57,7 @@ public class DWMission
         {
             sb.Append(value.Key).Append(':').Append(value.Value).Append(';');
         }
-        SecurePrefs.SetString(prefsKey2, sb.ToString());
+        SecurePrefs.SetString(progressPrefsKey, sb.ToString());
 
         if (DWStoryModePane.instance != null)
             DWStoryModePane.instance.RefreshMapFog();
@@ -81,7 +81,7 @@ public class DWMission
             }
         }
 
-        data = SecurePrefs.GetString(prefsKey2, string.Empty).Split(new[] { ';' });
+        data = SecurePrefs.GetString(progressPrefsKey, string.Empty).Split(new[] { ';' });
         // Progress keeps the whole array and skips empty pieces. Malformed pairs are dropped.
         for (var i = 0; i < data.Length; i++)
         {
