@@ -89,8 +89,8 @@ public class DWMission
                 continue;
             try
             {
-                var data2 = data[i].Split(new[] { ':' });
-                idToProgressMap[Int32.Parse(data2[0])] = Int32.Parse(data2[1]);
+                var pair = data[i].Split(new[] { ':' });
+                idToProgressMap[Int32.Parse(pair[0])] = Int32.Parse(pair[1]);
             }
             catch (Exception)
             {
