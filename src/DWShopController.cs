@@ -72,11 +72,11 @@ public sealed class DWShopController : MonoBehaviour
         return false;
     }
 
-    public static bool TryBuyingSupportS(SupportType bType, int amount)
+    public static bool TryBuyingSupportS(SupportType sType, int amount)
     {
-        if (PlayerInfo.TryToSpendSkulls(amount * DWShopInfo.supportPriceSkull[bType]))
+        if (PlayerInfo.TryToSpendSkulls(amount * DWShopInfo.supportPriceSkull[sType]))
         {
-            switch (bType)
+            switch (sType)
             {
                 case SupportType.Defibrilator:
                     PlayerInfo.defibrilatorAmount += amount;
@@ -99,7 +99,7 @@ public sealed class DWShopController : MonoBehaviour
                     PlayerInfo.Save();
                     break;
             }
-            AnalyticsManager.LogAnalyticsActionBuy(AnalyticsCategory.BuySupportCrystals, bType.ToString());
+            AnalyticsManager.LogAnalyticsActionBuy(AnalyticsCategory.BuySupportCrystals, sType.ToString());
             return true;
         }
 
@@ -172,11 +172,11 @@ public sealed class DWShopController : MonoBehaviour
         return false;
     }
 
-    public static bool TryBuyingSupportC(SupportType bType, int amount)
+    public static bool TryBuyingSupportC(SupportType sType, int amount)
     {
-        if (PlayerInfo.TryToSpend(amount * DWShopInfo.supportPriceNormal[bType]))
+        if (PlayerInfo.TryToSpend(amount * DWShopInfo.supportPriceNormal[sType]))
         {
-            switch (bType)
+            switch (sType)
             {
                 case SupportType.Defibrilator:
                     PlayerInfo.defibrilatorAmount += amount;
@@ -200,7 +200,7 @@ public sealed class DWShopController : MonoBehaviour
                     break;
             }
 
-            AnalyticsManager.LogAnalyticsActionBuy(AnalyticsCategory.BuySupportMoney, bType.ToString());
+            AnalyticsManager.LogAnalyticsActionBuy(AnalyticsCategory.BuySupportMoney, sType.ToString());
             return true;
         }
 
