@@ -9,7 +9,7 @@ public class MutantAi : DWEnemy
 {
     private const string MOVE = "RUN";
     private const string ATTACK = "ATTACK";
-    private const string DEADH = "DEATH";
+    private const string DEATH = "DEATH";
     private const string IS_DEATH = "ISDEATH";
     private const string RESET = "RESPAWN";
     private const string HIT = "TAKEHIT";
@@ -155,7 +155,7 @@ public class MutantAi : DWEnemy
         ZombieSpawner.ZombiList.Remove(this);
         isDead = true;
         behind = true;
-        zombiMove.Animator.SetTrigger(DEADH);
+        zombiMove.Animator.SetTrigger(DEATH);
         zombiMove.Animator.SetBool(ISDEATH, true);
         zombiMove.Animator.SetFloat(MOVE, 0f);
 
