@@ -13,7 +13,7 @@ public class ZombiMove : MonoBehaviour
 
     private const string MOVE = "RUN";
     private const string ATTACK = "ATTACK";
-    private const string DEADH = "DEATH";
+    private const string DEATH = "DEATH";
     private const string RESET = "RESPAWN";
     private const string HIT = "TAKEHIT";
     private const string WEAPON = "WEAPONID";
@@ -596,7 +596,7 @@ public class ZombiMove : MonoBehaviour
         this.zombiTransform.position = new Vector3(this.zombiTransform.position.x, 0, this.zombiTransform.position.z);
         SetMoveAnim(false);
 
-        animator.SetTrigger(DEADH);
+        animator.SetTrigger(DEATH);
         animator.SetBool(ISDEATH, true);
         this.isDeath = true;
         if (mutantsParts.Length > 0)
