@@ -27,7 +27,7 @@ public class GSMutantMovement : MonoBehaviour
     /// </summary>
     private const string animIdMove = "RUN";
     private const string animIdAttack = "ATTACK";
-    private const string animIdDeadh = "DEATH";
+    private const string animIdDeath = "DEATH";
     private const string animIdReset = "RESPAWN";
     private const string animIdHit = "TAKEHIT";
     private const string animIdWeapon = "WEAPONID";
@@ -589,7 +589,7 @@ public class GSMutantMovement : MonoBehaviour
         
         this.SetMoveAnim(false);
 
-        this.animator.SetTrigger(animIdDeadh);
+        this.animator.SetTrigger(animIdDeath);
         this.animator.SetBool(animIdIsdeath, true);
 
         // Weapons 1 and 3 dissolve in 2 s and all others in 5 s. The same time delays the return
