@@ -454,7 +454,7 @@ public class GSMutantMovement : MonoBehaviour
 
             this.animator.SetTrigger(animIdAttack);
 
-            GameObject newObj = Instantiate(this.objectProjectile) as GameObject;
+            GameObject newObj = Instantiate(this.objectProjectile);
 
             newObj.transform.position = this.projectileAnchor.position;
             // Parented to the anchor so Reset's cleanup of anchor children also removes shots
