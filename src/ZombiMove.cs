@@ -72,7 +72,7 @@ public class ZombiMove : MonoBehaviour
     private float stunStart;
     private bool isStun;
     private int weapon;
-    private float nexttAttack;
+    private float lastAttack;
     private float lastDir;
     public List<ZombiMove> nearZombi = new List<ZombiMove>();
     public bool isBehing;
@@ -391,7 +391,7 @@ public class ZombiMove : MonoBehaviour
 
         // A shot is a fresh instance parented to the anchor. Reset destroys any that are still
         // children of it.
-        if (this.attakRate < Time.time - nexttAttack)
+        if (this.attakRate < Time.time - lastAttack)
         {
             this.animator.SetTrigger(ATTACK);
             GameObject _shot = Instantiate(this.shotParticle);
@@ -406,7 +406,7 @@ public class ZombiMove : MonoBehaviour
                 _piwpaw.Init(_diractiom, this.damage, this.playerChild);
             }
             audioSource.PlayOneShot(hitSound);
-            nexttAttack = Time.time;
+            lastAttack = Time.time;
         }
     }
 
@@ -551,14 +551,14 @@ public class ZombiMove : MonoBehaviour
     /// </summary>
     private void Born()
     {
-        if (1f / attakRate < Time.time - nexttAttack)
+        if (1f / attakRate < Time.time - lastAttack)
         {
             animator.SetTrigger(BREED);
             // Even at the child limit, the timer resets so the BREED trigger replays at the same
             // rate without spawning.
             if (this.childrenCount >= this.childrenLimit)
             {
-                nexttAttack = Time.time;
+                lastAttack = Time.time;
                 return;
             }
             this.childrenCount++;
@@ -571,7 +571,7 @@ public class ZombiMove : MonoBehaviour
             children.transform.parent = this.spawnAnchor;
             children.Init(0, this.player);
             ZombieSpawner.ZombiList.Add(children);
-            nexttAttack = Time.time;
+            lastAttack = Time.time;
         }
 
     }
@@ -639,12 +639,12 @@ public class ZombiMove : MonoBehaviour
     /// </summary>
     public void Attack()
     {
-        if (attakRate < Time.time - nexttAttack)
+        if (attakRate < Time.time - lastAttack)
         {
             GameController.instance.DamagePlayer(this.damage);
             animator.SetTrigger(ATTACK);
             audioSource.PlayOneShot(hitSound);
-            nexttAttack = Time.time;
+            lastAttack = Time.time;
         }
     }
 
@@ -682,7 +682,7 @@ public class ZombiMove : MonoBehaviour
     }
 
     /// <summary>
-    /// Prepares a pooled mutant for reuse. nexttAttack is set to now, so the first hit waits a full
+    /// Prepares a pooled mutant for reuse. lastAttack is set to now, so the first hit waits a full
     /// attakRate after respawn.
     /// </summary>
     public void Reset()
@@ -707,7 +707,7 @@ public class ZombiMove : MonoBehaviour
         {
            animator.SetInteger(WEAPON, 0);
         }
-        nexttAttack = Time.time;
+        lastAttack = Time.time;
         this.zombiSpawnerPosition = new Vector3(ZombieSpawner.instance.transformZombi.position.x, ZombieSpawner.instance.transformZombi.position.y, ZombieSpawner.instance.transformZombi.position.z);
         if (this.mutantsParts.Length > 0)
         {
@@ -718,7 +718,7 @@ public class ZombiMove : MonoBehaviour
         }
         this.isAttack = false;
         this.isDeath = false;
-        this.nexttAttack = Time.time;
+        this.lastAttack = Time.time;
         if (animator.isInitialized)
         {
             animator.SetTrigger(RESET);
