@@ -44,7 +44,7 @@ public class ZombiChildren : DWEnemy
     [SerializeField]
     private AudioClip attackSound;
     private Transform player;
-    private float nexttAttack;
+    private float lastAttack;
     private float _hp;
     private Transform bodyAnchor;
     public BossMutantAi boss;
@@ -122,11 +122,11 @@ public class ZombiChildren : DWEnemy
     /// </summary>
     public void Attack()
     {
-        if (this.attakRate < Time.time - nexttAttack)
+        if (this.attakRate < Time.time - lastAttack)
         {
             SpawnPiwPaw();
             animator.SetBool(ATTACK, true);
-            nexttAttack = Time.time;
+            lastAttack = Time.time;
             ZombiMove.OnDamage();
             audioSource.PlayOneShot(attackSound);
         }
@@ -151,8 +151,8 @@ public class ZombiChildren : DWEnemy
             return;
 
         // This uses the same cooldown check as Attack. Attack calls this before updating
-        // nexttAttack, so the shot still passes the check.
-        if (this.attakRate < Time.time - nexttAttack)
+        // lastAttack, so the shot still passes the check.
+        if (this.attakRate < Time.time - lastAttack)
         {
             GameObject _shot = Instantiate(this.shotParticle);
             _shot.transform.position = this.piwpawAnchor.position;
@@ -166,7 +166,7 @@ public class ZombiChildren : DWEnemy
                 _piwpaw.Init(_diractiom, this.damage, playerChild);
             }
             this.animator.SetBool(ATTACK, true);
-            nexttAttack = Time.time;
+            lastAttack = Time.time;
         }
     }
 
