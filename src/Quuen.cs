@@ -13,7 +13,7 @@ public class Quuen : DWEnemy {
 	[Range(0,100)][SerializeField] float speed;
     [Range(0,100)][SerializeField] float percentToEscape;
     float _hp;
-    float nexttAttack;
+    float lastAttack;
 
     public override void Damage(float dmg, int weaponType) {
 		_hp -= dmg;
@@ -48,7 +48,7 @@ public class Quuen : DWEnemy {
         attackRatio *= tier;
         
         _hp = hp;
-        nexttAttack = Time.time;
+        lastAttack = Time.time;
         // Health to lose before escaping, e.g. 30 percent of 600 is 180.
         cachePercent = (percentToEscape/100) * hp;
     }
@@ -74,7 +74,7 @@ public class Quuen : DWEnemy {
 			transform.position = Vector3.Lerp (transform.position, target, Time.fixedDeltaTime);
 			ZombieSpawner.ZombiList.Remove (this);
 		} else {
-			CheckDistanse();
+			CheckDistance();
 		}
 	}
 
@@ -86,7 +86,7 @@ public class Quuen : DWEnemy {
         return hp - cachePercent > _hp;
     }
 
-	void CheckDistanse(){
+	void CheckDistance(){
         float distance = Mathf.Abs(transform.position.z - player.position.z);
 		if (range >= distance) {
 			distance = Mathf.Abs (transform.position.x - player.position.x);
@@ -96,9 +96,9 @@ public class Quuen : DWEnemy {
     public void Attack() {
         // attackRatio works as a cooldown in seconds: damage lands only once more than that has
         // passed since the last hit.
-        if (attackRatio < Time.time - nexttAttack) {
+        if (attackRatio < Time.time - lastAttack) {
             GameController.instance.DamagePlayer(damage);
-            nexttAttack = Time.time;
+            lastAttack = Time.time;
 
             ZombiMove.OnDamage();
         }
