@@ -66,7 +66,7 @@ public class Quuen : DWEnemy {
     }
 
     private void FixedUpdate() {
-		if (CheckLive ()) {
+		if (CheckEscape ()) {
 			float angle = Mathf.Atan2 (Vector3.forward.x, Vector3.forward.y) * Mathf.Rad2Deg;
 			transform.rotation = Quaternion.Lerp (transform.rotation, Quaternion.AngleAxis (angle, Vector3.up), Time.fixedDeltaTime);
 
@@ -82,7 +82,7 @@ public class Quuen : DWEnemy {
     /// True after the escape threshold is passed, not while alive: e.g. hp 600 and threshold 180
     /// give true below 420.
     /// </summary>
-    bool CheckLive() {
+    bool CheckEscape() {
         return hp - cachePercent > _hp;
     }
 
