@@ -62,7 +62,7 @@ public class ZombiMove : MonoBehaviour
     private Transform zombiTransform;
     /// <summary>
     /// -Vector3.back equals Vector3.forward. Start multiplies it by speed, and neighbours read it
-    /// in Aligment.
+    /// in Alignment.
     /// </summary>
     private Vector3 velocity = -Vector3.back;
     public bool isDeath;
@@ -324,7 +324,7 @@ public class ZombiMove : MonoBehaviour
     /// <summary>
     /// The lane centre is only used on X. In the boss scene it is fixed at x = 50.
     /// </summary>
-    private Vector3 GetMidlePoint()
+    private Vector3 GetMiddlePoint()
     {
         if (this.bossScene)
             return new Vector3(50, 0, 0);
@@ -425,10 +425,10 @@ public class ZombiMove : MonoBehaviour
     {
         Vector3 finalVelocity = Vector3.zero;
 
-        Vector3 aligmentVelocity = this.Aligment();
+        Vector3 alignmentVelocity = this.Alignment();
         Vector3 cohesionVelocity = this.Cohesion() * -1f;
-        Vector3 seperationVelocity = this.Seperation();
-        finalVelocity += seperationVelocity * this.radius + aligmentVelocity * this.radius + cohesionVelocity * this.radius;
+        Vector3 separationVelocity = this.Separation();
+        finalVelocity += separationVelocity * this.radius + alignmentVelocity * this.radius + cohesionVelocity * this.radius;
 
         finalVelocity = finalVelocity.normalized;
 
@@ -439,11 +439,11 @@ public class ZombiMove : MonoBehaviour
     {
         Vector3 finalVelocity = Vector3.zero;
 
-        Vector3 aligmentVelocity = this.Aligment();
+        Vector3 alignmentVelocity = this.Alignment();
         Vector3 cohesionVelocity = this.Cohesion() * -1f;
-        Vector3 seperationVelocity = this.Seperation();
+        Vector3 separationVelocity = this.Separation();
 
-        finalVelocity += seperationVelocity * this.radius + aligmentVelocity * this.radius + cohesionVelocity * this.radius;
+        finalVelocity += separationVelocity * this.radius + alignmentVelocity * this.radius + cohesionVelocity * this.radius;
 
         finalVelocity = finalVelocity.normalized;
         this.Move(ref finalVelocity);
@@ -473,10 +473,10 @@ public class ZombiMove : MonoBehaviour
         float distance = 0f;
         // Only the X offset from the lane centre is checked. At 3.5 units or more outside the boss
         // scene, the mutant turns and steps toward the centre instead of taking the flocking step.
-        distance = Vector3.Distance(new Vector3(ZombiTransform.position.x, 0, 0), this.GetMidlePoint());
+        distance = Vector3.Distance(new Vector3(ZombiTransform.position.x, 0, 0), this.GetMiddlePoint());
         if (distance >= 3.5f && !this.bossScene)
         {
-            Vector3 pos = this.GetMidlePoint();
+            Vector3 pos = this.GetMiddlePoint();
             pos.z = 1;
             dir = (pos - this.zombiTransform.position + Vector3.back).normalized * speed;
             SetMoveAnim(true);
@@ -504,7 +504,7 @@ public class ZombiMove : MonoBehaviour
         }
     }
 
-    private Vector3 Aligment()
+    private Vector3 Alignment()
     {
         Vector3 point = new Vector3();
         this.nearZombi.ForEach((ZombiMove zombi) =>
@@ -533,7 +533,7 @@ public class ZombiMove : MonoBehaviour
         return point.normalized;
     }
 
-    private Vector3 Seperation()
+    private Vector3 Separation()
     {
         Vector3 point = Vector3.zero;
         this.nearZombi.ForEach((ZombiMove zombi) =>
