@@ -83,7 +83,7 @@ public class ZombiMove : MonoBehaviour
     private bool animateMoving;
     private Vector3 zombiSpawnerPosition = Vector3.zero;
     private AudioSource audioSource;
-    private float nearZombieChekTimer;
+    private float nearZombieCheckTimer;
 
     #endregion
 
@@ -400,10 +400,10 @@ public class ZombiMove : MonoBehaviour
             _shot.transform.localScale = Vector3.one;
             _shot.SetActive(true);
             PiwPaw _piwpaw = _shot.GetComponent<PiwPaw>();
-            Vector3 _diractiom = this.flying ? -Vector3.forward : (playerChild.position - this.zombiTransform.position).normalized;
+            Vector3 _direction = this.flying ? -Vector3.forward : (playerChild.position - this.zombiTransform.position).normalized;
             if (_piwpaw != null)
             {
-                _piwpaw.Init(_diractiom, this.damage, this.playerChild);
+                _piwpaw.Init(_direction, this.damage, this.playerChild);
             }
             audioSource.PlayOneShot(hitSound);
             lastAttack = Time.time;
