@@ -160,10 +160,10 @@ public class ZombiChildren : DWEnemy
             _shot.transform.localScale = Vector3.one;
             _shot.SetActive(true);
             PiwPaw _piwpaw = _shot.GetComponent<PiwPaw>();
-            Vector3 _diractiom = (playerChild.position - this.zombiTransform.position).normalized;
+            Vector3 _direction = (playerChild.position - this.zombiTransform.position).normalized;
             if (_piwpaw != null)
             {
-                _piwpaw.Init(_diractiom, this.damage, playerChild);
+                _piwpaw.Init(_direction, this.damage, playerChild);
             }
             this.animator.SetBool(ATTACK, true);
             lastAttack = Time.time;
