@@ -55,7 +55,7 @@ public class MutantAi : DWEnemy
         }
 
         zombiMove.Hit();
-        zombiMove.SetWeponID(weaponType);
+        zombiMove.SetWeaponID(weaponType);
         _Hp -= dmg;
 
         // Strict < 0 means exactly zero HP leaves it alive.
@@ -111,7 +111,7 @@ public class MutantAi : DWEnemy
             zombiMove = GetComponent<ZombiMove>();
         }
 
-        zombiMove.SetTriger(RESET);
+        zombiMove.SetTrigger(RESET);
         zombiMove.player = player;
         _Hp = maxHP = HPtiers[Mathf.Min(HPtiers.Length - 1, tier)];
         reward = rewardTiers[Mathf.Min(rewardTiers.Length - 1, tier)];

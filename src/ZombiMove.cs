@@ -675,7 +675,7 @@ public class ZombiMove : MonoBehaviour
         SetMoveAnim(true);
     }
 
-    public void SetWeponID(int weaponType)
+    public void SetWeaponID(int weaponType)
     {
         this.weapon = weaponType;
         animator.SetInteger(WEAPON, weaponType);
@@ -726,11 +726,11 @@ public class ZombiMove : MonoBehaviour
         }
     }
 
-    public void SetTriger(string trigerName)
+    public void SetTrigger(string triggerName)
     {
         if (animator.isInitialized)
         {
-            this.animator.SetTrigger(trigerName);
+            this.animator.SetTrigger(triggerName);
         }
     }
 
