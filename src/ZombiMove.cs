@@ -91,7 +91,7 @@ public class ZombiMove : MonoBehaviour
     {
     }
 
-    public Dictionary<Transform, MutantColision> mutantsColision { get; private set; }
+    public Dictionary<Transform, MutantColision> mutantsCollision { get; private set; }
 
     private void OnEnable()
     {
@@ -103,7 +103,7 @@ public class ZombiMove : MonoBehaviour
 
     private void Start()
     {
-        mutantsColision = new Dictionary<Transform, MutantColision>();
+        mutantsCollision = new Dictionary<Transform, MutantColision>();
 
         Scene scene = SceneManager.GetActiveScene();
         // Build index 4 switches on boss-scene rules: free flocking with no lane limit and a fixed
@@ -737,7 +737,7 @@ public class ZombiMove : MonoBehaviour
     public float Damage { get { return this.damage; } }
     public PoolItem Item { get { return this.item; } }
     public bool IsDeath { get { return this.isDeath; } }
-    public bool IsMather { get { return this.mather; } }
+    public bool IsMother { get { return this.mather; } }
     public bool IsTower { get { return this.tower; } }
     public Transform ZombiTransform { get { return this.zombiTransform; } }
     public Transform PlayerTransform { get { return player; } }
