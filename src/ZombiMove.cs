@@ -108,7 +108,7 @@ public class ZombiMove : MonoBehaviour
         Scene scene = SceneManager.GetActiveScene();
         // Build index 4 switches on boss-scene rules: free flocking with no lane limit and a fixed
         // middle point.
-        this.bossScene = scene.buildIndex == 4;
+        this.bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss;
         this.hpbar = GetComponentInChildren<HPBar>();
         this.zombiTransform = this.transform;
         this.velocity *= speed;
