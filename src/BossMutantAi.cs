@@ -330,13 +330,13 @@ public class BossMutantAi : DWEnemy
         else if(chicken)
         {
             // The first cycle only plays the animation; each later cycle fires before it animates.
-            // Together with the reset in SpawnPiwPawChicket, the shot lags one cycle behind its
+            // Together with the reset in SpawnPiwPawChicken, the shot lags one cycle behind its
             // animation.
             if (delayAttack < Time.time - nextAttack)
             {
                 if (chickenShouldAttack)
                 {
-                    SpawnPiwPawChicket();
+                    SpawnPiwPawChicken();
                 }
 
                 animator.SetTrigger(ATTACK);
@@ -350,15 +350,15 @@ public class BossMutantAi : DWEnemy
         }
     }
 
-    private void SpawnPiwPawChicket()
+    private void SpawnPiwPawChicken()
     {
-        var mSP = Instantiate(shotParticle);
-        mSP.transform.position = piwpawTransform.position;
-        mSP.transform.parent = piwpawTransform;
-        mSP.transform.localScale = Vector3.one;
-        mSP.SetActive(true);
+        var shot = Instantiate(shotParticle);
+        shot.transform.position = piwpawTransform.position;
+        shot.transform.parent = piwpawTransform;
+        shot.transform.localScale = Vector3.one;
+        shot.SetActive(true);
 
-        var piwPaw = mSP.GetComponent<PiwPaw>();
+        var piwPaw = shot.GetComponent<PiwPaw>();
         var direction = (player.position - transform.position).normalized;
 
         if (piwPaw != null)
@@ -384,13 +384,13 @@ public class BossMutantAi : DWEnemy
         {
             attackTimer = 0f;
 
-            var mSP = Instantiate(shotParticle);
-            mSP.transform.position = piwpawTransform.position;
-            mSP.transform.parent = piwpawTransform;
-            mSP.transform.localScale = Vector3.one;
-            mSP.SetActive(true);
+            var shot = Instantiate(shotParticle);
+            shot.transform.position = piwpawTransform.position;
+            shot.transform.parent = piwpawTransform;
+            shot.transform.localScale = Vector3.one;
+            shot.SetActive(true);
 
-            var piwPaw = mSP.GetComponent<PiwPaw>();
+            var piwPaw = shot.GetComponent<PiwPaw>();
             var direction = (player.position - transform.position).normalized;
 
             if (piwPaw != null)
@@ -405,13 +405,13 @@ public class BossMutantAi : DWEnemy
 
     private void SpawnPiwPaw(Vector3 upper, Transform deploy)
     {
-        var mSP = Instantiate(shotParticle);
-        mSP.transform.position = piwpawTransform.position;
-        mSP.transform.parent = piwpawTransform;
-        mSP.transform.localScale = Vector3.one;
-        mSP.SetActive(true);
+        var shot = Instantiate(shotParticle);
+        shot.transform.position = piwpawTransform.position;
+        shot.transform.parent = piwpawTransform;
+        shot.transform.localScale = Vector3.one;
+        shot.SetActive(true);
 
-        var piwPaw = mSP.GetComponent<PiwPaw>();
+        var piwPaw = shot.GetComponent<PiwPaw>();
         var direction = (player.position - transform.position).normalized;
 
         if (piwPaw != null)
