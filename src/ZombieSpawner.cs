@@ -413,14 +413,14 @@ public sealed class ZombieSpawner : MonoBehaviour
         
         zombie.transform.position = startPos;
 
-        ZombieAI zomZomZom = zombie.GetComponent<ZombieAI>();
+        ZombieAI zombieAI = zombie.GetComponent<ZombieAI>();
         // A zombie whose Init throws is logged and handed back to its pool; it still counts as
         // spawned, so the wave goes on.
         try
         {
-            zomZomZom.Init(waves[currentWave].zombieTier, player);
-            currentZombies.Add(zomZomZom.gameObject);
-            zombieBodyAnchors.Add(zomZomZom);
+            zombieAI.Init(waves[currentWave].zombieTier, player);
+            currentZombies.Add(zombieAI.gameObject);
+            zombieBodyAnchors.Add(zombieAI);
             if (currentWaveZombieCount >= waves[currentWave].totalAmount)
             {
                 NextWave();
@@ -609,12 +609,12 @@ public sealed class ZombieSpawner : MonoBehaviour
         startPos.x = town.GetStrafes() + (rnd.Next(-dispersion, dispersion) / 5);
 
         zombie.transform.position = startPos;
-        ZombieAI zomZomZom = zombie.GetComponent<ZombieAI>();
+        ZombieAI zombieAI = zombie.GetComponent<ZombieAI>();
         try
         {
-            zomZomZom.Init(waves[currentWave].zombieTier, player);
-            currentZombies.Add(zomZomZom.gameObject);
-            zombieBodyAnchors.Add(zomZomZom);
+            zombieAI.Init(waves[currentWave].zombieTier, player);
+            currentZombies.Add(zombieAI.gameObject);
+            zombieBodyAnchors.Add(zombieAI);
         }
         catch (Exception e)
         {
