@@ -32,7 +32,7 @@ public class MutantSpawner : MonoBehaviour
     private float delaySpawn = 1;
     private int countWave = 10;
     private float lastTimeSpawn;
-    private int i = 0;
+    private int spawnedInWave = 0;
     private bool cancel;
 
     public void Init(Transform player, Transform bossSpawn, int numberBoss , List<GameObject> spawnPoints , float timeSpawn, int countWave , int tier)
@@ -50,8 +50,8 @@ public class MutantSpawner : MonoBehaviour
         boss.transform.position = bossSpawn.position;
         boss.transform.parent = bossSpawn;
 
-        BossMutantAi tmp = boss.GetComponent<BossMutantAi>();
-        tmp.Init(tier, player);
+        BossMutantAi bossAi = boss.GetComponent<BossMutantAi>();
+        bossAi.Init(tier, player);
 
         // Faces the boss toward the player on the horizontal plane. Atan2(x, z) gives the yaw
         // measured from world forward.
@@ -99,13 +99,13 @@ public class MutantSpawner : MonoBehaviour
             mutantAi.transform.position = point.position;
             mutantAi.transform.parent = mutantAnchor;
             zombiSpawner.ZombieBodyAnchor.Add(mutantAi);
-            i++;
+            spawnedInWave++;
             lastTimeSpawn = Time.time;
         }
         // Once the wave count is reached, the counter resets and the wave gap timer starts again.
-        if(i >= countWave)
+        if(spawnedInWave >= countWave)
         {
-            i = 0;
+            spawnedInWave = 0;
             lastWaveSpawn = Time.time;
         }
     }
@@ -119,7 +119,7 @@ public class MutantSpawner : MonoBehaviour
     /// <summary>
     /// The loop spins without yielding, so it blocks the frame until the whole wave has spawned.
     /// </summary>
-    IEnumerator SpawnCurutine()
+    IEnumerator SpawnCoroutine()
     {
         System.Random rnd = new System.Random();
         int i = 0;
