@@ -27,7 +27,7 @@ public class SpawnQuean : MonoBehaviour
     private bool endAnimation = false;
     private GameObject queenPrefab; 
     
-    private bool test = false;
+    private bool arrived = false;
     private bool fly = false;
 
 
@@ -35,13 +35,13 @@ public class SpawnQuean : MonoBehaviour
 
 	private void Start()
 	{   
-        eventAnimation.bossAnimation += TrigerBossAnimation;
+        eventAnimation.bossAnimation += TriggerBossAnimation;
         eventAnimation.onCutSceneEnd += EndAnimation;
 
 
 
-         RobotEventAnimation roboflys = FindObjectOfType<RobotEventAnimation>();
-		roboflys.onFlyStart += onFlyStart;
+         RobotEventAnimation robotAnimation = FindObjectOfType<RobotEventAnimation>();
+		robotAnimation.onFlyStart += onFlyStart;
     }
     
 
@@ -66,7 +66,7 @@ public class SpawnQuean : MonoBehaviour
         }else{
             // Within 0.2 units the boss counts as arrived and stops moving.
             if(Vector3.Distance(transformComePoint.position,queenPrefab.transform.position) <= 0.2f) {
-                test = true;
+                arrived = true;
                 return;
             }
             else{
@@ -98,7 +98,7 @@ public class SpawnQuean : MonoBehaviour
             return;
         }else{
 
-            test = false;
+            arrived = false;
             // bossId indexes bossList directly, so the list order must match the boss ids.
             queenPrefab = bossList[chapter.bossId];
         
@@ -130,7 +130,7 @@ public class SpawnQuean : MonoBehaviour
         endAnimation = true;
     } 
 
-    private void TrigerBossAnimation(string name){
+    private void TriggerBossAnimation(string name){
         animator.SetTrigger(name);
     }
       
