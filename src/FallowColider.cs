@@ -8,7 +8,7 @@ public class FallowColider : MonoBehaviour {
     [SerializeField]
     private Transform position;
 
-    private float townAngel;
+    private float townAngle;
 
 // Update is called once per frame
 void Update () {
@@ -21,7 +21,7 @@ void Update () {
             position.position = town.transform.position;
             return;
         }
-            double angelY = transform.localEulerAngles.y;
+            double angleY = transform.localEulerAngles.y;
 
         // Exact compares mean alignment happens only at precise right angles; the axis followed
         // depends on which way the road runs.
