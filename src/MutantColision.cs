@@ -4,11 +4,11 @@ using UnityEngine;
 /// Plain data pair of a distance and a transform; holds no behaviour of its own.
 /// </summary>
 public class MutantColision {
-	public float distanse;
-	public Transform mutantColision;
+	public float distance;
+	public Transform mutantCollision;
 
-	public MutantColision(float distanse,Transform mutantColision){
-		this.distanse = distanse;
-		this.mutantColision = mutantColision;
+	public MutantColision(float distance,Transform mutantCollision){
+		this.distance = distance;
+		this.mutantCollision = mutantCollision;
 	}
 }
