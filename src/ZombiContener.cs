@@ -29,10 +29,10 @@ public class ZombiContener : MonoBehaviour
             _mutant.transform.parent = this.parent;
             _mutant.transform.localPosition = Vector3.zero;
             _mutant.transform.localScale = Vector3.one;
-            DWEnemy zomi = _mutant.GetComponent<DWEnemy>();
-            if (zomi != null)
+            DWEnemy zombi = _mutant.GetComponent<DWEnemy>();
+            if (zombi != null)
             {
-                _mutantsList.Add(zomi);
+                _mutantsList.Add(zombi);
             }
         }
         this.zombiChildrenPools = new Pools<DWEnemy>(_mutantsList, this.parent);
