@@ -27,7 +27,7 @@ public class GSMutantMovement : MonoBehaviour
     /// </summary>
     private const string animIdMove = "RUN";
     private const string animIdAttack = "ATTACK";
-    private const string animIdDeadh = "DEATH";
+    private const string animIdDeath = "DEATH";
     private const string animIdReset = "RESPAWN";
     private const string animIdHit = "TAKEHIT";
     private const string animIdWeapon = "WEAPONID";
@@ -454,7 +454,7 @@ public class GSMutantMovement : MonoBehaviour
 
             this.animator.SetTrigger(animIdAttack);
 
-            GameObject newObj = Instantiate(this.objectProjectile) as GameObject;
+            GameObject newObj = Instantiate(this.objectProjectile);
 
             newObj.transform.position = this.projectileAnchor.position;
             // Parented to the anchor so Reset's cleanup of anchor children also removes shots
@@ -589,7 +589,7 @@ public class GSMutantMovement : MonoBehaviour
         
         this.SetMoveAnim(false);
 
-        this.animator.SetTrigger(animIdDeadh);
+        this.animator.SetTrigger(animIdDeath);
         this.animator.SetBool(animIdIsdeath, true);
 
         // Weapons 1 and 3 dissolve in 2 s and all others in 5 s. The same time delays the return

@@ -9,7 +9,7 @@ public class MutantAi : DWEnemy
 {
     private const string MOVE = "RUN";
     private const string ATTACK = "ATTACK";
-    private const string DEADH = "DEATH";
+    private const string DEATH = "DEATH";
     private const string IS_DEATH = "ISDEATH";
     private const string RESET = "RESPAWN";
     private const string HIT = "TAKEHIT";
@@ -55,7 +55,7 @@ public class MutantAi : DWEnemy
         }
 
         zombiMove.Hit();
-        zombiMove.SetWeponID(weaponType);
+        zombiMove.SetWeaponID(weaponType);
         _Hp -= dmg;
 
         // Strict < 0 means exactly zero HP leaves it alive.
@@ -111,7 +111,7 @@ public class MutantAi : DWEnemy
             zombiMove = GetComponent<ZombiMove>();
         }
 
-        zombiMove.SetTriger(RESET);
+        zombiMove.SetTrigger(RESET);
         zombiMove.player = player;
         _Hp = maxHP = HPtiers[Mathf.Min(HPtiers.Length - 1, tier)];
         reward = rewardTiers[Mathf.Min(rewardTiers.Length - 1, tier)];
@@ -155,7 +155,7 @@ public class MutantAi : DWEnemy
         ZombieSpawner.ZombiList.Remove(this);
         isDead = true;
         behind = true;
-        zombiMove.Animator.SetTrigger(DEADH);
+        zombiMove.Animator.SetTrigger(DEATH);
         zombiMove.Animator.SetBool(ISDEATH, true);
         zombiMove.Animator.SetFloat(MOVE, 0f);
 

@@ -13,7 +13,7 @@ public class ZombiMove : MonoBehaviour
 
     private const string MOVE = "RUN";
     private const string ATTACK = "ATTACK";
-    private const string DEADH = "DEATH";
+    private const string DEATH = "DEATH";
     private const string RESET = "RESPAWN";
     private const string HIT = "TAKEHIT";
     private const string WEAPON = "WEAPONID";
@@ -62,7 +62,7 @@ public class ZombiMove : MonoBehaviour
     private Transform zombiTransform;
     /// <summary>
     /// -Vector3.back equals Vector3.forward. Start multiplies it by speed, and neighbours read it
-    /// in Aligment.
+    /// in Alignment.
     /// </summary>
     private Vector3 velocity = -Vector3.back;
     public bool isDeath;
@@ -72,7 +72,7 @@ public class ZombiMove : MonoBehaviour
     private float stunStart;
     private bool isStun;
     private int weapon;
-    private float nexttAttack;
+    private float lastAttack;
     private float lastDir;
     public List<ZombiMove> nearZombi = new List<ZombiMove>();
     public bool isBehing;
@@ -83,7 +83,7 @@ public class ZombiMove : MonoBehaviour
     private bool animateMoving;
     private Vector3 zombiSpawnerPosition = Vector3.zero;
     private AudioSource audioSource;
-    private float nearZombieChekTimer;
+    private float nearZombieCheckTimer;
 
     #endregion
 
@@ -91,7 +91,7 @@ public class ZombiMove : MonoBehaviour
     {
     }
 
-    public Dictionary<Transform, MutantColision> mutantsColision { get; private set; }
+    public Dictionary<Transform, MutantColision> mutantsCollision { get; private set; }
 
     private void OnEnable()
     {
@@ -103,12 +103,12 @@ public class ZombiMove : MonoBehaviour
 
     private void Start()
     {
-        mutantsColision = new Dictionary<Transform, MutantColision>();
+        mutantsCollision = new Dictionary<Transform, MutantColision>();
 
         Scene scene = SceneManager.GetActiveScene();
         // Build index 4 switches on boss-scene rules: free flocking with no lane limit and a fixed
         // middle point.
-        this.bossScene = scene.buildIndex == 4;
+        this.bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss;
         this.hpbar = GetComponentInChildren<HPBar>();
         this.zombiTransform = this.transform;
         this.velocity *= speed;
@@ -324,7 +324,7 @@ public class ZombiMove : MonoBehaviour
     /// <summary>
     /// The lane centre is only used on X. In the boss scene it is fixed at x = 50.
     /// </summary>
-    private Vector3 GetMidlePoint()
+    private Vector3 GetMiddlePoint()
     {
         if (this.bossScene)
             return new Vector3(50, 0, 0);
@@ -391,7 +391,7 @@ public class ZombiMove : MonoBehaviour
 
         // A shot is a fresh instance parented to the anchor. Reset destroys any that are still
         // children of it.
-        if (this.attakRate < Time.time - nexttAttack)
+        if (this.attakRate < Time.time - lastAttack)
         {
             this.animator.SetTrigger(ATTACK);
             GameObject _shot = Instantiate(this.shotParticle);
@@ -400,13 +400,13 @@ public class ZombiMove : MonoBehaviour
             _shot.transform.localScale = Vector3.one;
             _shot.SetActive(true);
             PiwPaw _piwpaw = _shot.GetComponent<PiwPaw>();
-            Vector3 _diractiom = this.flying ? -Vector3.forward : (playerChild.position - this.zombiTransform.position).normalized;
+            Vector3 _direction = this.flying ? -Vector3.forward : (playerChild.position - this.zombiTransform.position).normalized;
             if (_piwpaw != null)
             {
-                _piwpaw.Init(_diractiom, this.damage, this.playerChild);
+                _piwpaw.Init(_direction, this.damage, this.playerChild);
             }
             audioSource.PlayOneShot(hitSound);
-            nexttAttack = Time.time;
+            lastAttack = Time.time;
         }
     }
 
@@ -425,10 +425,10 @@ public class ZombiMove : MonoBehaviour
     {
         Vector3 finalVelocity = Vector3.zero;
 
-        Vector3 aligmentVelocity = this.Aligment();
+        Vector3 alignmentVelocity = this.Alignment();
         Vector3 cohesionVelocity = this.Cohesion() * -1f;
-        Vector3 seperationVelocity = this.Seperation();
-        finalVelocity += seperationVelocity * this.radius + aligmentVelocity * this.radius + cohesionVelocity * this.radius;
+        Vector3 separationVelocity = this.Separation();
+        finalVelocity += separationVelocity * this.radius + alignmentVelocity * this.radius + cohesionVelocity * this.radius;
 
         finalVelocity = finalVelocity.normalized;
 
@@ -439,11 +439,11 @@ public class ZombiMove : MonoBehaviour
     {
         Vector3 finalVelocity = Vector3.zero;
 
-        Vector3 aligmentVelocity = this.Aligment();
+        Vector3 alignmentVelocity = this.Alignment();
         Vector3 cohesionVelocity = this.Cohesion() * -1f;
-        Vector3 seperationVelocity = this.Seperation();
+        Vector3 separationVelocity = this.Separation();
 
-        finalVelocity += seperationVelocity * this.radius + aligmentVelocity * this.radius + cohesionVelocity * this.radius;
+        finalVelocity += separationVelocity * this.radius + alignmentVelocity * this.radius + cohesionVelocity * this.radius;
 
         finalVelocity = finalVelocity.normalized;
         this.Move(ref finalVelocity);
@@ -473,10 +473,10 @@ public class ZombiMove : MonoBehaviour
         float distance = 0f;
         // Only the X offset from the lane centre is checked. At 3.5 units or more outside the boss
         // scene, the mutant turns and steps toward the centre instead of taking the flocking step.
-        distance = Vector3.Distance(new Vector3(ZombiTransform.position.x, 0, 0), this.GetMidlePoint());
+        distance = Vector3.Distance(new Vector3(ZombiTransform.position.x, 0, 0), this.GetMiddlePoint());
         if (distance >= 3.5f && !this.bossScene)
         {
-            Vector3 pos = this.GetMidlePoint();
+            Vector3 pos = this.GetMiddlePoint();
             pos.z = 1;
             dir = (pos - this.zombiTransform.position + Vector3.back).normalized * speed;
             SetMoveAnim(true);
@@ -504,7 +504,7 @@ public class ZombiMove : MonoBehaviour
         }
     }
 
-    private Vector3 Aligment()
+    private Vector3 Alignment()
     {
         Vector3 point = new Vector3();
         this.nearZombi.ForEach((ZombiMove zombi) =>
@@ -533,7 +533,7 @@ public class ZombiMove : MonoBehaviour
         return point.normalized;
     }
 
-    private Vector3 Seperation()
+    private Vector3 Separation()
     {
         Vector3 point = Vector3.zero;
         this.nearZombi.ForEach((ZombiMove zombi) =>
@@ -551,14 +551,14 @@ public class ZombiMove : MonoBehaviour
     /// </summary>
     private void Born()
     {
-        if (1f / attakRate < Time.time - nexttAttack)
+        if (1f / attakRate < Time.time - lastAttack)
         {
             animator.SetTrigger(BREED);
             // Even at the child limit, the timer resets so the BREED trigger replays at the same
             // rate without spawning.
             if (this.childrenCount >= this.childrenLimit)
             {
-                nexttAttack = Time.time;
+                lastAttack = Time.time;
                 return;
             }
             this.childrenCount++;
@@ -571,7 +571,7 @@ public class ZombiMove : MonoBehaviour
             children.transform.parent = this.spawnAnchor;
             children.Init(0, this.player);
             ZombieSpawner.ZombiList.Add(children);
-            nexttAttack = Time.time;
+            lastAttack = Time.time;
         }
 
     }
@@ -596,7 +596,7 @@ public class ZombiMove : MonoBehaviour
         this.zombiTransform.position = new Vector3(this.zombiTransform.position.x, 0, this.zombiTransform.position.z);
         SetMoveAnim(false);
 
-        animator.SetTrigger(DEADH);
+        animator.SetTrigger(DEATH);
         animator.SetBool(ISDEATH, true);
         this.isDeath = true;
         if (mutantsParts.Length > 0)
@@ -639,12 +639,12 @@ public class ZombiMove : MonoBehaviour
     /// </summary>
     public void Attack()
     {
-        if (attakRate < Time.time - nexttAttack)
+        if (attakRate < Time.time - lastAttack)
         {
             GameController.instance.DamagePlayer(this.damage);
             animator.SetTrigger(ATTACK);
             audioSource.PlayOneShot(hitSound);
-            nexttAttack = Time.time;
+            lastAttack = Time.time;
         }
     }
 
@@ -675,14 +675,14 @@ public class ZombiMove : MonoBehaviour
         SetMoveAnim(true);
     }
 
-    public void SetWeponID(int weaponType)
+    public void SetWeaponID(int weaponType)
     {
         this.weapon = weaponType;
         animator.SetInteger(WEAPON, weaponType);
     }
 
     /// <summary>
-    /// Prepares a pooled mutant for reuse. nexttAttack is set to now, so the first hit waits a full
+    /// Prepares a pooled mutant for reuse. lastAttack is set to now, so the first hit waits a full
     /// attakRate after respawn.
     /// </summary>
     public void Reset()
@@ -707,7 +707,7 @@ public class ZombiMove : MonoBehaviour
         {
            animator.SetInteger(WEAPON, 0);
         }
-        nexttAttack = Time.time;
+        lastAttack = Time.time;
         this.zombiSpawnerPosition = new Vector3(ZombieSpawner.instance.transformZombi.position.x, ZombieSpawner.instance.transformZombi.position.y, ZombieSpawner.instance.transformZombi.position.z);
         if (this.mutantsParts.Length > 0)
         {
@@ -718,7 +718,7 @@ public class ZombiMove : MonoBehaviour
         }
         this.isAttack = false;
         this.isDeath = false;
-        this.nexttAttack = Time.time;
+        this.lastAttack = Time.time;
         if (animator.isInitialized)
         {
             animator.SetTrigger(RESET);
@@ -726,18 +726,18 @@ public class ZombiMove : MonoBehaviour
         }
     }
 
-    public void SetTriger(string trigerName)
+    public void SetTrigger(string triggerName)
     {
         if (animator.isInitialized)
         {
-            this.animator.SetTrigger(trigerName);
+            this.animator.SetTrigger(triggerName);
         }
     }
 
     public float Damage { get { return this.damage; } }
     public PoolItem Item { get { return this.item; } }
     public bool IsDeath { get { return this.isDeath; } }
-    public bool IsMather { get { return this.mather; } }
+    public bool IsMother { get { return this.mather; } }
     public bool IsTower { get { return this.tower; } }
     public Transform ZombiTransform { get { return this.zombiTransform; } }
     public Transform PlayerTransform { get { return player; } }
