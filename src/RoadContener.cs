@@ -18,16 +18,16 @@ public class RoadContener : MonoBehaviour
 
     [SerializeField] private RoadSegment startSegemnt;
 
-    private Pools<RoadSegment> roadSegmets;
-    private Pools<TurnRoadSegment> turnRoadSegmets;
+    private Pools<RoadSegment> roadSegments;
+    private Pools<TurnRoadSegment> turnRoadSegments;
 
     private void Awake()
     {
         // A later Awake keeps the first instance's pools. Init rebuilds them unconditionally.
         if( INSTANCE != null) return;
         
-        roadSegmets = new Pools<RoadSegment>(listRoadSegments,anchorRoadSegment);
-        turnRoadSegmets = new Pools<TurnRoadSegment>(listroadSegment,anchorFinalTurnleft);
+        roadSegments = new Pools<RoadSegment>(listRoadSegments,anchorRoadSegment);
+        turnRoadSegments = new Pools<TurnRoadSegment>(listroadSegment,anchorFinalTurnleft);
         INSTANCE = this;
 
     }
@@ -35,16 +35,16 @@ public class RoadContener : MonoBehaviour
     public void Init()
     {
 
-        roadSegmets = new Pools<RoadSegment>(listRoadSegments,anchorRoadSegment);
-        turnRoadSegmets = new Pools<TurnRoadSegment>(listroadSegment,anchorFinalTurnleft);
+        roadSegments = new Pools<RoadSegment>(listRoadSegments,anchorRoadSegment);
+        turnRoadSegments = new Pools<TurnRoadSegment>(listroadSegment,anchorFinalTurnleft);
 
         INSTANCE = this; 
         
 
     }
 
-    public Pools<RoadSegment> RoadSegments {get => roadSegmets;}
-    public Pools<TurnRoadSegment> TurnRoadSegmets {get => turnRoadSegmets;}
+    public Pools<RoadSegment> RoadSegments {get => roadSegments;}
+    public Pools<TurnRoadSegment> TurnRoadSegments {get => turnRoadSegments;}
 
 
     public void Return(RoadSegment roadSegment)
@@ -65,9 +65,9 @@ public class RoadContener : MonoBehaviour
             // Turn segments are reset before pooling because ChoseStreat overwrites their anchors
             // and type.
             seg.Reset();
-            turnRoadSegmets.Return(roadSegment as TurnRoadSegment);
+            turnRoadSegments.Return(roadSegment as TurnRoadSegment);
         }else{
-            roadSegmets.Return(roadSegment as RoadSegment);
+            roadSegments.Return(roadSegment);
         }
     }
      public RoadSegment GetFirst() => startSegemnt;

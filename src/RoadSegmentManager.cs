@@ -50,7 +50,7 @@ public class RoadSegmentManager : MonoBehaviour
 
 	public TurnRoadSegment GetFinalTurn()
 	{
-		return roadContener.TurnRoadSegmets.Push();
+		return roadContener.TurnRoadSegments.Push();
     }
 
 	public TurnRoadSegment GetFinalTurn(RoadSegment.Type type)
@@ -64,6 +64,6 @@ public class RoadSegmentManager : MonoBehaviour
 				break;
 			}
 		}
-		return found != null ? found : roadContener.TurnRoadSegmets.Push();
+		return found != null ? found : roadContener.TurnRoadSegments.Push();
     }
 }

@@ -89,7 +89,7 @@ public class RunTests : TestBase
 	public void AJunctionBackFromThePoolOffersEverySideAgain()
 	{
 		StartRun();
-		var junction = RoadContener.INSTANCE.TurnRoadSegmets.Push();
+		var junction = RoadContener.INSTANCE.TurnRoadSegments.Push();
 		var left = junction.GetComponentsInChildren<ChoseStreat>().First(c => c.name == "LEFT");
 		// A block after the turn, as a scene may hold, is hidden when the robot enters the junction.
 		var block = new GameObject("Block");
@@ -101,7 +101,7 @@ public class RunTests : TestBase
 
 		RoadContener.INSTANCE.Return(junction);
 		Engine.Step();
-		Assert.Same(junction, RoadContener.INSTANCE.TurnRoadSegmets.Push());
+		Assert.Same(junction, RoadContener.INSTANCE.TurnRoadSegments.Push());
 		Assert.Equal(3, junction.GetComponentsInChildren<ChoseStreat>().Length);
 		// Entered again, it hides the block again (shown since at the turn's threshold).
 		block.SetActive(true);
