@@ -41,7 +41,7 @@ public class ChoseStreat : MonoBehaviour
 		if(other.tag != "TurnTriger") return;
 		// Reparented first so that the local position read next is in innerTown space.
 		turnRoadScript.midlePoint.transform.parent = Town.innerTown;
-		Town.TURING_POINT = turnRoadScript.midlePoint.transform.localPosition;
+		Town.TURNING_POINT = turnRoadScript.midlePoint.transform.localPosition;
 		// The other sides' triggers are switched off so only one choice is taken.
 		opositTrigger.gameObject.SetActive(false);
 		if(opositTrigerTwo != null) opositTrigerTwo.SetActive(false);

@@ -21,9 +21,9 @@ public class Town : MonoBehaviour {
 	 public delegate void OnTownTurn(float turn);
 	 public event OnTownTurn onTownTurn;
 
-	 public static Vector3 STRAFEMIDLEPOINT = Vector3.zero;
+	 public static Vector3 STRAFEMIDDLEPOINT = Vector3.zero;
 	 public static float ANGLE = 0f;
-	 public static Vector3 TURING_POINT = Vector3.zero;
+	 public static Vector3 TURNING_POINT = Vector3.zero;
 
 	 /// <summary>
 	 /// Moves the town back by a fixed -70 step along its heading, then applies the
@@ -159,7 +159,7 @@ public class Town : MonoBehaviour {
 
 	private void Rotate(float angle)
 	{
-		lastAngel = angle;
+		lastAngle = angle;
 		currentAngle = angle;
 		tweenAngle = angle;
 
@@ -179,7 +179,7 @@ public class Town : MonoBehaviour {
 
 		currentAngle = angle;
 		tweenAngle = angle;
-		lastAngel = angle;
+		lastAngle = angle;
 
 		// rotateProgress is reset before the rotation coroutine restarts, so a turn in progress is
 		// replaced rather than queued.
@@ -238,16 +238,16 @@ public class Town : MonoBehaviour {
 		float angle = Mathf.Abs ((float)System.Math.Round (currentAngle, 0));
 
 		// After the turn, the strafe centre is set on the axis across the new heading, from
-		// TURING_POINT with its sign flipped.
+		// TURNING_POINT with its sign flipped.
 		if (angle == 0 || angle == 180 || angle == 360) {
-			strafeMidelPoint = new Vector3(TURING_POINT.x*-1, 0, 0);
+			strafeMiddlePoint = new Vector3(TURNING_POINT.x*-1, 0, 0);
 		} else if (angle == 90 || angle == 270) {
-			strafeMidelPoint = new Vector3(0, 0, TURING_POINT.z*-1);
+			strafeMiddlePoint = new Vector3(0, 0, TURNING_POINT.z*-1);
 		}
 
 
 		ANGLE = angle;
-		STRAFEMIDLEPOINT = town.localPosition;
+		STRAFEMIDDLEPOINT = town.localPosition;
 
 	}
 	
@@ -289,7 +289,7 @@ public class Town : MonoBehaviour {
 	/// listed give 0.
 	/// </summary>
 	public float GetStrafes() {
-		Vector3 distance = strafeMidelPoint - lastPosition; 
+		Vector3 distance = strafeMiddlePoint - lastPosition; 
 
 		float angle = (float)Math.Round (currentAngle, 0);
 
@@ -341,10 +341,10 @@ public class Town : MonoBehaviour {
 
 	bool moveTownRotation = false;
 
-	public void MoveTownBy2(float distanse) {
+	public void MoveTownBy2(float distance) {
 		moveTownRotation = true;
 
-		currentPos += GetMoveVectorTest () * distanse;
+		currentPos += GetMoveVectorTest () * distance;
 	}
 
 	public Vector3 GetMoveVectorTest() {
@@ -438,11 +438,11 @@ public class Town : MonoBehaviour {
 		} 
 
 		// True means the projected position is at least strafeEpsilon from the strafe centre.
-		bool isDistanceNextToMidd = Vector3.Distance (vector3 + moveVector, strafeMidelPoint) >= strafeEpsilon;
+		bool isDistanceNextToMidd = Vector3.Distance (vector3 + moveVector, strafeMiddlePoint) >= strafeEpsilon;
 		return isDistanceNextToMidd;
 	}
 
-	Vector3 strafeMidelPoint = Vector3.zero;
+	Vector3 strafeMiddlePoint = Vector3.zero;
 
 	public bool StrafeBy(float delta) {
 		// currentStrafePosition stays within plus or minus GameParams.laneWidth. A step that would
@@ -577,7 +577,7 @@ public class Town : MonoBehaviour {
 		// reset values.
 		StopAllCoroutines();
 		Stop();
-		currentAngle = lastAngel = 0;
+		currentAngle = lastAngle = 0;
 		lastEulerY = 0; 
 		actualSpeed = speed = baseSpeed;
 		speedFactor = 1f;
@@ -611,14 +611,14 @@ public class Town : MonoBehaviour {
 
 
 
-	float lastAngel = 0.0f;
+	float lastAngle = 0.0f;
     [SerializeField]
     private GSSkyboxController skyboxController;
     [SerializeField]
     private GSEffectsContainer effectsContainer;
 
-	public void ResetMidlePoint() {
-		strafeMidelPoint = Vector3.zero;
+	public void ResetMiddlePoint() {
+		strafeMiddlePoint = Vector3.zero;
 	}
 
 	public static float Strafe 
@@ -628,11 +628,11 @@ public class Town : MonoBehaviour {
 			// Reads the static ANGLE, so it reflects the last FixedUpdate or completed rotation of
 			// any Town.
 			if (ANGLE == 0 || ANGLE == 180 || ANGLE == 360) {
-				return STRAFEMIDLEPOINT.x;
+				return STRAFEMIDDLEPOINT.x;
 			}
 	
 			if (ANGLE == 90 || ANGLE == 270) {
-				return STRAFEMIDLEPOINT.z;
+				return STRAFEMIDDLEPOINT.z;
 			}
 	
 			return 0.0f;
