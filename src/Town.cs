@@ -351,7 +351,7 @@ public class Town : MonoBehaviour {
 		Vector3 inputVector = new Vector3 (0, 0, 0);
 		// The heading is currentAngle minus 90 degrees, in radians. At angle 0 this gives (0, 0,
 		// -1).
-		float angleZ = 0.017453292f * (currentAngle - 90f);
+		float angleZ = Mathf.Deg2Rad * (currentAngle - 90f);
 
 		inputVector.x = Mathf.Cos (angleZ);
 		inputVector.z = Mathf.Sin (angleZ);
@@ -438,8 +438,7 @@ public class Town : MonoBehaviour {
 		} 
 
 		// True means the projected position is at least strafeEpsilon from the strafe centre.
-		bool isDistanceNextToMidd = Vector3.Distance (vector3 + moveVector, strafeMiddlePoint) >= strafeEpsilon;
-		return isDistanceNextToMidd;
+		return Vector3.Distance (vector3 + moveVector, strafeMiddlePoint) >= strafeEpsilon;
 	}
 
 	Vector3 strafeMiddlePoint = Vector3.zero;
