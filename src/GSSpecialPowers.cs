@@ -67,7 +67,7 @@ public class GSSpecialPowers : MonoBehaviour {
 			// True only on the frame the timer crosses the landing time, so the landing trigger
 			// fires once, about 1.41 seconds before fly ends.
 			if(flyTimer + Time.deltaTime > FLY_LANDING_TIME && flyTimer <= FLY_LANDING_TIME) {
-				PlayerControl.instance.Triger("FLY_END");
+				PlayerControl.instance.Trigger("FLY_END");
 				canFlyBeStopped = false;
 			}
 		}
@@ -165,7 +165,7 @@ public class GSSpecialPowers : MonoBehaviour {
 		damageReductionMultiplier = 0;
 		GameController.instance.RecountGameParameters();
 		StartCoroutine(PlaySoundWithDelay(0, 0f, 1.2f));
-		PlayerControl.instance.Triger("COMBO_FLY");
+		PlayerControl.instance.Trigger("COMBO_FLY");
 
 		flyActive = true;
 		canFlyBeStopped = true;
@@ -222,7 +222,7 @@ public class GSSpecialPowers : MonoBehaviour {
 		GameController.instance.RecountGameParameters();
 		GameController.instance.weapon.ActivateFury(FURY_DURATION, FURY_DELAY);
 		StartCoroutine(PlaySoundWithDelay(1, 0f, 1f));
-		PlayerControl.instance.Triger("COMBO_FURY");
+		PlayerControl.instance.Trigger("COMBO_FURY");
 
 		furyActive = true;
 		return true;
@@ -256,7 +256,7 @@ public class GSSpecialPowers : MonoBehaviour {
 		GameController.instance.weapon.ActivatePunch(PUNCH_DELAY, PUNCH_STUN_DURATION);
 		
 
-		PlayerControl.instance.StartPoweruPunch();
+		PlayerControl.instance.StartPowerPunch();
 
 		punchActive = true;
 		return true;

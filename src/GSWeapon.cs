@@ -400,7 +400,7 @@ public class GSWeapon : MonoBehaviour
 		if (timerAllowFire <= 0)
 			return false;
 
-		PlayerControl.instance.Triger("GRANAT");
+		PlayerControl.instance.Trigger("GRANAT");
 		DWSupportManager.UseSupport(SupportType.Grenade);
 		timerRocketCountdown = ROCKET_TIMER;
 		// The grenade takes ROCKET_DURATION off the shared allowance, so both guns stay silent for
@@ -436,7 +436,7 @@ public class GSWeapon : MonoBehaviour
 		if (timerAllowFire <= 0)
 			return false;
 
-		PlayerControl.instance.Triger("MOLOTOV");
+		PlayerControl.instance.Trigger("MOLOTOV");
 		DWSupportManager.UseSupport(SupportType.Molotov);
 		timerWaveCountdown = WAVE_TIMER;
 		timerAllowFire -= WAVE_DURATION;
@@ -745,7 +745,7 @@ public class GSWeapon : MonoBehaviour
 			furyAllowfire -= 1 / furyFireRate;
 
 			TargetAndDamage(primaryWeapon, primaryDamage, BulletType.Basic, true);
-			PlayerControl.instance.Triger("FURY_SHOT");
+			PlayerControl.instance.Trigger("FURY_SHOT");
 
 			if (secondaryWeapon != WeaponType.None)
 				TargetAndDamage(secondaryWeapon, secondaryDamage, BulletType.Basic, false);

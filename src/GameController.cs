@@ -597,7 +597,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	public void RestartGame(bool startNew) {
 		
 		AnimAndFXManager.instance.BruceReset();
-		PlayerControl.instance.Triger("RESPAWN");
+		PlayerControl.instance.Trigger("RESPAWN");
 		
 		cap.ResetCam();
 		
@@ -1382,7 +1382,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		// once.
 		if (!TryModeInfo.tryModeActive && !timeOver)
 		{
-			PlayerControl.instance.Triger("DEATH");
+			PlayerControl.instance.Trigger("DEATH");
 			
 			// Special event zombies respawn on last street
 			zombieSpawner.ResumeSpecial();

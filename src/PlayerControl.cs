@@ -194,7 +194,7 @@ public class PlayerControl : MonoBehaviour {
 		robotEvent.onFlyStart += FlyStart;
 		robotEvent.onLanding += StopFly;
 		robotEvent.onLandingRun += LandingRun;
-		robotEvent.onComboready += FurryLoop;
+		robotEvent.onComboready += FuryLoop;
 		robotEvent.onReset += Respawn;
 		robotEvent.onPowerPunchEnd += StopPowerPunch;
 		// Marker begins facing world forward.
@@ -268,7 +268,7 @@ public class PlayerControl : MonoBehaviour {
 		if (!GameController.instance.IsPlayerAlive () && !goodMode) {
 			if (death)
 				return;
-			Triger (DEATH);
+			Trigger (DEATH);
 			soundManager.PlayDeathSound ();
 			GameController.instance.GameOver ();
 			return;
@@ -303,7 +303,7 @@ public class PlayerControl : MonoBehaviour {
 			float progress = 0f;
 
 			float previousAngle = marker.transform.eulerAngles.y;
-			float toAmchel = marker.eulerAngles.y + angle;
+			float targetAngle = marker.eulerAngles.y + angle;
 
 			while ((progress = time / timeRotate) < 1) {
 				float tweenAngle = Ease (previousAngle, marker.eulerAngles.y, progress);
@@ -368,28 +368,28 @@ public class PlayerControl : MonoBehaviour {
 	/// All robot animator triggers pass through here; every call is ignored while a cutscene has
 	/// started.
 	/// </summary>
-	public void Triger(string trigerName){
+	public void Trigger(string triggerName){
         if(cutSceneStart) return;
 
-		if (trigerName.Equals (DEATH)) {
+		if (triggerName.Equals (DEATH)) {
 			// Power punch, fury, fly and molotov set specialPowers, which freezes Dir until an end
 			// callback clears it.
 			death = true;
-		} else if (trigerName.Equals (POWERPUNCH)) {
+		} else if (triggerName.Equals (POWERPUNCH)) {
 			specialPowers = true;
 			robotParticle [1].Launch ();
-		} else if(trigerName.Equals(FURY)) {
+		} else if(triggerName.Equals(FURY)) {
 			specialPowers = true;
 			robotParticle [2].Launch ();
-		} else if (trigerName.Equals (FURY_SHOT)) {
+		} else if (triggerName.Equals (FURY_SHOT)) {
 			robotParticle [2].Launch ();
-		} else if (trigerName.Equals (FLY)) {
+		} else if (triggerName.Equals (FLY)) {
 			specialPowers = true;
-		}else if (trigerName.Equals (MOLOTOV)) {
+		}else if (triggerName.Equals (MOLOTOV)) {
 			specialPowers = true;
 		}
 
-		heroAnimator.SetTrigger (trigerName);
+		heroAnimator.SetTrigger (triggerName);
 	}
 
 	/// <summary>
@@ -412,14 +412,14 @@ public class PlayerControl : MonoBehaviour {
 
 	public void FuryStop(){
 		robotParticle [2].Ending ();
-		Triger (FURY_END);
+		Trigger (FURY_END);
 		specialPowers = false;
 	}
 
 	/// <summary>
 	/// Toggling the object off and on restarts its particle effects from the beginning.
 	/// </summary>
-	public void StartPoweruPunch(){
+	public void StartPowerPunch(){
 		powerPunchParticle.gameObject.SetActive (false);
 		powerPunchParticle.gameObject.SetActive (true);
 
@@ -442,7 +442,7 @@ public class PlayerControl : MonoBehaviour {
 		onFly (1);
 	}
 
-	public void FurryLoop(){
+	public void FuryLoop(){
 		
 	}
 
@@ -511,7 +511,7 @@ public class PlayerControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Respawn runs first because Triger ignores calls while cutSceneStart is set; the flag is
+	/// Respawn runs first because Trigger ignores calls while cutSceneStart is set; the flag is
 	/// cleared further down.
 	/// </summary>
 	public void EndCutScene(){
