@@ -15,7 +15,7 @@ public class PlayerMovment : MonoBehaviour {
     /// <summary>
     /// These flags are set by Run trigger walls, and each blocks movement toward its own side.
     /// </summary>
-    private Rigidbody rigibody;
+    private Rigidbody rigidBody;
     private Vector3 dir = Vector3.zero;
     private bool blockFront, blockRight, blockBack, blockLeft;
     private List<MutantAi> mutantNear = new List<MutantAi>();
@@ -30,7 +30,7 @@ public class PlayerMovment : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        rigibody = GetComponent<Rigidbody>();
+        rigidBody = GetComponent<Rigidbody>();
         RobotEventAnimation.instance.onStepBack += StepBack;
         RobotEventAnimation.instance.onResumeMovement += UnlockMovement;
 
@@ -42,7 +42,7 @@ public class PlayerMovment : MonoBehaviour {
         RobotEventAnimation.instance.onResumeMovement -= UnlockMovement;
     }
 
-	public void ColideSide(Run.WallSide side)
+	public void CollideSide(Run.WallSide side)
     {
         if (side == Run.WallSide.FRONT)
             blockFront = true;
@@ -53,7 +53,7 @@ public class PlayerMovment : MonoBehaviour {
         if (side == Run.WallSide.LEFT)
             blockLeft = true;
     }
-    public void UnColideSide(Run.WallSide side)
+    public void UnCollideSide(Run.WallSide side)
     {
         if (side == Run.WallSide.FRONT)
             blockFront = false;

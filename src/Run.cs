@@ -26,7 +26,7 @@ public class Run : MonoBehaviour {
             PlayerMovment player = other.gameObject.GetComponent<PlayerMovment>();
             if(player)
             {
-                player.ColideSide(side);
+                player.CollideSide(side);
             }
         }
     }
@@ -42,7 +42,7 @@ public class Run : MonoBehaviour {
             PlayerMovment player = other.gameObject.GetComponent<PlayerMovment>();
             if (player)
             {
-                player.UnColideSide(side);
+                player.UnCollideSide(side);
             }
         }
     }
