@@ -18,12 +18,12 @@ public class TurnRoadSegment : RoadSegment {
     public Transform turningPoint;
 
     Transform _cacheNextLeftSegment;
-    Transform _cacheNextRightSegmnet;
-    Transform _goNextFrontSegment;
+    Transform _cacheNextRightSegment;
+    Transform _cacheNextFrontSegment;
 
     public static event EventExtensions.EventDelegate<TurnRoadSegment> EnteredEvent;
     public static event EventExtensions.EventDelegate<Direction> TurnAvailableEvent;
-    public static event EventExtensions.EventDelegate TurnIntersectionAvaiableEvent;
+    public static event EventExtensions.EventDelegate TurnIntersectionAvailableEvent;
     public static event EventExtensions.EventDelegate TurnMissedEvent;
     public static event EventExtensions.EventDelegate SidewalkReachedEvent;
     public static event EventExtensions.EventDelegate FinalTurnExitedEvent;
@@ -38,8 +38,8 @@ public class TurnRoadSegment : RoadSegment {
     /// </summary>
     void Start () {
         _cacheNextLeftSegment = this.nextLeftSegmentAnchor;
-        _cacheNextRightSegmnet = this.nextRightSegmentAnchor;
-        _goNextFrontSegment = this.nextStraightSegmentAnchor;
+        _cacheNextRightSegment = this.nextRightSegmentAnchor;
+        _cacheNextFrontSegment = this.nextStraightSegmentAnchor;
 
         this._type = this.type;
     }
@@ -61,9 +61,9 @@ public class TurnRoadSegment : RoadSegment {
     public override void Reset (){
 
         this.midlePoint.transform.parent = this.transform;
-        this.nextRightSegmentAnchor = this._cacheNextRightSegmnet;
+        this.nextRightSegmentAnchor = this._cacheNextRightSegment;
         this.nextLeftSegmentAnchor =  this._cacheNextLeftSegment;
-        this.nextStraightSegmentAnchor = this._goNextFrontSegment;
+        this.nextStraightSegmentAnchor = this._cacheNextFrontSegment;
         this.type = this._type;
         this.shouldCleanAfterItself = false;
         this.hasReachedThreshold = false;
@@ -102,11 +102,11 @@ public class TurnRoadSegment : RoadSegment {
         switch (this.side) {
 
             case ChoseStreat.ChoseSide.FRONT: {
-                    return this._goNextFrontSegment;
+                    return this._cacheNextFrontSegment;
             }
 
             case ChoseStreat.ChoseSide.RIGHT: {
-                    return this._cacheNextRightSegmnet;
+                    return this._cacheNextRightSegment;
             }
 
             case ChoseStreat.ChoseSide.LEFT: {
@@ -114,7 +114,7 @@ public class TurnRoadSegment : RoadSegment {
             }
 
             default: {
-                    return this._goNextFrontSegment;
+                    return this._cacheNextFrontSegment;
             }
 
         }
@@ -148,11 +148,11 @@ public class TurnRoadSegment : RoadSegment {
         }
 
         if (direction == Direction.Right) {
-            return _cacheNextRightSegmnet;
+            return _cacheNextRightSegment;
         }
 
         if (direction == Direction.Forward) {
-            return _goNextFrontSegment;
+            return _cacheNextFrontSegment;
         }
 
         return this.nextStraightSegmentAnchor;
@@ -205,7 +205,7 @@ public class TurnRoadSegment : RoadSegment {
     /// </summary>
     public void PlayerCanTurnIntersection() {
         if(loggingEnabled) {
-            EventExtensions.EventExtensions.Fire(TurnIntersectionAvaiableEvent);
+            EventExtensions.EventExtensions.Fire(TurnIntersectionAvailableEvent);
         }
     }
 
@@ -231,9 +231,9 @@ public class TurnRoadSegment : RoadSegment {
     }
 
     public override void Remove () {
-        this.nextRightSegmentAnchor = this._cacheNextRightSegmnet;
+        this.nextRightSegmentAnchor = this._cacheNextRightSegment;
         this.nextLeftSegmentAnchor =  this._cacheNextLeftSegment;
-        this.nextStraightSegmentAnchor = this._goNextFrontSegment;
+        this.nextStraightSegmentAnchor = this._cacheNextFrontSegment;
         this.type = this._type;
 
         // The turning point is put back under this segment before the segment returns to the pool.
