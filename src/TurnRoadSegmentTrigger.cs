@@ -14,13 +14,13 @@ public class TurnRoadSegmentTrigger : MonoBehaviour
 
     bool isTriggered;
 
-    Collider thisC;
+    Collider thisCollider;
     
     void Start()
     {
-        thisC = GetComponent<Collider>();
+        thisCollider = GetComponent<Collider>();
         // Forces trigger mode so OnTriggerEnter fires even if the collider was set up as solid.
-        if (!thisC.isTrigger) thisC.isTrigger = true;
+        if (!thisCollider.isTrigger) thisCollider.isTrigger = true;
 
         isTriggered = false;
     }
@@ -60,7 +60,7 @@ public class TurnRoadSegmentTrigger : MonoBehaviour
                     isTriggered = false;
                     break;
                 }
-                control.PlayerCanTurn(SetDirection(control.type));
+                control.PlayerCanTurn(GetTurnDirection(control.type));
                 isTriggered = false;
                 break;
             case Type.TurnThreshold:
@@ -79,7 +79,7 @@ public class TurnRoadSegmentTrigger : MonoBehaviour
     /// Maps the segment type to the turn direction; any type not listed, including Plain, gives
     /// Forward.
     /// </summary>
-    Direction SetDirection(RoadSegment.Type type)
+    Direction GetTurnDirection(RoadSegment.Type type)
     {
         switch(type) {
             case RoadSegment.Type.CornerLeft:
@@ -105,9 +105,9 @@ public class TurnRoadSegmentTrigger : MonoBehaviour
 
     void OnDrawGizmos()
     {
-        if(type == Type.TurnPossible && thisC != null) {
+        if(type == Type.TurnPossible && thisCollider != null) {
             Gizmos.color = new Color(0.8f, 0.3f, 0.3f, 0.5f);
-            Gizmos.DrawCube(thisC.bounds.center, thisC.bounds.size);
+            Gizmos.DrawCube(thisCollider.bounds.center, thisCollider.bounds.size);
         }
     }
 }
