@@ -89,7 +89,7 @@ public class TownBuilder : MonoBehaviour {
     public void BuildLimitedLengthStreet(bool isFirst = false) {
         // Straight segments left before the level end, keeping one slot back. For example, with
         // totalSegments 20 and createdSegments 5, 14 remain.
-        int distanseCounter = totalSegments - createdSegments - 1;
+        int remainingSegments = totalSegments - createdSegments - 1;
 
         segmentCount = GameParams.GetRandomStreetLength();
 
@@ -103,7 +103,7 @@ public class TownBuilder : MonoBehaviour {
 
         // If the random street fits, it ends with a turn; otherwise the remaining straights run
         // into an end segment and the count is capped at totalSegments.
-        if (this.segmentCount < distanseCounter) {
+        if (this.segmentCount < remainingSegments) {
 
             for (int i = 0; i < this.segmentCount; i++) {
                 CreateStraightSegment ();
@@ -116,7 +116,7 @@ public class TownBuilder : MonoBehaviour {
 
         } else {
 
-            for (int i = 0; i < distanseCounter; i++) {
+            for (int i = 0; i < remainingSegments; i++) {
                 CreateStraightSegment ();
             }
 
