@@ -17,7 +17,7 @@ public static class TutorialManager
     /// <summary>
     /// Instantiated page objects; ShowPage indexes them by step number.
     /// </summary>
-    static GameObject[] tutorialPrefabs;      //Must be loaded and correctly ordered.
+    static GameObject[] tutorialPages;      //Must be loaded and correctly ordered.
 
     /// <summary>
     /// Before Init, reads the saved state straight from PlayerPrefs, with 0 when nothing is saved.
@@ -60,17 +60,17 @@ public static class TutorialManager
 
         GameObject tutorialPage;
         var instanceSource = Resources.LoadAll<GameObject>(RESOURCES_PATH);
-        tutorialPrefabs = new GameObject[instanceSource.Length];
+        tutorialPages = new GameObject[instanceSource.Length];
 
         var parent = new GameObject("tutorial_UI_parent");
 
-        for(int i = 0; i < tutorialPrefabs.Length; ++i) {
-            tutorialPage = (GameObject) GameObject.Instantiate(instanceSource[i],
+        for(int i = 0; i < tutorialPages.Length; ++i) {
+            tutorialPage = GameObject.Instantiate(instanceSource[i],
                 instanceSource[i].transform.position,
                 instanceSource[i].transform.rotation);
 
             tutorialPage.transform.parent = parent.transform;
-            tutorialPrefabs[i] = tutorialPage;
+            tutorialPages[i] = tutorialPage;
             tutorialPage.SetActive(false);
         }
 
@@ -94,8 +94,8 @@ public static class TutorialManager
     public static void ShowPage(int n)
     {
         _currentStep = n;
-        for(int i = 0; i < tutorialPrefabs.Length; ++i) {
-            tutorialPrefabs[i].SetActive(i == n);
+        for(int i = 0; i < tutorialPages.Length; ++i) {
+            tutorialPages[i].SetActive(i == n);
         }
     }
 

@@ -35,7 +35,7 @@ public abstract class TestBase : IDisposable
         (AdManager.gameCount, AdManager.lastShownAtCount, AdManager.onAdClose) = (0, -1, null);
         // Static fields back to their start values (TutorialManager back to not loaded).
         foreach (var (type, name, value) in new (Type, string, object)[] { (typeof(AdManager), "canShowIngameAd", true), (typeof(AdManager), "cooldownVideoAds", default(DateTime)), (typeof(AdManager), "lastVideoSeenTime", default(DateTime)),
-            (typeof(TutorialManager), "_currentState", TutorialState.Uninitialized), (typeof(TutorialManager), "dataLoaded", false), (typeof(TutorialManager), "tutorialPrefabs", null), (typeof(TutorialManager), "_canEscape", false) })
+            (typeof(TutorialManager), "_currentState", TutorialState.Uninitialized), (typeof(TutorialManager), "dataLoaded", false), (typeof(TutorialManager), "tutorialPages", null), (typeof(TutorialManager), "_canEscape", false) })
             type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
         TryModeInfo.Deactivate();
         DWChapters.selectedChapter = null;
