@@ -24,7 +24,7 @@ public class Roller : MonoBehaviour {
 	public float swipeLimit;
 	
 	public Attitude attitude;
-	protected float ySpeedSleepTreshold = 0.005f;
+	protected float ySpeedSleepThreshold = 0.005f;
 	protected float normalizeVert = 1f;
 	
 	protected bool isHeld;
@@ -93,7 +93,7 @@ public class Roller : MonoBehaviour {
 				// Damping is stronger while held (0.75) than when coasting (0.9); below the sleep
 				// threshold the component disables itself unless still held.
 				ySpeed *= isHeld ? 0.75f : 0.9f;
-				if(Mathf.Abs(ySpeed) < ySpeedSleepTreshold) {
+				if(Mathf.Abs(ySpeed) < ySpeedSleepThreshold) {
 					ySpeed = 0;
 					enabled = isHeld;
 				}
@@ -110,7 +110,7 @@ public class Roller : MonoBehaviour {
 				ySpeed = 0;
 			} else {
 				ySpeed *= isHeld ? 0.75f : 0.9f;
-				if(Mathf.Abs(ySpeed) < ySpeedSleepTreshold) {
+				if(Mathf.Abs(ySpeed) < ySpeedSleepThreshold) {
 					ySpeed = 0;
 					enabled = isHeld;
 				}
