@@ -24,7 +24,7 @@ public class PiwPaw : MonoBehaviour
     private bool bossScene;
 
     private Vector2 checkPosition = new Vector2();
-    private Vector2 checkPlayerPosition = new Vector2();
+    private Vector2 checkShotPosition = new Vector2();
 
     private void FixedUpdate()
     {
@@ -52,13 +52,13 @@ public class PiwPaw : MonoBehaviour
 
             piwpawTransform.SetEulerY(angle);
 
-            checkPlayerPosition.x = piwpawTransform.position.x; // checks the distance between the piwpaw target and the player position for damage collison
-            checkPlayerPosition.y = piwpawTransform.position.z;
+            checkShotPosition.x = piwpawTransform.position.x; // checks the distance between the piwpaw target and the player position for damage collison
+            checkShotPosition.y = piwpawTransform.position.z;
             checkPosition.x = player.position.x;
             checkPosition.y = player.position.z;
 
             // Hit test on x and z only, within 1 unit of the player's current position.
-            if (Vector3.Distance(checkPosition, checkPlayerPosition) <= 1)
+            if (Vector3.Distance(checkPosition, checkShotPosition) <= 1)
             {
                 GameController.instance.DamagePlayer(damage);
                 CancelInvoke();
@@ -70,7 +70,7 @@ public class PiwPaw : MonoBehaviour
                 // Reaching the saved target point without touching the player removes the shot.
                 checkPosition.x = playerPosition.x;
                 checkPosition.y = playerPosition.z;
-                if (Vector3.Distance(checkPosition, checkPlayerPosition) <= 1)
+                if (Vector3.Distance(checkPosition, checkShotPosition) <= 1)
                 {
                     Destroy(gameObject);
                 }
@@ -89,13 +89,13 @@ public class PiwPaw : MonoBehaviour
             piwpawTransform.SetEulerY(angle);
             transform.position += -vecDir * Time.fixedDeltaTime;
 
-            checkPlayerPosition.x = piwpawTransform.position.x; // checks the distance between the piwpaw target and the player position for damage collison
-            checkPlayerPosition.y = piwpawTransform.position.z;
+            checkShotPosition.x = piwpawTransform.position.x; // checks the distance between the piwpaw target and the player position for damage collison
+            checkShotPosition.y = piwpawTransform.position.z;
             checkPosition.x = player.position.x;
             checkPosition.y = player.position.z;
 
             // A player hit needs to be within 0.1 unit, much tighter than the normal shot.
-            if (Vector3.Distance(checkPosition, checkPlayerPosition) <= 0.1f)
+            if (Vector3.Distance(checkPosition, checkShotPosition) <= 0.1f)
             {
                 GameController.instance.DamagePlayer(damage);
                 CancelInvoke();
