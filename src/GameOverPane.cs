@@ -140,11 +140,11 @@ public class GameOverPane : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the name, the argument is the slot index 0 to 2, not a mission ID.
+    /// The argument is the slot index 0 to 2, not a mission ID.
     /// </summary>
-    public void SetMissionComplete(int missionID)
+    public void SetMissionComplete(int missionIndex)
     {
-        isMissionComplete[missionID] = true;
+        isMissionComplete[missionIndex] = true;
     }
 
     /// <summary>
