@@ -5,7 +5,7 @@ public class GateTriggerExit : MonoBehaviour {
     void OnTriggerExit()
     {
 		// Leaving any trigger on this object resets the lane width to 3.
-		GameParams.laneWidth = 3f;
+		GameParams.laneWidth = GameParams._laneWidth;
 	}
 
 }
