@@ -11,8 +11,8 @@ public class InstantiateMeteorOnEnable : MonoBehaviour {
         // town's strafe offset.
         GameObject instance = Instantiate(meteor, transform.position, Quaternion.identity, parent);
         
-        Vector3 num = instance.transform.localPosition;
-        num.Set(-150,instance.transform.localPosition.y,instance.transform.localPosition.z);
+        Vector3 localPos = instance.transform.localPosition;
+        localPos.Set(-150,instance.transform.localPosition.y,instance.transform.localPosition.z);
 
         instance.gameObject.SetActive(true);
         instance.transform.position += new Vector3(town.GetStrafes(),0,0);
