@@ -21,14 +21,14 @@ public class HPbars : MonoBehaviour
 			return this.bar;
 		}
 	}
-    Transform player;
+    Transform cameraTransform;
     private Canvas hpbarCanvas;
 
 	private void Start()
     {
         // The bar faces the main camera's transform, captured once here; a camera swapped later is
         // not followed.
-        player = Camera.main.transform;
+        cameraTransform = Camera.main.transform;
         hpbarCanvas = GetComponent<Canvas>();
 	}
 	
@@ -44,6 +44,6 @@ public class HPbars : MonoBehaviour
 		///Because is used as world position object, rotation must be treated in
 		///the way, since text doesn't reads properly if rotation is incorrect
         if(bar.fillAmount > 1f) return;
-        transform.LookAt(player);
+        transform.LookAt(cameraTransform);
     }
 }
