@@ -48,10 +48,10 @@ public class GSJoystick : EventTrigger
 				}
 
 				//Update background
-				imageTensionTop.color = GetTenstionColor (currentDir.y);
-				imageTensionBottom.color = GetTenstionColor (-currentDir.y);
-				imageTensionRight.color = GetTenstionColor (currentDir.x);
-				imageTensionLeft.color = GetTenstionColor (-currentDir.x);
+				imageTensionTop.color = GetTensionColor (currentDir.y);
+				imageTensionBottom.color = GetTensionColor (-currentDir.y);
+				imageTensionRight.color = GetTensionColor (currentDir.x);
+				imageTensionLeft.color = GetTensionColor (-currentDir.x);
 		}
 
 		void OnEnable ()
@@ -83,7 +83,7 @@ public class GSJoystick : EventTrigger
 				this.dragging = false;
 		}
 
-		private Color GetTenstionColor (float value)
+		private Color GetTensionColor (float value)
 		{
 				if (value < 0)
 						value = 0;
