@@ -10,7 +10,7 @@ public class Cap : MonoBehaviour
 {
 	//Animations
 	private Animator animator;
-	static public float horizonal;
+	static public float horizontal;
 	static public float vertical;
 	public Transform cameraTransform;
 	//Actual rotation control point for animations.
@@ -440,14 +440,14 @@ public class Cap : MonoBehaviour
 
 	private void MoveLeft(float sideDistance, float roadDistance)
 	{
-		horizonal = -1f;
+		horizontal = -1f;
 		currentPosition.y += sideDistance;
 		currentPosition.z += roadDistance;
 	}
 
 	private void MoveRight(float sideDistance, float roadDistance)
 	{
-		horizonal = 1f;
+		horizontal = 1f;
 		currentPosition.y -= sideDistance;
 		currentPosition.z -= roadDistance;
 	}
