@@ -11,7 +11,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	private const float CONFIG_CONTINUE_SHIELD_TIME = 5f;
 
 	public static float Cache_currentArmor;
-	public static float Cache_currentHealt = 0;
+	public static float Cache_currentHealth = 0;
 	public static float Cache_Fury = 0;
 	public static float Cache_Punch = 0;
 
@@ -1131,7 +1131,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		DistanceTravelled = RunDistance;
 		zombiesKilledThisRun = RunKills;
 
-		health.currentHealth = Cache_currentHealt;
+		health.currentHealth = Cache_currentHealth;
 		health.currentArmor = Cache_currentArmor;
 		specialPowers.SetFuryProgress(Cache_Fury);
 		specialPowers.SetPunchProgress(Cache_Punch);

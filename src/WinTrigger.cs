@@ -17,7 +17,7 @@ public class WinTrigger : MonoBehaviour {
 				// Health, armor and power states are copied into static caches before the scene
 				// load so they carry into the boss stage.
 				GameController.Cache_currentArmor = GameController.instance.health.currentArmor;
-				GameController.Cache_currentHealt = GameController.instance.health.currentHealth;
+				GameController.Cache_currentHealth = GameController.instance.health.currentHealth;
 				GameController.Cache_Fury = GameController.instance.specialPowers.furyReady;
 				GameController.Cache_Punch = GameController.instance.specialPowers.punchReady;
 				
