@@ -147,7 +147,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	public static int RunDistance;  
 	public static int RunPoints;  
 	public static int RunKills;  
-	public static long TimeChache; 
+	public static long TimeCache; 
 	
 	/// <summary>
 	/// Backed by an encoded distanceTravelled field. Use the property, not the field, and never
@@ -1118,7 +1118,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		RunKills = zombiesKilledThisRun;
 
 		// The street run time is kept separately because the boss scene has a new RunTimer.
-		TimeChache = runTimer.time.ToFloorInt();
+		TimeCache = runTimer.time.ToFloorInt();
 		
 		CreateRunData();
 		CurrantRundData = currentRunData;
@@ -1174,7 +1174,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		{
 			currentRunData = CurrantRundData;
 			
-			currentRunData.SetTime((int) TimeChache);
+			currentRunData.SetTime((int) TimeCache);
 		}
 		
 		if (currentRunData != null)
@@ -1475,7 +1475,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 			0, 
 			0, 
 			0, 
-			bossScene ? (int)TimeChache : runTimer.time.ToFloorInt()
+			bossScene ? (int)TimeCache : runTimer.time.ToFloorInt()
 			);
 	}
 	

@@ -106,7 +106,7 @@ static class Program
         if (run && run == game && !game.IsPlaying())
         {
             var end = game.popupsManager.GetPopupByType(GSPopup.Type.RunFinished).GetComponent<GSPopupCommon>().textTitle.text;
-            Console.WriteLine("[start] run ended (" + end + ") after " + (SceneManager.GetActiveScene().buildIndex == 4 ? GameController.TimeChache : game.GetRunTimer().time).ToString("0.0") + " s: distance " + game.DistanceTravelled
+            Console.WriteLine("[start] run ended (" + end + ") after " + (SceneManager.GetActiveScene().buildIndex == 4 ? GameController.TimeCache : game.GetRunTimer().time).ToString("0.0") + " s: distance " + game.DistanceTravelled
                 + ", coins " + game.GetMultipliedCoinsThisRun() + ", kills " + game.zombiesKilledThisRun);
             ended = Time.frameCount;
             run = null;
