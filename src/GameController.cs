@@ -242,7 +242,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	public static GameController instance;
 	#endregion
 	
-	public static RunData CurrantRundData;
+	public static RunData CachedRunData;
 
 	public bool survivalMode {
 		get {
@@ -1121,7 +1121,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		TimeCache = runTimer.time.ToFloorInt();
 		
 		CreateRunData();
-		CurrantRundData = currentRunData;
+		CachedRunData = currentRunData;
 	}
 	
 	public void UnCacheProgress()
@@ -1170,9 +1170,9 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		// In the boss scene, this uses the RunData cached by CacheProgress before the scene
 		// switch, so the street part of the run is counted. Its time is overwritten with the
 		// cached street time.
-		if (bossScene && CurrantRundData != null)
+		if (bossScene && CachedRunData != null)
 		{
-			currentRunData = CurrantRundData;
+			currentRunData = CachedRunData;
 			
 			currentRunData.SetTime((int) TimeCache);
 		}
