@@ -1306,7 +1306,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	/// the game is paused.
 	/// </summary>
 	public IEnumerator StopInvulnerable() {
-		yield return new WaitForSeconds (5);
+		yield return new WaitForSeconds (CONFIG_CONTINUE_SHIELD_TIME);
 		recentlyContinued = false;
 		
 		// visual indicator
