@@ -663,7 +663,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		
 		if(speedTier > 1)
 		{
-			Cap.vertical = (float)speedTier;
+			Cap.vertical = speedTier;
 			running = true;
 		}
 		else
