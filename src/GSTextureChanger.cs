@@ -21,7 +21,7 @@ public class GSTextureChanger : MonoBehaviour {
 		}
 		if (thisMaterial != null) {
 			// Truncates, e.g. 5 textures: tier 10 gives 2, tier 19 gives 3, and tier 20 gives 4.
-			int textureIndex = (int) (((float) tier / 20.0f) * (textures.Length - 1));
+			int textureIndex = (int) ((tier / 20.0f) * (textures.Length - 1));
 
 			if (textureIndex >= textures.Length) {
 				textureIndex = textures.Length-1;
