@@ -146,7 +146,7 @@ public class DWLoot : MonoBehaviour
         // The effect is a child of the chest, so it moves with the chest until pickup or the next
         // spawn destroys it.
         Destroy(chestSelfEffect);
-        chestSelfEffect=Instantiate(particleObject, chestTransform) as GameObject;
+        chestSelfEffect=Instantiate(particleObject, chestTransform);
         chestSelfEffect.transform.position = transform.position;
         chestSelfEffect.SetActive(true);
     }
