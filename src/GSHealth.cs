@@ -329,7 +329,7 @@ public class GSHealth : MonoBehaviour
 		
 		this.medpackHealthRegen = 5;
 		
-		this.medpackDuration = 5;
+		this.medpackDuration = MEDPACK_DURATION;
 		
 		this.medpackTimer = -1;	
 		
