@@ -11,7 +11,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	private const float CONFIG_CONTINUE_SHIELD_TIME = 5f;
 
 	public static float Cache_currentArmor;
-	public static float Cache_currentHealt = 0;
+	public static float Cache_currentHealth = 0;
 	public static float Cache_Fury = 0;
 	public static float Cache_Punch = 0;
 
@@ -147,7 +147,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	public static int RunDistance;  
 	public static int RunPoints;  
 	public static int RunKills;  
-	public static long TimeChache; 
+	public static long TimeCache; 
 	
 	/// <summary>
 	/// Backed by an encoded distanceTravelled field. Use the property, not the field, and never
@@ -242,7 +242,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	public static GameController instance;
 	#endregion
 	
-	public static RunData CurrantRundData;
+	public static RunData CachedRunData;
 
 	public bool survivalMode {
 		get {
@@ -663,7 +663,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		
 		if(speedTier > 1)
 		{
-			Cap.vertical = (float)speedTier;
+			Cap.vertical = speedTier;
 			running = true;
 		}
 		else
@@ -1118,10 +1118,10 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		RunKills = zombiesKilledThisRun;
 
 		// The street run time is kept separately because the boss scene has a new RunTimer.
-		TimeChache = runTimer.time.ToFloorInt();
+		TimeCache = runTimer.time.ToFloorInt();
 		
 		CreateRunData();
-		CurrantRundData = currentRunData;
+		CachedRunData = currentRunData;
 	}
 	
 	public void UnCacheProgress()
@@ -1131,7 +1131,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		DistanceTravelled = RunDistance;
 		zombiesKilledThisRun = RunKills;
 
-		health.currentHealth = Cache_currentHealt;
+		health.currentHealth = Cache_currentHealth;
 		health.currentArmor = Cache_currentArmor;
 		specialPowers.SetFuryProgress(Cache_Fury);
 		specialPowers.SetPunchProgress(Cache_Punch);
@@ -1170,11 +1170,11 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		// In the boss scene, this uses the RunData cached by CacheProgress before the scene
 		// switch, so the street part of the run is counted. Its time is overwritten with the
 		// cached street time.
-		if (bossScene && CurrantRundData != null)
+		if (bossScene && CachedRunData != null)
 		{
-			currentRunData = CurrantRundData;
+			currentRunData = CachedRunData;
 			
-			currentRunData.SetTime((int) TimeChache);
+			currentRunData.SetTime((int) TimeCache);
 		}
 		
 		if (currentRunData != null)
@@ -1306,7 +1306,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	/// the game is paused.
 	/// </summary>
 	public IEnumerator StopInvulnerable() {
-		yield return new WaitForSeconds (5);
+		yield return new WaitForSeconds (CONFIG_CONTINUE_SHIELD_TIME);
 		recentlyContinued = false;
 		
 		// visual indicator
@@ -1475,7 +1475,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 			0, 
 			0, 
 			0, 
-			bossScene ? (int)TimeChache : runTimer.time.ToFloorInt()
+			bossScene ? (int)TimeCache : runTimer.time.ToFloorInt()
 			);
 	}
 	
