@@ -7,7 +7,7 @@ using System.Collections;
 public sealed class GSPanelEquipment : DWMenuPane
 {
     public DWItemView[] equipmentItemViews;
-    bool rewardAvaiable=false;
+    bool rewardAvailable=false;
 
     public override void HardwareBackAction()
     {
@@ -26,7 +26,7 @@ public sealed class GSPanelEquipment : DWMenuPane
         MoPubManager.onRewardedVideoShownEvent -= EnableReward;
     }
 
-    void EnableReward(string reward) { rewardAvaiable = true; }
+    void EnableReward(string reward) { rewardAvailable = true; }
 
     public override void Show()
     {
@@ -86,7 +86,7 @@ public sealed class GSPanelEquipment : DWMenuPane
 
         // Waits with no time limit; if no video is shown the coroutine keeps polling until the
         // object is disabled.
-        while (!rewardAvaiable)
+        while (!rewardAvailable)
         {
             yield return null;
 
@@ -99,7 +99,7 @@ public sealed class GSPanelEquipment : DWMenuPane
             DWEquipmentManager.Save();
 
             // Reset only for types 0 and 1; any other type leaves the flag set for the next wait.
-            rewardAvaiable = false;
+            rewardAvailable = false;
         }
 
         else if (type == 1)
@@ -107,7 +107,7 @@ public sealed class GSPanelEquipment : DWMenuPane
             DWEquipmentManager.TimedEnableSecondSupportSlot(86400);
             DWEquipmentManager.Save();
 
-            rewardAvaiable = false;
+            rewardAvailable = false;
         }
         
         // Short pause before the panel is rebuilt with the new slot state.
