@@ -62,7 +62,7 @@ public class GSPanelFreeGold : MonoBehaviour
         UpdateAd();
         // Paired with the unsubscribe in OnDisable so the handler is only attached while the panel
         // is enabled.
-        MoPubManager.onRewardedVideoShownEvent += ReciveReward;
+        MoPubManager.onRewardedVideoShownEvent += ReceiveReward;
         // The flag keeps a second polling loop from starting; OnDisable clears it and stops
         // coroutines, so each enable starts one loop.
         if (!isUpdating)
@@ -103,7 +103,7 @@ public class GSPanelFreeGold : MonoBehaviour
 
     void OnDisable()
     {
-        MoPubManager.onRewardedVideoShownEvent -= ReciveReward;
+        MoPubManager.onRewardedVideoShownEvent -= ReceiveReward;
         isUpdating = false;
         StopAllCoroutines();
     }
@@ -114,7 +114,7 @@ public class GSPanelFreeGold : MonoBehaviour
         Setup();
     }
 
-    void ReciveReward(string status)
+    void ReceiveReward(string status)
     {
         // Records the watch and then opens this panel, so the claim button shows even if another
         // panel was active.
