@@ -23,7 +23,7 @@ public class GSPanelPlayerInfoController : MonoBehaviour
 	public GameObject ammoRegular;
 	public Text ammoRegularAmount;
 	public GameObject ammoRegularButton;
-	int rememberedAmmmoRegular;
+	int rememberedAmmoRegular;
 	Coroutine coroutineAmmoRegularFlash;
 
 	public GameObject ammoPiercing;
@@ -102,7 +102,7 @@ public class GSPanelPlayerInfoController : MonoBehaviour
 		// only later increases do.
 		rememberedCoins = PlayerInfo.Coins;
 		rememberedPremiumCurrency = PlayerInfo.Diamonds;
-		rememberedAmmmoRegular = PlayerInfo.GetAmmoAmount(BulletType.Basic);
+		rememberedAmmoRegular = PlayerInfo.GetAmmoAmount(BulletType.Basic);
 		rememberedAmmoPiercing = PlayerInfo.GetAmmoAmount(BulletType.Piercing);
 		rememberedAmmoExplo = PlayerInfo.GetAmmoAmount(BulletType.Explo);
 
@@ -172,7 +172,7 @@ public class GSPanelPlayerInfoController : MonoBehaviour
 				ammoRegularButton.SetActive(false);
 			}
 			else
-			if(rememberedAmmmoRegular < PlayerInfo.GetAmmoAmount(BulletType.Basic))
+			if(rememberedAmmoRegular < PlayerInfo.GetAmmoAmount(BulletType.Basic))
 			{
 				// A running flash is stopped before a new one starts so two coroutines never fight
 				// over the same text colour.
@@ -183,7 +183,7 @@ public class GSPanelPlayerInfoController : MonoBehaviour
 				coroutineAmmoRegularFlash = StartCoroutine(FlashText(ammoRegularAmount));
 				// Remembered values only move up here; a drop is shown but leaves the remembered
 				// value higher, so the next flash needs the amount to exceed that old peak.
-				rememberedAmmmoRegular = PlayerInfo.GetAmmoAmount(BulletType.Basic);
+				rememberedAmmoRegular = PlayerInfo.GetAmmoAmount(BulletType.Basic);
 			}
 		}
 
