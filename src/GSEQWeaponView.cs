@@ -38,40 +38,40 @@ public sealed class GSEQWeaponView : DWItemView
     
     public override void Init()
     {
-        Boolean a, b;
-        WeaponType c;
+        Boolean equipped, usable;
+        WeaponType weapon;
         if (this.isPrimary)
         {
-            b = true;
-            a = (c = DWEquipmentManager.firstWeaponSlot) != WeaponType.None;
+            usable = true;
+            equipped = (weapon = DWEquipmentManager.firstWeaponSlot) != WeaponType.None;
         }
         else
         {
             // The second weapon slot counts as usable if it is unlocked permanently or for a
             // limited time.
-            b = DWEquipmentManager.isSecondWeaponSlotEnabled() || DWEquipmentManager.isSecondWeaponSlotTimeEnabled();
-            a = (c = DWEquipmentManager.secondWeaponSlot) != WeaponType.None;
+            usable = DWEquipmentManager.isSecondWeaponSlotEnabled() || DWEquipmentManager.isSecondWeaponSlotTimeEnabled();
+            equipped = (weapon = DWEquipmentManager.secondWeaponSlot) != WeaponType.None;
         }
 
         if (this.unlockPremium != null)
-            this.unlockPremium.SetActive(!b);
+            this.unlockPremium.SetActive(!usable);
         if (this.unlockDaily != null)
-            this.unlockDaily.SetActive(!b && AdManager.isVideoReady());
+            this.unlockDaily.SetActive(!usable && AdManager.isVideoReady());
         if (this.lockIcon != null)
-            this.lockIcon.SetActive(!b);
+            this.lockIcon.SetActive(!usable);
 
-        this.change.SetActive(b);
+        this.change.SetActive(usable);
 
         if (this.itemGO != null)
-            this.itemGO.SetActive(a && b);
-        if (a)
-            this.item.overrideSprite = DWIconManager.instance.GetWeaponGraphic(c);
+            this.itemGO.SetActive(equipped && usable);
+        if (equipped)
+            this.item.overrideSprite = DWIconManager.instance.GetWeaponGraphic(weapon);
 
         if (this.textEmptySlot != null)
-            this.textEmptySlot.gameObject.SetActive(!a);
+            this.textEmptySlot.gameObject.SetActive(!equipped);
 
-        this.item.gameObject.SetActive(a);
+        this.item.gameObject.SetActive(equipped);
         // The weapon type's integer value indexes the localized weapon name table.
-        this.itemName.text = (c == WeaponType.None) ? String.Empty : Lang.instance.weaponNames[(int)c];
+        this.itemName.text = (weapon == WeaponType.None) ? String.Empty : Lang.instance.weaponNames[(int)weapon];
     }
 }
