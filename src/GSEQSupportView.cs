@@ -55,47 +55,48 @@ public sealed class GSEQSupportView : DWItemView
     }
     
     /// <summary>
-    /// b means the slot is usable and a means something is equipped in it. The first slot is always
-    /// usable; the second is usable if it is unlocked permanently or for a limited time.
+    /// usable means the slot is usable and equipped means something is equipped in it. The first
+    /// slot is always usable; the second is usable if it is unlocked permanently or for a limited
+    /// time.
     /// </summary>
     public override void Init()
     {
-        Boolean a, b;
-        SupportType c;
+        Boolean equipped, usable;
+        SupportType support;
         if (this.isPrimary)
         {
-            b = true;
-            a = (c = DWEquipmentManager.firstSupportSlot) != SupportType.None;
+            usable = true;
+            equipped = (support = DWEquipmentManager.firstSupportSlot) != SupportType.None;
         }
         else
         {
-            b = DWEquipmentManager.isSecondSupportSlotEnabled() || DWEquipmentManager.isSecondSupportSlotTimeEnabled();
-            a = (c = DWEquipmentManager.secondSupportSlot) != SupportType.None;
+            usable = DWEquipmentManager.isSecondSupportSlotEnabled() || DWEquipmentManager.isSecondSupportSlotTimeEnabled();
+            equipped = (support = DWEquipmentManager.secondSupportSlot) != SupportType.None;
         }
 
         if (this.unlockPremium != null)
-            this.unlockPremium.SetActive(!b);
+            this.unlockPremium.SetActive(!usable);
         if (this.unlockDaily != null)
-            this.unlockDaily.SetActive(!b && AdManager.isVideoReady());
+            this.unlockDaily.SetActive(!usable && AdManager.isVideoReady());
         if (this.lockIcon != null)
-            this.lockIcon.SetActive(!b);
+            this.lockIcon.SetActive(!usable);
 
-        this.change.SetActive(b);
+        this.change.SetActive(usable);
         
         if (this.itemGO != null)
-            this.itemGO.SetActive(a);
+            this.itemGO.SetActive(equipped);
         // The sprite is only replaced when a support is equipped, so an empty slot keeps its
         // previous sprite, which stays hidden.
-        if (a)
-            this.item.sprite = DWIconManager.instance.GetSupportGraphic(c);
+        if (equipped)
+            this.item.sprite = DWIconManager.instance.GetSupportGraphic(support);
 
         if (this.textEmptySlot != null)
-            this.textEmptySlot.gameObject.SetActive(!a);
+            this.textEmptySlot.gameObject.SetActive(!equipped);
 
-        this.item.gameObject.SetActive(a);
+        this.item.gameObject.SetActive(equipped);
         // Amount and name are cleared for an empty slot. Otherwise the support type's integer
         // value indexes the localized name table.
-        this.amount.text = (c == SupportType.None) ? String.Empty : PlayerInfo.GetSupportAmount(c).ToString();
-        this.itemName.text = (c == SupportType.None) ? String.Empty : Lang.instance.supportNames[(int)c];
+        this.amount.text = (support == SupportType.None) ? String.Empty : PlayerInfo.GetSupportAmount(support).ToString();
+        this.itemName.text = (support == SupportType.None) ? String.Empty : Lang.instance.supportNames[(int)support];
     }
 }
