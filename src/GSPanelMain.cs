@@ -32,7 +32,7 @@ public class GSPanelMain : MonoBehaviour
     void Refresh()
     {
         // Maximum shown as 10; the number of dots set up in the scene should match it.
-        textEnergyCounter.text = "" + DWEnergyManager.energy + "/" + 10;
+        textEnergyCounter.text = "" + DWEnergyManager.energy + "/" + DWEnergyManager.maxEnergy;
 
         for (int i = 0; i < energyMeterDots.Length; ++i)
             energyMeterDots[i].SetActive(i < DWEnergyManager.energy);
