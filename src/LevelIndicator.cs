@@ -29,7 +29,7 @@ public class LevelIndicator : MonoBehaviour
     public void ExperienceGained()
     {
         // At level 100 no updates are made, so the bar keeps its last value.
-        if(PlayerInfo.Level == 100) {
+        if(PlayerInfo.Level == PlayerInfo.MAX_LEVEL) {
             return;
         }
 
