@@ -37,7 +37,7 @@ public sealed class GSEQAmmoView : DWItemView
 		case BulletType.BasicPack:
 			int ammo_normal       = PlayerInfo.bulletsNormal;
 			// Fewer than 50 bullets shows the low-ammo warning.
-			if(ammo_normal < 50) {
+			if(ammo_normal < DWEquipmentManager.LOW_AMMO_WARNING_AMOUNT) {
 				lowAmmo.SetActive(true);
 			} else {
 				lowAmmo.SetActive(false);
@@ -50,7 +50,7 @@ public sealed class GSEQAmmoView : DWItemView
 		case BulletType.Explo:
 		case BulletType.ExploPack:
 			int ammo_explosive       = PlayerInfo.bulletsExplo;
-			if(ammo_explosive < 50) {
+			if(ammo_explosive < DWEquipmentManager.LOW_AMMO_WARNING_AMOUNT) {
 				lowAmmo.SetActive(true);
 			} else {
 				lowAmmo.SetActive(false);
@@ -65,7 +65,7 @@ public sealed class GSEQAmmoView : DWItemView
 		case BulletType.Piercing:
 		case BulletType.PiercingPack:
 			int ammo_piercing       = PlayerInfo.bulletsPiercing;
-			if(ammo_piercing < 50) {
+			if(ammo_piercing < DWEquipmentManager.LOW_AMMO_WARNING_AMOUNT) {
 				lowAmmo.SetActive(true);
 			} else {
 				lowAmmo.SetActive(false);
