@@ -684,7 +684,7 @@ public class GSShopItem : MonoBehaviour {
 
             // The skip price is one skull for every 30 seconds left, rounded up. For example, 95
             // seconds costs 4 and exactly 0 seconds costs 0.
-            priceUpgradeSkip = Mathf.CeilToInt((float)1f / 30f * (float)timeSpan.TotalSeconds);
+            priceUpgradeSkip = Mathf.CeilToInt(DWShopInfo.skipPriceSkullsPerSecond * (float)timeSpan.TotalSeconds);
 
             textItemUpgradeSkipWaitText.text = priceUpgradeSkip.ToString();
             // Days are not shown, so a wait of 25 hours displays as 01:00:00.
