@@ -93,7 +93,7 @@ public class GSPopupEquip : GSPopup
     public static List<int> GetAvailableWeapons() {
         List<int> availableWeapons = new List<int>();
         // Weapon ids 0..20; a weapon is owned when its level is above 0.
-        for (int i = 0; i < 21; i++) {
+        for (int i = 0; i < (int)WeaponType.END; i++) {
             if (PlayerInfo.GetWeaponLevel((WeaponType)i) > 0) {
                 availableWeapons.Add(i);
                 continue;
@@ -104,11 +104,11 @@ public class GSPopupEquip : GSPopup
 
     public static List<int> GetAvailableAmmo() {
         List<int> availableAmmo = new List<int>();
-        for (int i = 0; i < 7; i++) {
+        for (int i = 0; i < (int)BulletType.END; i++) {
             // Ammo counts as available when it is stocked or already equipped.
             if (PlayerInfo.GetAmmoAmount((BulletType)i, true) > 0 || DWEquipmentManager.IsAmmoEquipped((BulletType)i, true)) {
                 availableAmmo.Add(i);
-            } else if(DWSupportManager.InfiniteAmmo() && i == 6) {
+            } else if(DWSupportManager.InfiniteAmmo() && i == (int)BulletType.Unlimited) {
                 
             }
         }
@@ -123,7 +123,7 @@ public class GSPopupEquip : GSPopup
 
     public static List<int> GetAvailableSupports() {
         List<int> availableSupports = new List<int>();
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < (int)SupportType.END; i++) {
             // Equipped supports are listed even when none are left.
             if (PlayerInfo.GetSupportAmount((SupportType)i) > 0 || (int)DWEquipmentManager.firstSupportSlot == i || (int)DWEquipmentManager.secondSupportSlot == i) {
                 availableSupports.Add(i);
