@@ -169,7 +169,7 @@ public class GSPanelShop : MonoBehaviour
 	void SetupSections()
 	{
 		//weapons
-		for(int i=0; i<21; i++)
+		for(int i=0; i<(int)WeaponType.END; i++)
 		{
 			// The first item of weapons and of bullets is kept as the tutorial target.
 			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[0].transform, false).GetComponent<GSShopItem>();
@@ -182,7 +182,7 @@ public class GSPanelShop : MonoBehaviour
 		}
 
 		//bullets
-		for(int i=0; i<7; i++)
+		for(int i=0; i<(int)BulletType.END; i++)
 		{
 			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[2].transform, false).GetComponent<GSShopItem>();
 			shopItem.SetupAmmo((BulletType)i);
@@ -194,7 +194,7 @@ public class GSPanelShop : MonoBehaviour
 		}
 
 		//powerups
-		for(int i=0; i<3; i++)
+		for(int i=0; i<(int)PowerupType.END; i++)
 		{
 			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[3].transform, false).GetComponent<GSShopItem>();
 			shopItem.SetupPowerup((PowerupType)i);
@@ -202,7 +202,7 @@ public class GSPanelShop : MonoBehaviour
 		}
 
 		//support
-		for(int i=0; i<4; i++)
+		for(int i=0; i<(int)SupportType.END; i++)
 		{
 			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[4].transform, false).GetComponent<GSShopItem>();
 			shopItem.SetupSupport((SupportType)i);
