@@ -47,9 +47,8 @@ public class GSPanelAchievements : MonoBehaviour
         List<AchievementRecord> pendingAchievements = new List<AchievementRecord>();
         List<AchievementRecord> claimedAchievements = new List<AchievementRecord>();
         List<AchievementRecord> lockedAchievements = new List<AchievementRecord>();
-        // Walks the first 12 values of Achievements.Type; a type added beyond that never gets a
-        // tile.
-        for (int i = 0; i < 12; ++i)
+        // Walks every value of Achievements.Type before END.
+        for (int i = 0; i < (int)Achievements.Type.END; ++i)
         {
             for (int j = 0; j < Achievements.GetNumberOfTiers((Achievements.Type)i); ++j)
             {
