@@ -93,10 +93,10 @@ public class GSPanelMap : MonoBehaviour
 
         float middlePart = screenWidth/2;
 
-        float chapterWidth = chapterTiles[i].transform.position.x;
+        float chapterScreenX = chapterTiles[i].transform.position.x;
         // Screen pixels are divided by the canvas scale to get local units; for example, a tile at
         // x=1500 on a 1000-wide screen at scale 2 gives (1500-500)/2 = 500.
-        float chapterPosX = (chapterWidth - middlePart)/scale;
+        float chapterPosX = (chapterScreenX - middlePart)/scale;
 
         // The tile at index 49 gets an extra offset of 240 units.
         if(i == 49)
