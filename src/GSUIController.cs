@@ -164,7 +164,7 @@ public class GSUIController : MonoBehaviour
         gameController.UnpauseGame();
         Scene scene = SceneManager.GetActiveScene();
         // Build index 4 is treated as the boss level.
-        bool isBossLevel = scene.buildIndex == 4 ? true : false;
+        bool isBossLevel = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss;
         if (DWEnergyManager.TryUseEnergy(1)) {
             if (isBossLevel) {
                 // A boss retry with no chapter selected reloads the standalone boss level;

@@ -317,7 +317,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		Scene scene = SceneManager.GetActiveScene();
 		// Build index 4 is the boss scene. There, the town, street timer and turn logic are
 		// skipped everywhere in this class.
-		bool bossScene = scene.buildIndex == 4; // Is boss scene
+		bool bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss; // Is boss scene
 
 		if (!bossScene)
 		{
@@ -411,7 +411,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		isDead = false;
 
 		Scene scene = SceneManager.GetActiveScene ();
-		bool bossScene = scene.buildIndex == 4; // Is boss scene
+		bool bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss; // Is boss scene
 		
 		mainCamera = Camera.main;
 		audioControl = AudioControl.instance;
@@ -461,7 +461,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		runDataAdded = false;
 		
 		Scene scene = SceneManager.GetActiveScene ();
-		bool bossScene = scene.buildIndex == 4; // Is boss scene
+		bool bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss; // Is boss scene
 		
 		currentState = State.Playing;
 		zombiesKilledThisRun = 0;
@@ -677,7 +677,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		
 		
 		Scene scene = SceneManager.GetActiveScene ();
-		bool bossScene = scene.buildIndex == 4; // Is boss scene
+		bool bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss; // Is boss scene
 		
 		if (!bossScene)
 		{
@@ -1165,7 +1165,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		CreateRunData();
 
 		Scene scene = SceneManager.GetActiveScene ();
-		bool bossScene = scene.buildIndex == 4; // Is boss scene
+		bool bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss; // Is boss scene
 		
 		// In the boss scene, this uses the RunData cached by CacheProgress before the scene
 		// switch, so the street part of the run is counted. Its time is overwritten with the
@@ -1230,7 +1230,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		SetGameRunning (false);
 		
 		Scene scene = SceneManager.GetActiveScene ();
-		bool bossScene = scene.buildIndex == 4; // Is boss scene
+		bool bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss; // Is boss scene
 
 		if (!bossScene)
 		{
@@ -1463,7 +1463,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	private void CreateRunData()
 	{
 		Scene scene = SceneManager.GetActiveScene ();
-		bool bossScene = scene.buildIndex == 4; // Is boss scene
+		bool bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss; // Is boss scene
 		
 		currentRunData = new RunData(GetMultipliedSpecialCoinsCollected(), 
 			GetMultipliedCoinsThisRun(), 
@@ -1514,7 +1514,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 		}
 
 		Scene scene = SceneManager.GetActiveScene ();
-		bool bossScene = scene.buildIndex == 4; // Is boss scene
+		bool bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss; // Is boss scene
 
 		if (!bossScene)
 		{
@@ -1604,7 +1604,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 			iTween.Resume();
 
 			Scene scene = SceneManager.GetActiveScene ();
-			bool bossScene = scene.buildIndex == 4; // Is boss scene
+			bool bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss; // Is boss scene
 
 			if (!bossScene)
 			{

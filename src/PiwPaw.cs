@@ -139,7 +139,7 @@ public class PiwPaw : MonoBehaviour
     {
         var scene = SceneManager.GetActiveScene();
         // Checks the scene index at spawn time; this flag turns on homing in FixedUpdate.
-        this.bossScene = scene.buildIndex == 4;
+        this.bossScene = scene.buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss;
         this.dir = dir;
         this.damage = damage;
         this.player = player;

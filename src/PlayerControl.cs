@@ -151,7 +151,7 @@ public class PlayerControl : MonoBehaviour {
 
             // Build index 4 lets the robot stand still; other scenes keep the run animation at
             // least at minimumSpeed.
-            if(SceneManager.GetActiveScene().buildIndex == 4) {
+            if(SceneManager.GetActiveScene().buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss) {
 				heroAnimator.SetFloat(RUN, moveJoystick.GetDirection().magnitude);
 			} else {
 				heroAnimator.SetFloat(RUN, Math.Max(moveJoystick.GetDirection().magnitude, minimumSpeed));
@@ -177,7 +177,7 @@ public class PlayerControl : MonoBehaviour {
 
 			// Forward input is clamped: to 0 in scene 4, elsewhere to minimumSpeed, so the robot
 			// keeps running forward.
-			if(SceneManager.GetActiveScene().buildIndex == 4) {
+			if(SceneManager.GetActiveScene().buildIndex == (int)AssetBundles.VUScenes.Scene.dw_arena_level_boss) {
 				return new Vector2(moveJoystick.GetDirection().x, moveJoystick.GetDirection().y < 0 ? 0 : moveJoystick.GetDirection().y);
 			} else {
 				return new Vector2(moveJoystick.GetDirection().x, moveJoystick.GetDirection().y < minimumSpeed ? minimumSpeed : moveJoystick.GetDirection().y);
