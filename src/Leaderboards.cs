@@ -4,7 +4,7 @@ using GooglePlayGames.BasicApi;
 
 public class Leaderboards : MonoBehaviour
 {
-	private static bool isLogedIn = false;
+	private static bool isLoggedIn = false;
 	private static bool isInitialized = false;
 	
 	private const string leaderboardID = "YOUR_LEADERBOARD_ID";
@@ -25,36 +25,36 @@ public class Leaderboards : MonoBehaviour
 	
 	public static void LoginToGP()
 	{
-		if (!isLogedIn && isInitialized)
+		if (!isLoggedIn && isInitialized)
 		{
 			// Non-silent sign-in, so the player may be shown the sign-in UI.
-			PlayGamesPlatform.Instance.Authenticate(LoginCalback, false);
+			PlayGamesPlatform.Instance.Authenticate(LoginCallback, false);
 		}
 		else
 		{
 			// Reached when already signed in or not initialized, so calling this while signed in
 			// signs the player out.
 			PlayGamesPlatform.Instance.SignOut();
-			isLogedIn = false;
+			isLoggedIn = false;
 		}
 	}
 	
-	private static void LoginCalback(bool success)
+	private static void LoginCallback(bool success)
 	{
 
 		if (success)
 		{
-			isLogedIn = true;
+			isLoggedIn = true;
 		}
 		else
 		{
-			isLogedIn = false;
+			isLoggedIn = false;
 		}
 	}
 
 	public static void ShowLeaderboard()
 	{
-		if (isLogedIn)
+		if (isLoggedIn)
 		{
 			PlayGamesPlatform.Instance.ShowLeaderboardUI(leaderboardID, (UIStatus obj) => { });
 		}
@@ -67,7 +67,7 @@ public class Leaderboards : MonoBehaviour
 	public static void PostScore(int score)
 	{
 		// Without sign-in the score is dropped and a sign-in attempt starts instead.
-		if (isLogedIn)
+		if (isLoggedIn)
 		{
 			Social.ReportScore(score, leaderboardID, (bool success) => { });
 		}
@@ -78,7 +78,7 @@ public class Leaderboards : MonoBehaviour
 	}
 
 	public static bool IsLoggedIn() {
-		return isLogedIn;
+		return isLoggedIn;
 	}
 
 	public static bool IsInitialized() {

@@ -27,7 +27,7 @@ public abstract class TestBase : IDisposable
         Facebook.Unity.FB.LogOut();
         foreach (var (type, name) in new[] { (typeof(PersistentAnchor), "created"), (typeof(Global), "initialized"), (typeof(DWEnergyManager), "initialized"), (typeof(DWEnergyManager), "_refillC"),
             (typeof(EscapeListener), "created"), (typeof(EscapeListener), "EscapeEvent"), (typeof(Comic), "_comicSeen"), (typeof(DWRaterManager), "initialized"), (typeof(DWRaterManager), "tried"), (typeof(DWRaterManager), "playCountThisSession"),
-            (typeof(Leaderboards), "isLogedIn"), (typeof(Leaderboards), "isInitialized"), (typeof(GSMenuManager), "panelAtLaunch"), (typeof(GSMenuManager), "showRater"), (typeof(GSMenuManager), "showLevelUpRewards"), (typeof(DWMenuController), "backFromGameTo"), (typeof(DWSupportManager), "infiniteAmmoTimeLimit") })
+            (typeof(Leaderboards), "isLoggedIn"), (typeof(Leaderboards), "isInitialized"), (typeof(GSMenuManager), "panelAtLaunch"), (typeof(GSMenuManager), "showRater"), (typeof(GSMenuManager), "showLevelUpRewards"), (typeof(DWMenuController), "backFromGameTo"), (typeof(DWSupportManager), "infiniteAmmoTimeLimit") })
         {
             var field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
