@@ -53,7 +53,7 @@ public sealed class DWSettingsPane : DWMenuPane, IUIUpdatable
         imageMusicOff.gameObject.SetActive(!DWSettings.music_on);
         imageMusicBackground.fillAmount = DWSettings.music_on ? DWSettings.music_volume : 0;
 
-        textFacebook.text = FacebookController.IsLogedIn() ? Lang.instance.on : Lang.instance.off;
+        textFacebook.text = FacebookController.IsLoggedIn() ? Lang.instance.on : Lang.instance.off;
     }
 
     public void QualityClick()
@@ -78,7 +78,7 @@ public sealed class DWSettingsPane : DWMenuPane, IUIUpdatable
         logging = true;
         StartCoroutine(WaitForLoginStatusChange());
 
-        if (FacebookController.IsLogedIn())
+        if (FacebookController.IsLoggedIn())
             FacebookController.LogOut();
         else
             FacebookController.LogIn();
@@ -87,11 +87,11 @@ public sealed class DWSettingsPane : DWMenuPane, IUIUpdatable
 
     IEnumerator WaitForLoginStatusChange()
     {
-        var stat = FacebookController.IsLogedIn();
+        var stat = FacebookController.IsLoggedIn();
         FacebookController.logInStatus = null;
 
         // A cancelled or failed login leaves the status as it was; its callback sets logInStatus.
-        while (FacebookController.IsLogedIn() == stat && FacebookController.logInStatus == null)
+        while (FacebookController.IsLoggedIn() == stat && FacebookController.logInStatus == null)
             yield return null;
 
         yield return null;

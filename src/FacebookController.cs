@@ -44,7 +44,7 @@ public class FacebookController : MonoBehaviour
     {
         // Publish permission is requested only for a logged-in user. Otherwise only the read login
         // starts, and the caller must call again once it completes.
-        if (IsLogedIn())
+        if (IsLoggedIn())
         {
             var permissions = new List<string> { "publish_actions" };
             FB.LogInWithPublishPermissions(permissions, LoginPermissionCallback);
@@ -164,7 +164,7 @@ public class FacebookController : MonoBehaviour
         }
     }
 
-    private static void RetriveAppLink(IAppLinkResult result)
+    private static void RetrieveAppLink(IAppLinkResult result)
     {
         if (enableDebugLogs)
             Debug.Log("LINK: " + result.Url);
@@ -307,7 +307,7 @@ public class FacebookController : MonoBehaviour
         }
     }
 
-    public static bool IsLogedIn()
+    public static bool IsLoggedIn()
     {
         if (enableDebugLogs)
             Debug.Log("Logedin " + FB.IsLoggedIn);
@@ -316,7 +316,7 @@ public class FacebookController : MonoBehaviour
 
     public static void Share(Uri contUrl = null, string title = "", string caption = "", string content = "", Uri photoUrl = null)
     {
-        if (IsLogedIn())
+        if (IsLoggedIn())
         {
             if (enableDebugLogs)
                 Debug.Log("FEED SHARE");
@@ -365,7 +365,7 @@ public class FacebookController : MonoBehaviour
 
     public static void Invite()
     {
-        if (IsLogedIn())
+        if (IsLoggedIn())
         {
             if (enableDebugLogs)
                 Debug.Log("App INVITE" + appLink);
@@ -406,7 +406,7 @@ public class FacebookController : MonoBehaviour
     }
 
     /// <summary>
-    /// Default link gating invites and used by achievement shares until RetriveAppLink replaces it.
+    /// Default link gating invites and used by achievement shares until RetrieveAppLink replaces it.
     /// </summary>
     static string appLink = @"https://play.google.com/store/apps/details?id=com.example.galaxy";
 }

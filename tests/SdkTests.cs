@@ -25,11 +25,11 @@ public class SdkTests : TestBase
     {
         Open("Menu");
         FacebookController.LogIn();
-        Assert.True(FacebookController.IsLogedIn());
+        Assert.True(FacebookController.IsLoggedIn());
         Assert.True(FacebookController.logInStatus);
 
         FacebookController.LogOut();
-        Assert.False(FacebookController.IsLogedIn());
+        Assert.False(FacebookController.IsLoggedIn());
         Assert.False(FacebookController.logInStatus);
     }
 
