@@ -33,9 +33,9 @@ public class Achievement {
   /// </summary>
   private void CalcVals () {
     totalTierVal = new int[tiers.Length];
-    int totalVallVal = 0;
+    int runningTotal = 0;
     for (int i = 0; i < totalTierVal.Length; i++) {
-      totalTierVal[i] = totalVallVal + tiers[i];
+      totalTierVal[i] = runningTotal + tiers[i];
     }
   }
 

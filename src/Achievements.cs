@@ -226,8 +226,8 @@ public static class Achievements
     /// </summary>
     public static void TryUnlocking(Type type, long amount = 1, bool shouldSaveAfter = true)
     {
-        int _amount = amount > int.MaxValue ? int.MaxValue : (int)amount;
-        while (achievs[(int)type].TryToAdvance(_amount))
+        int clampedAmount = amount > int.MaxValue ? int.MaxValue : (int)amount;
+        while (achievs[(int)type].TryToAdvance(clampedAmount))
         {
         }
         
