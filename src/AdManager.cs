@@ -169,14 +169,14 @@ public class AdManager : MonoBehaviour
 	/// Readiness is set only for the slot of the unit that loaded, when a request for it was
 	/// started; the Init flag is consumed so a later load event does not set it again.
 	/// </summary>
-	private void InterstitialAdReceived(string recived)
+	private void InterstitialAdReceived(string adUnitId)
 	{
-		if (isInterstitialEntryInit && recived == interstitialEntryAdUnitId)
+		if (isInterstitialEntryInit && adUnitId == interstitialEntryAdUnitId)
 		{
 			isInterstitialEntryReady = true;
 			isInterstitialEntryInit = false;
 		}
-		if (isInterstitialInGameInit && recived == interstitialInGameAdUnitId)
+		if (isInterstitialInGameInit && adUnitId == interstitialInGameAdUnitId)
 		{
 			isInterstitialInGameReady = true;
 			isInterstitialInGameInit = false;
