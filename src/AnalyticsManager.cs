@@ -148,7 +148,7 @@ public static class AnalyticsManager
         
         // The loop covers weapon indices 0 to 20, and each index is cast to WeaponType. Weapons
         // with upgrade level 0 or below are left out.
-        for (int i = 0; i < 21; i++)
+        for (int i = 0; i < (int)WeaponType.END; i++)
         {
             int upgradeLevel = PlayerInfo.GetWeaponLevel((WeaponType)i);
 
@@ -201,7 +201,7 @@ public static class AnalyticsManager
 
         // The loop reports powerup indices 0 to 2 even when a level is 0, so the trim always has a
         // trailing comma to remove.
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < (int)PowerupType.END; i++)
         {
             int upgradeLevel = PlayerInfo.GetPowerupLevel((PowerupType)i);
             powerupsString += (PowerupType)i + ":" + upgradeLevel + ",";
@@ -229,15 +229,11 @@ public static class AnalyticsManager
     static string GetLastUnlockedChapter()
     { 
         int chapterIndex = DWChapters.GetLastUnlockedStage();
-        string chapterInfo = "Chapter:" + chapterIndex;
-
-        return chapterInfo;
+        return "Chapter:" + chapterIndex;
     }
 
     static string GetPlayerLevel()
     {
-        string levelInfo = "CharacterLevel:" + PlayerInfo.Level;
-
-        return levelInfo;
+        return "CharacterLevel:" + PlayerInfo.Level;
     }
 }
