@@ -31,10 +31,10 @@ namespace MIVEFEN.AssetBundles
 		[JsonIgnore] public WWW loadOp;
 		[JsonIgnore] public Coroutine loadCoroutine;
 		/// <summary>
-		/// Despite the name this holds kilobytes, progress times sizeInKB; for example 0.25
-		/// progress of a 400 KB bundle gives 100.
+		/// Kilobytes downloaded, progress times sizeInKB; for example 0.25 progress of a 400 KB
+		/// bundle gives 100.
 		/// </summary>
-		private float bytesDownloaded;
+		private float kbDownloaded;
 
 		public AssetBundleInfo() {
 		}
@@ -66,9 +66,9 @@ namespace MIVEFEN.AssetBundles
 			get {
 				if (loadOp != null) {
 					// Progress runs from 0 to 1, so the result runs from zero to sizeInKB.
-					bytesDownloaded = loadOp.progress*sizeInKB;
+					kbDownloaded = loadOp.progress*sizeInKB;
 				}
-				return bytesDownloaded;
+				return kbDownloaded;
 			}
 		}
 		
@@ -96,7 +96,7 @@ namespace MIVEFEN.AssetBundles
 
 		public void ClearLoadProgress()
 		{
-			bytesDownloaded = 0;
+			kbDownloaded = 0;
 			downloadProgress = 0;
 		}
 
