@@ -131,23 +131,23 @@ public static class TransformExtensions
 
 	public static void SetLocalEulerX(this Transform transform, float newX)
 	{
-		Vector3 pos = transform.localEulerAngles;
-		pos.x = newX;
-		transform.localEulerAngles = pos;
+		Vector3 angle = transform.localEulerAngles;
+		angle.x = newX;
+		transform.localEulerAngles = angle;
 	}
 
 	public static void SetLocalEulerY(this Transform transform, float newY)
 	{
-		Vector3 pos = transform.localEulerAngles;
-		pos.y = newY;
-		transform.localEulerAngles = pos;
+		Vector3 angle = transform.localEulerAngles;
+		angle.y = newY;
+		transform.localEulerAngles = angle;
 	}
 
 	public static void SetLocalEulerZ(this Transform transform, float newZ)
 	{
-		Vector3 pos = transform.localEulerAngles;
-		pos.z = newZ;
-		transform.localEulerAngles = pos;
+		Vector3 angle = transform.localEulerAngles;
+		angle.z = newZ;
+		transform.localEulerAngles = angle;
 	}
 
 	#endregion
@@ -159,9 +159,9 @@ public static class TransformExtensions
 	/// </summary>
 	public static void SetScaleX(this Transform transform, float newX)
 	{
-		Vector3 pos = transform.localScale;
-		pos.x = newX;
-		transform.localScale = pos;
+		Vector3 scale = transform.localScale;
+		scale.x = newX;
+		transform.localScale = scale;
 	}
 
 	#endregion
