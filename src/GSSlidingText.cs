@@ -45,10 +45,10 @@ public class GSSlidingText : MonoBehaviour
         if ( currentText != null )
         {
             timer = timer + Time.deltaTime;
-            float agg = timer / slideTime;
+            float progress = timer / slideTime;
             // Smoothstep on the whole run, then split into quarters: 0 to 0.25 enters, 0.25 to
             // 0.75 holds, and 0.75 to 1 leaves, each edge eased again.
-            agg = agg * agg * ( 3 - 2 * agg );
+            progress = progress * progress * ( 3 - 2 * progress );
 
             // Starting at 1.5 screen widths and ending at -0.5 keeps the text off screen at both
             // ends.
@@ -58,27 +58,27 @@ public class GSSlidingText : MonoBehaviour
 
             float position = factorRight;
 
-            if ( agg < 0.25f )
+            if ( progress < 0.25f )
             {
-                agg = agg / 0.25f;
-                agg = agg * agg * ( 3 - 2 * agg );
-                position = factorCenter * agg + factorRight * ( 1 - agg );
+                progress = progress / 0.25f;
+                progress = progress * progress * ( 3 - 2 * progress );
+                position = factorCenter * progress + factorRight * ( 1 - progress );
             }
-            else if ( agg < 0.75f )
+            else if ( progress < 0.75f )
             {
                 position = factorCenter;
             }
             else
             {
-                agg = ( agg - 0.75f ) / 0.25f;
-                agg = agg * agg * ( 3 - 2 * agg );
-                position = factorLeft * agg + factorCenter * ( 1 - agg );
+                progress = ( progress - 0.75f ) / 0.25f;
+                progress = progress * progress * ( 3 - 2 * progress );
+                position = factorLeft * progress + factorCenter * ( 1 - progress );
             }
 
             textObject.rectTransform.SetPositionX(position);
 
             // Clearing currentText lets the next queued message start on the next frame. A
-            // slideTime of 0 or less makes agg undefined.
+            // slideTime of 0 or less makes progress undefined.
             if ( timer >= slideTime )
             {
                 timer = 0;
