@@ -77,7 +77,7 @@ public class BossMutantAi : DWEnemy
     private int reward;
 
     private float _hp;
-    private float nextAttack;
+    private float lastAttack;
     private float nextSpecialAttack;
     private float attackTimer;
     public bool canNextShoot = true;
@@ -112,7 +112,7 @@ public class BossMutantAi : DWEnemy
         }
 
         // Delays the first chicken or breed attack by about 3 seconds after Start.
-        nextAttack = Time.time + 3f;
+        lastAttack = Time.time + 3f;
 
         // Starting at -3 makes the first timed shot wait 3 seconds plus one delayAttack.
         attackTimer = -3;
@@ -332,7 +332,7 @@ public class BossMutantAi : DWEnemy
             // The first cycle only plays the animation; each later cycle fires before it animates.
             // Together with the reset in SpawnPiwPawChicken, the shot lags one cycle behind its
             // animation.
-            if (delayAttack < Time.time - nextAttack)
+            if (delayAttack < Time.time - lastAttack)
             {
                 if (chickenShouldAttack)
                 {
@@ -340,7 +340,7 @@ public class BossMutantAi : DWEnemy
                 }
 
                 animator.SetTrigger(ATTACK);
-                nextAttack = Time.time;
+                lastAttack = Time.time;
                 chickenShouldAttack = true;
             }
         }
@@ -368,7 +368,7 @@ public class BossMutantAi : DWEnemy
 
         audioSource.PlayOneShot(attackSound);
 
-        nextAttack = Time.time;
+        lastAttack = Time.time;
         chickenShouldAttack = false;
     }
 
@@ -428,14 +428,14 @@ public class BossMutantAi : DWEnemy
     /// </summary>
     private void Born()
     {
-        if(attakRate < Time.time - nextAttack)
+        if(attakRate < Time.time - lastAttack)
         {
             animator.SetTrigger(BREED);
             // At the limit the breed animation still plays and the timer restarts, but no child
             // spawns.
             if (zombiChild.Count >= childrenLimit)
             {
-                nextAttack = Time.time;
+                lastAttack = Time.time;
                 return;
             }
 
@@ -459,7 +459,7 @@ public class BossMutantAi : DWEnemy
             ZombieSpawner.ZombiList.Add(child);
             zombiChild.Add(child);
             child.boss = this;
-            nextAttack = Time.time;
+            lastAttack = Time.time;
         }
     }
 
