@@ -35,7 +35,7 @@ public class Quuen : DWEnemy {
         return transform;
 	}
 
-    float cachePercent;
+    float escapeHealthLoss;
 
 	/// <summary>
 	/// A tier of 0 counts as 1. hp and attackRatio are multiplied in place, so each further Init
@@ -50,7 +50,7 @@ public class Quuen : DWEnemy {
         _hp = hp;
         lastAttack = Time.time;
         // Health to lose before escaping, e.g. 30 percent of 600 is 180.
-        cachePercent = (percentToEscape/100) * hp;
+        escapeHealthLoss = (percentToEscape/100) * hp;
     }
 
     public override bool IsBehind() {
@@ -83,7 +83,7 @@ public class Quuen : DWEnemy {
     /// give true below 420.
     /// </summary>
     bool CheckEscape() {
-        return hp - cachePercent > _hp;
+        return hp - escapeHealthLoss > _hp;
     }
 
 	void CheckDistance(){
