@@ -82,8 +82,8 @@ public class ZombiChildren : DWEnemy
         if (Vector3.Distance(transform.position, player.position) <= this.attackDistanse)
         {
             Vector3 _rotation = player.position - this.zombiTransform.position;
-            float _nexRotY = Mathf.Atan2(_rotation.x, _rotation.z) * Mathf.Rad2Deg;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), this.speed * Time.deltaTime);
+            float _nextRotY = Mathf.Atan2(_rotation.x, _rotation.z) * Mathf.Rad2Deg;
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nextRotY, Vector3.up), this.speed * Time.deltaTime);
             this.animator.SetFloat(MOVE, 0);
             this.Berling();
             return;
@@ -94,8 +94,8 @@ public class ZombiChildren : DWEnemy
             // sits higher or lower than the child.
             Vector3 dir = (player.position - this.zombiTransform.position).normalized;
             dir.y = 0;
-            float _nexRotY = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), this.speed * Time.deltaTime);
+            float _nextRotY = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nextRotY, Vector3.up), this.speed * Time.deltaTime);
             this.zombiTransform.position += dir * this.speed * Time.deltaTime;
             this.animator.SetFloat(MOVE, 1);
             return;

@@ -189,10 +189,10 @@ public class ZombiMove : MonoBehaviour
         if (this.flying)
         {
             this.Flying();
-            float _nexRotY = Mathf.Atan2(-Vector3.forward.x, -Vector3.forward.y) * Mathf.Rad2Deg;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), Time.deltaTime);
-            Vector3 nexPos = this.zombiTransform.position + -Vector3.forward * this.speed;
-            this.zombiTransform.position = Vector3.Lerp(this.zombiTransform.position, nexPos, Time.deltaTime);
+            float _nextRotY = Mathf.Atan2(-Vector3.forward.x, -Vector3.forward.y) * Mathf.Rad2Deg;
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nextRotY, Vector3.up), Time.deltaTime);
+            Vector3 nextPos = this.zombiTransform.position + -Vector3.forward * this.speed;
+            this.zombiTransform.position = Vector3.Lerp(this.zombiTransform.position, nextPos, Time.deltaTime);
             this.SetMoveAnim(true);
             if (Vector3.Distance(player.position, this.zombiTransform.position) <= this.radius)
             {
@@ -258,8 +258,8 @@ public class ZombiMove : MonoBehaviour
                 return;
             }
             Vector3 _rotation = player.position - this.zombiTransform.position;
-            float _nexRotY = Mathf.Atan2(_rotation.x, _rotation.z) * Mathf.Rad2Deg;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), this.speed * Time.deltaTime);
+            float _nextRotY = Mathf.Atan2(_rotation.x, _rotation.z) * Mathf.Rad2Deg;
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nextRotY, Vector3.up), this.speed * Time.deltaTime);
             this.SetMoveAnim(false);
             if (this.Shoting)
             {
@@ -278,8 +278,8 @@ public class ZombiMove : MonoBehaviour
         {
             Vector3 dir = (player.position - this.zombiTransform.position).normalized;
             dir.y = 0;
-            float _nexRotY = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), this.speed * Time.deltaTime);
+            float _nextRotY = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nextRotY, Vector3.up), this.speed * Time.deltaTime);
             this.zombiTransform.position += dir * this.speed * Time.deltaTime;
             this.SetMoveAnim(true);
             return;
@@ -292,8 +292,8 @@ public class ZombiMove : MonoBehaviour
     /// </summary>
     private void ForwardMove()
     {
-        float _nexRotY = Mathf.Atan2(-Vector3.forward.x, -Vector3.forward.y) * Mathf.Rad2Deg;
-        this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nexRotY, Vector3.up), Time.deltaTime);
+        float _nextRotY = Mathf.Atan2(-Vector3.forward.x, -Vector3.forward.y) * Mathf.Rad2Deg;
+        this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(_nextRotY, Vector3.up), Time.deltaTime);
         this.zombiTransform.position += -Vector3.forward * this.speed * Time.deltaTime;
         this.SetMoveAnim(true);
     }
@@ -455,13 +455,13 @@ public class ZombiMove : MonoBehaviour
     /// </summary>
     private void Move(ref Vector3 dir)
     {
-        float nexRotY = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
-        this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(nexRotY, Vector3.up), Time.deltaTime);
+        float nextRotY = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
+        this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(nextRotY, Vector3.up), Time.deltaTime);
         dir.y = 0;
         dir = dir * speed;
 
-        Vector3 nexPos = this.zombiTransform.position + dir;
-        if (Vector3.Distance(nexPos, this.zombiTransform.position) <= 0.1f)
+        Vector3 nextPos = this.zombiTransform.position + dir;
+        if (Vector3.Distance(nextPos, this.zombiTransform.position) <= 0.1f)
         {
             SetMoveAnim(false);
         }
@@ -480,8 +480,8 @@ public class ZombiMove : MonoBehaviour
             pos.z = 1;
             dir = (pos - this.zombiTransform.position + Vector3.back).normalized * speed;
             SetMoveAnim(true);
-            float nexY = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(nexY, Vector3.up), Time.deltaTime);
+            float nextY = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.AngleAxis(nextY, Vector3.up), Time.deltaTime);
             for (int i = 0; i < this.nearZombi.Count; i++)
             {
                 float disToZombi = Vector3.Distance(this.nearZombi[i].zombiTransform.position, this.zombiTransform.position);
