@@ -435,8 +435,8 @@ public sealed class ZombieSpawner : MonoBehaviour
 
     public void CountSpawned()
     {
-        int i, total;
-        i = 0;
+        int spawned, total;
+        spawned = 0;
         total = 0;
         for (int wave = 0; wave < waves.Length; ++wave)
         {
@@ -444,7 +444,7 @@ public sealed class ZombieSpawner : MonoBehaviour
             {
                 ++total;
                 if (wave < currentWave || (wave == currentWave && mutant < currentWaveZombieCount))
-                    ++i;
+                    ++spawned;
             }
         }
     }
