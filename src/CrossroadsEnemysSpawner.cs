@@ -7,8 +7,8 @@ public class CrossroadsEnemysSpawner : MonoBehaviour {
     public Vector3 center;
     public WaveParams waveParams;
     
-    private List<GameObject> unpositionedEnemysList;
-    private List<GameObject> positionedEnemysList;
+    private List<GameObject> unpositionedEnemiesList;
+    private List<GameObject> positionedEnemiesList;
     private bool triggered = false;
 
     public Transform playerTransform;
@@ -87,8 +87,8 @@ public class CrossroadsEnemysSpawner : MonoBehaviour {
         // Every enemy in the drop uses the spawner's current tier.
         waveParams.zombieTier = tier;
 
-        unpositionedEnemysList = new List<GameObject>();
-        positionedEnemysList = new List<GameObject>();
+        unpositionedEnemiesList = new List<GameObject>();
+        positionedEnemiesList = new List<GameObject>();
 
         for (int i = 0; i < waveParams.totalAmount; i++)
         {
@@ -113,7 +113,7 @@ public class CrossroadsEnemysSpawner : MonoBehaviour {
         enemyAI.Init(waveParams.zombieTier, playerTransform);
         zombieSpawner.AddEnemy(enemyAI);
 
-        unpositionedEnemysList.Add(enemy);
+        unpositionedEnemiesList.Add(enemy);
     }
 
     // Get new position near previous spawn point
@@ -145,8 +145,8 @@ public class CrossroadsEnemysSpawner : MonoBehaviour {
         }
             
         enemy.transform.position = pos;
-        positionedEnemysList.Add(enemy);
-        unpositionedEnemysList.Remove(enemy);
+        positionedEnemiesList.Add(enemy);
+        unpositionedEnemiesList.Remove(enemy);
     }
 
     private bool IsProperPosition(Vector3 position, float collisionRadius)
@@ -155,7 +155,7 @@ public class CrossroadsEnemysSpawner : MonoBehaviour {
         // already placed, using the sum of both collision radii.
         if (Vector3.Distance(center, position) > radius) //Distance from center
             return false;
-        foreach (GameObject enemy in positionedEnemysList) //distance from other enemies
+        foreach (GameObject enemy in positionedEnemiesList) //distance from other enemies
         {
             Vector3 enemyPosition = enemy.transform.position;
             float otherRadius = enemy.GetComponentInParent<GSMutantMovement>().collisionRadius;
