@@ -85,7 +85,7 @@ public class GSPanelShop : MonoBehaviour
 			{
 				// Alert indices 0, 2, 3 and 4 match Weapons, Ammo, Powerups and Support;
 				// Customization and Premium never get an alert here.
-				sectionAlerts[0].SetActive(true);
+				sectionAlerts[(int)ShopMenuSection.Weapons].SetActive(true);
 			}
 		}
 
@@ -94,7 +94,7 @@ public class GSPanelShop : MonoBehaviour
 		{
 			if(pair.Value > playerLastLevel_A && pair.Value <= PlayerInfo.Level)
 			{
-				sectionAlerts[2].SetActive(true);
+				sectionAlerts[(int)ShopMenuSection.Ammo].SetActive(true);
 			}
 		}
 
@@ -103,7 +103,7 @@ public class GSPanelShop : MonoBehaviour
 		{
 			if(pair.Value > playerLastLevel_P && pair.Value <= PlayerInfo.Level)
 			{
-				sectionAlerts[3].SetActive(true);
+				sectionAlerts[(int)ShopMenuSection.Powerups].SetActive(true);
 			}
 		}
 
@@ -112,7 +112,7 @@ public class GSPanelShop : MonoBehaviour
 		{
 			if(pair.Value > playerLastLevel_S && pair.Value <= PlayerInfo.Level)
 			{
-				sectionAlerts[4].SetActive(true);
+				sectionAlerts[(int)ShopMenuSection.Support].SetActive(true);
 			}
 		}
 	}
@@ -172,7 +172,7 @@ public class GSPanelShop : MonoBehaviour
 		for(int i=0; i<(int)WeaponType.END; i++)
 		{
 			// The first item of weapons and of bullets is kept as the tutorial target.
-			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[0].transform, false).GetComponent<GSShopItem>();
+			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[(int)ShopMenuSection.Weapons].transform, false).GetComponent<GSShopItem>();
 			shopItem.SetupWeapon((WeaponType)i);
 			shopItem.shopScreenSetup = true;
 			if(i == 0)
@@ -184,7 +184,7 @@ public class GSPanelShop : MonoBehaviour
 		//bullets
 		for(int i=0; i<(int)BulletType.END; i++)
 		{
-			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[2].transform, false).GetComponent<GSShopItem>();
+			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[(int)ShopMenuSection.Ammo].transform, false).GetComponent<GSShopItem>();
 			shopItem.SetupAmmo((BulletType)i);
 			shopItem.shopScreenSetup = true;
 			if(i == 0)
@@ -196,7 +196,7 @@ public class GSPanelShop : MonoBehaviour
 		//powerups
 		for(int i=0; i<(int)PowerupType.END; i++)
 		{
-			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[3].transform, false).GetComponent<GSShopItem>();
+			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[(int)ShopMenuSection.Powerups].transform, false).GetComponent<GSShopItem>();
 			shopItem.SetupPowerup((PowerupType)i);
 			shopItem.shopScreenSetup = true;
 		}
@@ -204,7 +204,7 @@ public class GSPanelShop : MonoBehaviour
 		//support
 		for(int i=0; i<(int)SupportType.END; i++)
 		{
-			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[4].transform, false).GetComponent<GSShopItem>();
+			GSShopItem shopItem = Instantiate(prefabShopItem, shopSectionsContent[(int)ShopMenuSection.Support].transform, false).GetComponent<GSShopItem>();
 			shopItem.SetupSupport((SupportType)i);
 			shopItem.shopScreenSetup = true;
 		}
