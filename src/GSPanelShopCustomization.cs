@@ -95,7 +95,7 @@ public class GSPanelShopCustomization : MonoBehaviour
 		if(currentSet < 0)
 		{
 			// Browsing wraps around a fixed set of 13 outfits, indices 0 to 12.
-			currentSet = 12;
+			currentSet = (int)ClothingType.END - 1;
 		}
 		SetupCurrentItem();
 	}
@@ -103,7 +103,7 @@ public class GSPanelShopCustomization : MonoBehaviour
 	public void OnClickRight()
 	{
 		currentSet++;
-		if(currentSet >= 13)
+		if(currentSet >= (int)ClothingType.END)
 		{
 			currentSet = 0;
 		}
