@@ -76,7 +76,7 @@ public sealed class DWWeaponItemView : DWItemView {
         TryModeInfo.tryModeActive = true;
         TryModeInfo.weaponTested = wType;
         DWMenuController.backFromGameTo = MenuPane.Shop;
-        DWShopController.backFromGameTabIndex = 0;
+        DWShopController.backFromGameTabIndex = DWShopController.WEAPON_TAB_INDEX;
         DWMenuController.instance.loaderObj.SetActive(true);
         DWGameLoader.levelToLoad = "Game";
         // Shadow distance is raised before the game scene loads through the loader scene.
