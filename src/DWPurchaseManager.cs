@@ -35,12 +35,12 @@ public static class DWPurchaseManager
 
         Unibiller.onBillerReady += HandleOnBillerReady;
         Unibiller.onPurchaseCompleteEvent += HandleOnPurchaseCompleteEvent;
-        Unibiller.onTransactionsRestored += HandleonTransactionsRestored;
+        Unibiller.onTransactionsRestored += HandleOnTransactionsRestored;
 
         Unibiller.Initialise(null);
     }
 
-    private static void HandleonTransactionsRestored(Boolean success)
+    private static void HandleOnTransactionsRestored(Boolean success)
     {
         DWUIUpdater.UpdateBullets();
         DWUIUpdater.UpdateCoins();
