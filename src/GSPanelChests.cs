@@ -32,8 +32,8 @@ public class GSPanelChests : MonoBehaviour
         // values.
         int price = DWShopInfo.treasureChestPriceCrystals[(GSTreasureChestType)packId];
 
-        GameObject iobject = GSMenuManager.instance.popupsManager.GetPopupByType(GSPopup.Type.Chests);
-        GSPopupChests popup = iobject.GetComponent<GSPopupChests>();
+        GameObject popupObject = GSMenuManager.instance.popupsManager.GetPopupByType(GSPopup.Type.Chests);
+        GSPopupChests popup = popupObject.GetComponent<GSPopupChests>();
         popup.Setup(packId);
         GSMenuManager.instance.popupsManager.ShowPopup(popup.gameObject);
     }
