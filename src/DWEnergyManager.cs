@@ -153,10 +153,10 @@ public static class DWEnergyManager {
 		if (!endlessEnergy && energy < maxEnergy) {
 			// Time of full refill, e.g. 7 energy with 10-minute units from start S gives S + 30
 			// min.
-			DateTime rt_date = _loadingStartTime + loadingTimePerUnit.Multiply(maxEnergy - _energy);
+			DateTime fullRefillTime = _loadingStartTime + loadingTimePerUnit.Multiply(maxEnergy - _energy);
 			// No energy notification is set when the refill is less than 30 seconds away.
-			if (rt_date.AddSeconds(- MIN_NOTIF_TIME) >= DateTime.UtcNow)
-				Notifications.CreateSingleNotification(rt_date.ToLocalTime(), Lang.instance.notification_energy_title,
+			if (fullRefillTime.AddSeconds(- MIN_NOTIF_TIME) >= DateTime.UtcNow)
+				Notifications.CreateSingleNotification(fullRefillTime.ToLocalTime(), Lang.instance.notification_energy_title,
 												Lang.instance.notification_energy_message, 0);
 		}
 
