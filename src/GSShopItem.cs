@@ -503,7 +503,7 @@ public class GSShopItem : MonoBehaviour {
 
             // Tutorial step: after the first weapon is bought, the finish-now button is
             // highlighted a moment later, once the upgrade dialog has been enabled.
-            if(itemId == 0 && GSTutorialController.instance.GetCurrentStep() == GSTutorialController.TutorialStep.ClickUpgradeFirstWeapon) {
+            if(itemId == (int)WeaponType.RadiatorBlaster && GSTutorialController.instance.GetCurrentStep() == GSTutorialController.TutorialStep.ClickUpgradeFirstWeapon) {
                 Invoke("TutorialFinishUpgrading", 0.1f);
                 StartCoroutine( SkipTutorialStep() );
             }
