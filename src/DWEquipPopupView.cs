@@ -92,14 +92,14 @@ public class DWEquipPopupView : MonoBehaviour, IHardwareBackable
 	}
 
 	/// <summary>
-	/// what is the enum value of the clicked item, cast to the type that matches slotId.
+	/// itemId is the enum value of the clicked item, cast to the type that matches slotId.
 	/// </summary>
-	public void EquipClick(int what)
+	public void EquipClick(int itemId)
 	{
 		switch (slotId)
 		{
 		case 0: //wep primary
-			var primaryWep = (WeaponType)what;
+			var primaryWep = (WeaponType)itemId;
 				// Picking the weapon already in the primary slot would clear it, and the primary
 				// may not be empty, so warn and close without equipping.
 				if(DWEquipmentManager.firstWeaponSlot == primaryWep)
@@ -120,7 +120,7 @@ public class DWEquipPopupView : MonoBehaviour, IHardwareBackable
 			DWEquipmentManager.EquipFirstWeapon(primaryWep);
 			break;
 		case 1: //wep sec
-			var secWep = (WeaponType)what;
+			var secWep = (WeaponType)itemId;
 			// Tapping the equipped secondary weapon unequips it.
 			if(DWEquipmentManager.secondWeaponSlot == secWep)
 			{
@@ -144,10 +144,10 @@ public class DWEquipPopupView : MonoBehaviour, IHardwareBackable
 			DWEquipmentManager.EquipSecondWeapon(secWep);
 			break;
 		case 2: //ammo
-			DWEquipmentManager.EquipAmmo((BulletType)what);
+			DWEquipmentManager.EquipAmmo((BulletType)itemId);
             break;
 		case 3: //primary support 
-			var primarySupport = (SupportType)what;
+			var primarySupport = (SupportType)itemId;
             // Support slots may be empty: tapping the equipped item clears the slot, and taking
             // the other slot's item swaps the two.
             if (DWEquipmentManager.firstSupportSlot == primarySupport)
@@ -165,7 +165,7 @@ public class DWEquipPopupView : MonoBehaviour, IHardwareBackable
                 DWEquipmentManager.EquipFirstSupport(primarySupport);
                 break;
 		case 4: //secondary support
-			var secondarySupportType = (SupportType)what;
+			var secondarySupportType = (SupportType)itemId;
                 if (DWEquipmentManager.secondSupportSlot == secondarySupportType)
                 {
                     secondarySupportType = SupportType.None;
