@@ -192,10 +192,10 @@ public class FacebookController : MonoBehaviour
                 Debug.Log("InviteLink success!");
             if (enableDebugLogs)
                 Debug.Log(result.RawResult);
-            // RawResult must parse to a JSON object, otherwise result2 is null and the key loop
+            // RawResult must parse to a JSON object, otherwise parsedResult is null and the key loop
             // throws.
-            var result2 = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-            foreach (var key in result2.Keys)
+            var parsedResult = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
+            foreach (var key in parsedResult.Keys)
             {
                 if (enableDebugLogs)
                     Debug.Log(key);
@@ -216,10 +216,10 @@ public class FacebookController : MonoBehaviour
             Debug.Log("Invite Call back status");
         if (!result.Cancelled && string.IsNullOrEmpty(result.Error))
         {
-            var result2 = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
+            var parsedResult = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
             // Counts recipients by splitting the comma-separated "to" field, e.g. "a,b,c" gives 3.
             // Ten or more marks the invite a success. The entry must exist and be a string.
-            int count = ((string)result2["to"]).Split(',').Count();
+            int count = ((string)parsedResult["to"]).Split(',').Count();
             if (enableDebugLogs)
                 Debug.Log("Invited player " + count + " times");
             if (count >= 10)
