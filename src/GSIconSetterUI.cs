@@ -53,11 +53,11 @@ public class GSIconSetterUI: MonoBehaviour
 	}
 
 	/// <summary>
-	/// type 0 is the primary slot and 1 the secondary; other values are ignored.
+	/// slot 0 is the primary slot and 1 the secondary; other values are ignored.
 	/// </summary>
-	void ChangeWeaponEvent (int type, WeaponType weaponType)
+	void ChangeWeaponEvent (int slot, WeaponType weaponType)
 	{
-		switch (type) {
+		switch (slot) {
 		case 0:
 			ChangeWeaponIcon (primaryWeapon, weaponType);
 			break;
