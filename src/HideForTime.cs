@@ -13,11 +13,11 @@ public class HideForTime : MonoBehaviour
     {
         foreach (Transform child in GetComponentInChildren<Transform>())
         {
-            StartCoroutine(HideForOneFrame(child.gameObject));
+            StartCoroutine(HideForDuration(child.gameObject));
         }
     }
 
-    IEnumerator HideForOneFrame(GameObject gameObj)
+    IEnumerator HideForDuration(GameObject gameObj)
     {
         if (gameObj.activeSelf)
         {
