@@ -31,14 +31,14 @@ public class ObjectRotator : MonoBehaviour
         {
             this.bounceTimer += Time.deltaTime * this.bounceSpeed;
             // Sine mapped from -1..1 to 0..1; with range 1 and start 5 the Y runs 4..6.
-            float bounceDelta = Mathf.Lerp(
+            float bounceY = Mathf.Lerp(
                 this.startPositionY - this.bounceRange,
                 this.startPositionY + this.bounceRange,
                 (Mathf.Sin(this.bounceTimer) + 1) / 2);
 
             this.gameObject.transform.position = new Vector3(
                 this.gameObject.transform.position.x,
-                bounceDelta,
+                bounceY,
                 this.gameObject.transform.position.z
                 );
         }
