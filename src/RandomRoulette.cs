@@ -90,14 +90,14 @@ public class RandomRoulette<T>
 	{
 		// The int Range excludes its maximum, so with weights {a:2, b:3} values 0-1 pick a and 2-4
 		// pick b.
-		int randomItem = Random.Range(0, integerSum);
+		int roll = Random.Range(0, integerSum);
 
 		int totalValue = 0;
 		for(int i = 0 ; i < integerDictionary.Count ; i++)
 		{
 			totalValue += integerValues[i];
 
-			if(randomItem < totalValue)
+			if(roll < totalValue)
 				return keys[i];
 		}
 
@@ -106,20 +106,20 @@ public class RandomRoulette<T>
 
 	T GetRandomFromFloats()
 	{
-		float randomItem = Random.Range(0.0f, floatSum);
+		float roll = Random.Range(0.0f, floatSum);
 
 		float totalValue = 0;
 		for(int i = 0 ; i < floatDictionary.Count ; i++)
 		{
 			totalValue += floatValues[i];
 
-			if(randomItem < totalValue)
+			if(roll < totalValue)
 				return keys[i];
 		}
 
 		// The float Range can return floatSum itself, which no cumulative bound exceeds, so it
 		// draws again.
-		if(randomItem == floatSum)
+		if(roll == floatSum)
 			return GetRandomFromFloats();
 
 		return default(T);
