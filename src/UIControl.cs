@@ -350,11 +350,11 @@ public class UIControl : MonoBehaviour, IHardwareBackable {
 		bullets.text = newCount >= 0 ? newCount.ToString() : "Infinity";
 
 		// Warning shows below 50 and hides above 50; exactly 50 keeps the current state.
-		if(!lowAmmoWarning.activeSelf && newCount >= 0 && newCount < 50) {
+		if(!lowAmmoWarning.activeSelf && newCount >= 0 && newCount < DWEquipmentManager.LOW_AMMO_WARNING_AMOUNT) {
 			lowAmmoWarning.SetActive(true);
 		}
 		else if(lowAmmoWarning.activeSelf) {
-			if(newCount > 50 || newCount < 0) {
+			if(newCount > DWEquipmentManager.LOW_AMMO_WARNING_AMOUNT || newCount < 0) {
 				lowAmmoWarning.SetActive(false);
 			}
 		}
