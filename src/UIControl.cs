@@ -248,7 +248,7 @@ public class UIControl : MonoBehaviour, IHardwareBackable {
 			TryModeInfo.Deactivate();
 		}
 		
-		QualitySettings.shadowDistance = 5f; // to save some draw calls
+		QualitySettings.shadowDistance = GameParams.shadowDistanceMenu; // to save some draw calls
 
 		// While the tutorial is in progress the menu controller takes over and no scene is loaded
 		// here.
