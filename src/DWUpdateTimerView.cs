@@ -10,7 +10,7 @@ public sealed class DWUpdateTimerView : MonoBehaviour {
     /// <summary>
     /// One skull per 30 seconds left, so 1 hour costs 120 skulls.
     /// </summary>
-    const float SkipPriceRatio = 1f / 30f;
+    const float SkipPriceRatio = DWShopInfo.skipPriceSkullsPerSecond;
 
     bool isForWeapon;
     int objType;
