@@ -18,7 +18,7 @@ public class PiwPaw : MonoBehaviour
     private Transform player;
     private Vector3 upper;
     private Transform down;
-    private bool getUpper;
+    private bool reachedUpper;
     private BossMutantAi boss;
     private Vector3 playerPosition;
     private bool bossScene;
@@ -80,7 +80,7 @@ public class PiwPaw : MonoBehaviour
 
     private void BigPiwPaw()
     {
-        if(getUpper)
+        if(reachedUpper)
         {
             // Falling stage: moves toward down at speed units per second.
             var vecDir = (transform.position - down.position).normalized * speed;
@@ -121,7 +121,7 @@ public class PiwPaw : MonoBehaviour
             transform.position += -vecDir * Time.fixedDeltaTime;
             print(Mathf.Abs(transform.position.y - upper.y));
             // Rising ends when height is within 3 units of upper.y.
-            getUpper = Mathf.Abs(transform.position.y - upper.y) <= 3;
+            reachedUpper = Mathf.Abs(transform.position.y - upper.y) <= 3;
         }
     }
 
