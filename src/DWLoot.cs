@@ -45,11 +45,11 @@ public class DWLoot : MonoBehaviour
             audioSource = gameObject.AddComponent<AudioSource>();
     }
 
-    public static int GetLootBoxesGathered(GSRewardType ID)
+    public static int GetLootBoxesGathered(GSRewardType rewardType)
     {
         int x = 0;
         // Reward types never gathered give 0.
-        gatheredLoot.TryGetValue(ID, out x);
+        gatheredLoot.TryGetValue(rewardType, out x);
         return x;
     }
 
