@@ -375,7 +375,7 @@ public class Cap : MonoBehaviour
 		while (true)
 		{
 			// Step cap scales with frame time: at 1/30 s it is 4 units per frame.
-			float currentMoveLimit = 4f * TimeManager.deltaTime * 30;
+			float currentMoveLimit = GameParams.moveLimit * TimeManager.deltaTime * 30;
 			// Moves toward lastPositionX at twenty times the gap per second, so a gap of 3 at 1/30
 			// s gives 2 units.
 			ChangePositionBy(Mathf.Clamp((-currentPosition.x + lastPositionX) * TimeManager.deltaTime * 20f, -currentMoveLimit, currentMoveLimit));
