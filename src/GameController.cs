@@ -925,7 +925,7 @@ public class GameController : MonoBehaviour, IHardwareBackable {
 	/// </summary>
 	public void AddDistanceTravelled(float distance)
 	{
-		distanceRemainder += distance * 0.15f;
+		distanceRemainder += distance * GameParams.distanceDisplayMultiplier;
 		
 		if (distanceRemainder > 1) {
 			
