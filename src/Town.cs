@@ -278,7 +278,7 @@ public class Town : MonoBehaviour {
 		actualSpeed = GetMoveVector ().magnitude * (speed*speedModi) * Time.fixedDeltaTime;
 
 		playerSpeed = GetMoveVector ().magnitude * (speed * speedModi);
-		currentPos += GetMoveVector() * (speed*speedModi) * Time.fixedDeltaTime + GetMoveVectorTest() * distance; 
+		currentPos += GetMoveVector() * (speed*speedModi) * Time.fixedDeltaTime + GetHeadingVector() * distance; 
 
 		StrafeBy(Time.deltaTime);
 		lastPosition = currentPos;
@@ -344,10 +344,10 @@ public class Town : MonoBehaviour {
 	public void MoveTownBy2(float distance) {
 		moveTownRotation = true;
 
-		currentPos += GetMoveVectorTest () * distance;
+		currentPos += GetHeadingVector () * distance;
 	}
 
-	public Vector3 GetMoveVectorTest() {
+	public Vector3 GetHeadingVector() {
 		Vector3 inputVector = new Vector3 (0, 0, 0);
 		// The heading is currentAngle minus 90 degrees, in radians. At angle 0 this gives (0, 0,
 		// -1).
@@ -427,18 +427,18 @@ public class Town : MonoBehaviour {
 		
 		float angle = Mathf.Abs ((float) System.Math.Round (currentAngle, 0));
 
-		Vector3 vector3 = Vector3.zero;
+		Vector3 lateralPosition = Vector3.zero;
 		
 		if (angle == 0 || angle == 180 || angle == 360) {
 			moveVector = new Vector3 (moveVector.x, 0, 0);
-			vector3 = new Vector3 (currentPos.x, 0, 0);
+			lateralPosition = new Vector3 (currentPos.x, 0, 0);
 		} else if (angle == 90 || angle == 270) {
 			moveVector = new Vector3 (0, 0, moveVector.z);
-			vector3 = new Vector3 (0, 0, currentPos.z);
+			lateralPosition = new Vector3 (0, 0, currentPos.z);
 		} 
 
 		// True means the projected position is at least strafeEpsilon from the strafe centre.
-		return Vector3.Distance (vector3 + moveVector, strafeMiddlePoint) >= strafeEpsilon;
+		return Vector3.Distance (lateralPosition + moveVector, strafeMiddlePoint) >= strafeEpsilon;
 	}
 
 	Vector3 strafeMiddlePoint = Vector3.zero;
@@ -489,17 +489,17 @@ public class Town : MonoBehaviour {
 	void CheckCapPosition() {
 		if(GameController.instance.cap.cameraAnchor.position.x != GameController.instance.cap.transform.position.x) {
 			if(GameController.instance.cap.cameraAnchor.position.z != GameController.instance.cap.transform.position.z) {
-				Vector3 vector3 = GameController.instance.cap.transform.position;
-				vector3.y = 26.0f;
-				GameController.instance.cap.cameraAnchor.position = vector3;
+				Vector3 cameraPosition = GameController.instance.cap.transform.position;
+				cameraPosition.y = 26.0f;
+				GameController.instance.cap.cameraAnchor.position = cameraPosition;
 			}
 		}
 	}
 
 	void ResetCameraPosition() {
-		Vector3 vector3 = GameController.instance.cap.transform.position;
-		vector3.y = 26.0f;
-		GameController.instance.cap.cameraAnchor.position = vector3;
+		Vector3 cameraPosition = GameController.instance.cap.transform.position;
+		cameraPosition.y = 26.0f;
+		GameController.instance.cap.cameraAnchor.position = cameraPosition;
 	}
 	
 	public void ChangeDirection(Direction directionChange) {
