@@ -321,9 +321,9 @@ public class PlayerControl : MonoBehaviour {
 	/// to 10 moves +20.
 	/// </summary>
 	float Ease(float start, float end, float progress) {
-		float min = Mathf.Repeat(end - start, 360);
-		if(min > 180) min -= 360;
-		return -min / 2 * (Mathf.Cos(Mathf.PI * progress) - 1) + start;
+		float delta = Mathf.Repeat(end - start, 360);
+		if(delta > 180) delta -= 360;
+		return -delta / 2 * (Mathf.Cos(Mathf.PI * progress) - 1) + start;
 	}
 
     public Dictionary<Transform,MutantColision> colisionCheck;
