@@ -95,7 +95,7 @@ public class RunTimer : MonoBehaviour
         return time;
     }
 
-    public float GetMinutes() {
+    public float GetMinuteTimer() {
         return minuteTimer;
     }
 }
